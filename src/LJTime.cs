@@ -1,0 +1,9 @@
+using UnityEngine;
+
+public class LJTime
+{
+	public	static	float	smoothDeltaTime
+	{
+		get{ return Time.smoothDeltaTime;}
+	}
+}
