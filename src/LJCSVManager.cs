@@ -71,7 +71,7 @@ public class LJCSVManager : GSingleton<LJCSVManager>
         m_csvManager.Add(m_dailyMission, "CSV/LJCSVDailyMission");
         m_csvManager.Add(m_friends, "CSV/LJCSVFriends");
         m_csvManager.Add(m_tip, "CSV/LJCSVTip");
-        m_csvManager.Add(reward, "CSV/LJCSVReward");
+        m_csvManager.Add(m_reward, "CSV/LJCSVReward");
         m_csvManager.Add(m_achievements, "CSV/LJCSVAchievements");
         m_csvManager.Add(m_fortuneCookie, "CSV/LJCSVFortuneCookie");
         m_csvManager.Add(m_tutorial, "CSV/LJCSVTutorial");

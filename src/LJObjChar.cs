@@ -1,4 +1,5 @@
 using UnityEngine;
+using E_LAYER = LJObject.E_LAYER_MASK;
 
 /// <summary>
 /// 캐릭터 오브젝트

@@ -33,7 +33,7 @@ public class LJObjItemSuperBox : LJObjItem
 
         // Points count only when not jumping or while the character is moving, so a box hit
         // mid-jump gives nothing.
-        if ((LJObjChar.E_JUMP.None == GSingletonMono<LJStageManager>.Inst.objChar.jump) || 
+        if ((LJObjChar.E_JUMP.Total == GSingletonMono<LJStageManager>.Inst.objChar.jump) || 
             (LJObjChar.E_STATE.Moving == GSingletonMono<LJStageManager>.Inst.objChar.state))
         {
             GSingletonMono<LJStageManager>.Inst.sp += data.nValue;

@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class LJObjMapWall : LJObject
 {
-    LJCSVWall.S_Data m_data = null;
+    LJCSVWall.S_Data m_data;
     public LJCSVWall.S_Data data { get { return m_data; } set { m_data = value; } }
     LJObjMapWall m_objWall = null;
     public LJObjMapWall objWall { get { return m_objWall; } set { m_objWall = value; } }

@@ -78,8 +78,8 @@ public class LJSceneLogin : MonoBehaviour
 
         if (GSingletonMono<GFaceBookManager>.Inst.connected)
         {
-            GSingletonMono<GFaceBookManager>.Inst.GetMyInfo();
-            GSingletonMono<GFaceBookManager>.Inst.LoadFriend();
+            GSingletonMono<GFaceBookManager>.Inst.GetMyInfo(null);
+            GSingletonMono<GFaceBookManager>.Inst.LoadFriend(null);
         }
 	}
 

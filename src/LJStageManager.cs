@@ -977,7 +977,7 @@ public class LJStageManager : GSingletonMono<LJStageManager>
 			// this waits for it. In every other case the motion starts at once.
 			if (1 == GSingletonMono<LJTutorialManager>.Inst.currentID)	// First Lesson.
 			{
-				while (LJObjETCPrussian.E_MOTION.None == m_objPrussian.motion)
+				while (LJObjETCPrussian.E_MOTION.Total == m_objPrussian.motion)
 				{
 					yield return null;
 				}

@@ -168,7 +168,7 @@ public class LJUIChallengeReward : GUIBase
 	/// Double 버튼 눌렀을때 광고 보여준다
 	public void OnClickDouble()
 	{
-		if (GNetworkUtil.getConnectivityStatus() == NetworkReachability.NotReachable)
+		if (GNetworkUtil.getConnectivityStatus() == GNetworkUtil.E_STATUS.None)
 		{
 			GSingletonMono<GUIManager>.Inst.Get<LJUIMessageBox>().type = LJUIMessageBox.E_TYPE.OK;
 			GSingletonMono<GUIManager>.Inst.Get<LJUIMessageBox>().uiLabelSubjects.text = Localization.Get("messagebox");
@@ -179,7 +179,7 @@ public class LJUIChallengeReward : GUIBase
 
 		else if (GSingletonMono<LJAdsManager>.Inst.IsReady())
 		{
-			GSingletonMono<LJAdsManager>.Inst.Show(to.ADS.E_INDEX.Movie_reward, new LJAdsManager.funcShowAd(OnAdsMovieCB));
+			GSingletonMono<LJAdsManager>.Inst.Show(0, new LJAdsManager.funcShowAd(OnAdsMovieCB));
 		}
 		else
 		{

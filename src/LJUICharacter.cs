@@ -220,7 +220,7 @@ public class LJUICharacter : GUIBase
 	/// 패이스북 버튼
 	public void OnClickFaceBook()
 	{
-		if (GNetworkUtil.getConnectivityStatus() == NetworkReachability.NotReachable)
+		if (GNetworkUtil.getConnectivityStatus() == GNetworkUtil.E_STATUS.None)
 		{
 			GSingletonMono<GUIManager>.Inst.Get<LJUIMessageBox>().type = LJUIMessageBox.E_TYPE.OK;
 			GSingletonMono<GUIManager>.Inst.Get<LJUIMessageBox>().uiLabelSubjects.text = Localization.Get("messagebox");

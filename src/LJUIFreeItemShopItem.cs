@@ -149,7 +149,7 @@ public class LJUIFreeItemShopItem : GUIBase
     public void OnClickItem()
     {
         // Every action needs the network; offline shows a message and grants nothing.
-        if ( GNetworkUtil.getConnectivityStatus() == GNetworkConnectivity.NotReachable ) {
+        if ( GNetworkUtil.getConnectivityStatus() == GNetworkUtil.E_STATUS.None ) {
             GSingletonMono<GUIManager>.Inst.Get<LJUIMessageBox>().type = LJUIMessageBox.E_TYPE.OK;
             GSingletonMono<GUIManager>.Inst.Get<LJUIMessageBox>().uiLabelSubjects.text	= Localization.Get( "messagebox" );
             GSingletonMono<GUIManager>.Inst.Get<LJUIMessageBox>().uiLabelContents.text	= Localization.Get( "network_disconnect" );

@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using Tapjoy;
 
 /// <summary>
 /// In-game overlay; Update polls stage values and animates labels only when they change.

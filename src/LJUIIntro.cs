@@ -1,5 +1,4 @@
 using UnityEngine;
-using GoogleMobileAds.Api;
 
 public class LJUIIntro : GUIBase 
 {
@@ -32,6 +31,7 @@ public class LJUIIntro : GUIBase
 	{
 		base.Awake();
 		m_tweenAlpha.delay = 4f;
+		EventDelegate.Add(m_tweenAlpha.onFinished, OnEnableAlphaNextScene);
 		google.SetActive(true);
 	}
 }

@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using GoogleMobileAds.Api;
 
 public class LJUIOption : GUIBase {
 	/// <summary>
@@ -226,7 +225,7 @@ public class LJUIOption : GUIBase {
         else
         {
 			// 네크워크에 접속하세요.
-			if( (int)GNetworkUtil.getConnectivityStatus() == (int)GNetworkUtil.ConnectivityStatus.NotReachable)
+			if( (int)GNetworkUtil.getConnectivityStatus() == (int)GNetworkUtil.E_STATUS.None)
 			{
 				GSingletonMono<GUIManager>.Inst.Get<LJUIMessageBox>().type = LJUIMessageBox.E_TYPE.OK;
 				GSingletonMono<GUIManager>.Inst.Get<LJUIMessageBox>().uiLabelSubjects.text = Localization.Get("messagebox");

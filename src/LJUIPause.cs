@@ -20,7 +20,7 @@ public class LJUIPause : GUIBase {
         {
 			// While the stage is in the Start state, play resumes at once; otherwise a frozen game
 			// resumes only after the countdown.
-			if(LJStageManager.E_STATE.Start == GSingletonMono<LJStageManager>.Inst.state)
+			if(LJStageManager.E_STATE.Ready == GSingletonMono<LJStageManager>.Inst.state)
 			{
 				Time.timeScale = 1f;
 			}

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 
-using GFaceBookManager = LJFaceBookManager;
 
 public class LJUIRank : GUIBase
 {
@@ -25,7 +24,7 @@ public class LJUIRank : GUIBase
 		if(IsShow == true)
 		{
 			if(GSingletonMono<GFaceBookManager>.Inst.connected == true &&
-			   GNetworkUtil.getConnectivityStatus() != GNetworkUtil.NetworkStatus.None)
+			   GNetworkUtil.getConnectivityStatus() != GNetworkUtil.E_STATUS.None)
 			{
 				// The loading circle is hidden only by SetRankPos or by an error callback, so
 				// every path after this must reach one of them.
@@ -59,7 +58,7 @@ public class LJUIRank : GUIBase
 	public void OnClickAll() { uiScrollView.ResetPosition(); }
 	public void OnClickConnetFaceBook()
 	{
-		if(GNetworkUtil.getConnectivityStatus() == GNetworkUtil.NetworkStatus.None)
+		if(GNetworkUtil.getConnectivityStatus() == GNetworkUtil.E_STATUS.None)
 		{
 			GSingletonMono<GUIManager>.Inst.Get<LJUIMessageBox>().type = LJUIMessageBox.E_TYPE.OK;
 			GSingletonMono<GUIManager>.Inst.Get<LJUIMessageBox>().uiLabelSubjects.text = Localization.Get("messagebox");

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using GFaceBookManager = LJFaceBookManager;
 
 public class LJUIRankItem : GUIBase
 {

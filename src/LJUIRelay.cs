@@ -165,7 +165,7 @@ public class LJUIRelay : GUIBase
 	
 	public void OnClickFreeRelay()
 	{
-		if(GNetworkUtil.getConnectivityStatus() == GNetworkUtil.NetworkStatus.None)
+		if(GNetworkUtil.getConnectivityStatus() == GNetworkUtil.E_STATUS.None)
 		{
 			GSingletonMono<GUIManager>.Inst.Get<LJUIMessageBox>().type = LJUIMessageBox.E_TYPE.OK;
 			GSingletonMono<GUIManager>.Inst.Get<LJUIMessageBox>().uiLabelSubjects.text = Localization.Get("messagebox");

@@ -106,7 +106,7 @@ public class LJUIResultRandomBox : GUIBase
 	
 	public void OnClickDouble()
 	{
-		if((int)GNetworkUtil.getConnectivityStatus() == (int)GNetworkUtil.E_NetworkReachability.NotReachable)
+		if((int)GNetworkUtil.getConnectivityStatus() == (int)GNetworkUtil.E_STATUS.None)
 		{
 			GSingletonMono<GUIManager>.Inst.Get<LJUIMessageBox>().type						= LJUIMessageBox.E_TYPE.OK;
 			GSingletonMono<GUIManager>.Inst.Get<LJUIMessageBox>().uiLabelSubjects.text		= Localization.Get("messagebox");
@@ -117,7 +117,7 @@ public class LJUIResultRandomBox : GUIBase
 		}
 		
 		if(GSingletonMono<LJAdsManager>.Inst.IsReady())
-			GSingletonMono<LJAdsManager>.Inst.Show(LJCSVAd.E_POS.Main, OnAdsMovieCB);
+			GSingletonMono<LJAdsManager>.Inst.Show(0, OnAdsMovieCB);
 		else
 		{
 			GSingletonMono<GUIManager>.Inst.Get<LJUIMessageBox>().type						= LJUIMessageBox.E_TYPE.OK;

@@ -112,7 +112,7 @@ public class LJUITimeReward : GUIBase
 
 	public void OnClickDouble()
 	{
-		if( GNetworkUtil.getConnectivityStatus() == GNetworkUtil.ConnectivityStatus.NotReachable )
+		if( GNetworkUtil.getConnectivityStatus() == GNetworkUtil.E_STATUS.None )
 		{
 			GSingletonMono<GUIManager>.Inst.Get<LJUIMessageBox>().type = LJUIMessageBox.E_TYPE.OK;
 			GSingletonMono<GUIManager>.Inst.Get<LJUIMessageBox>().uiLabelSubjects.text = Localization.Get("messagebox");

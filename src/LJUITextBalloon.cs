@@ -1,0 +1,6 @@
+/// <summary>
+/// Gift box Spring.
+/// </summary>
+public class LJUITextBalloon : LJUITextBase
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Gift box ChangeItem (double coins).
+/// </summary>
+public class LJUITextCoins : LJUITextBase
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Fever (Giant) begins.
+/// </summary>
+public class LJUITextFever : LJUITextBase
+{
+}

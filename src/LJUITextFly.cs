@@ -1,0 +1,6 @@
+/// <summary>
+/// Shown right after Ready, as the run starts.
+/// </summary>
+public class LJUITextFly : LJUITextBase
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Shadow (tomb or gift box).
+/// </summary>
+public class LJUITextGhost : LJUITextBase
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Gift box Magnet.
+/// </summary>
+public class LJUITextMagnet : LJUITextBase
+{
+}

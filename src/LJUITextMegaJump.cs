@@ -1,0 +1,6 @@
+/// <summary>
+/// Mega (star) jump.
+/// </summary>
+public class LJUITextMegaJump : LJUITextBase
+{
+}

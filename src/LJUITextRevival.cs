@@ -1,0 +1,6 @@
+/// <summary>
+/// Revive jump.
+/// </summary>
+public class LJUITextRevival : LJUITextBase
+{
+}

@@ -1,0 +1,18 @@
+/// <summary>
+/// SP box collected, over the character; pooled.
+/// It follows its target through uiWorldToScreen, and hiding returns it to the pool.
+/// </summary>
+public class LJUITextSP : LJUITextBase
+{
+	public GUIWorldToScreen uiWorldToScreen;
+
+	public override void Show(bool IsShow, E_SHOW_TYPE eType = E_SHOW_TYPE.Hide)
+	{
+		base.Show(IsShow, eType);
+		if(IsShow)
+		{
+			// The position is updated once per enable, so a reused text is placed at its new target.
+			uiWorldToScreen.enabled = true;
+		}
+	}
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Gift box Shield.
+/// </summary>
+public class LJUITextShield : LJUITextBase
+{
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Speed up; only hidden before a round.
+/// </summary>
+public class LJUITextSpeedUp : LJUITextBase
+{
+}

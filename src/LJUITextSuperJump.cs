@@ -1,0 +1,6 @@
+/// <summary>
+/// Super jump.
+/// </summary>
+public class LJUITextSuperJump : LJUITextBase
+{
+}
