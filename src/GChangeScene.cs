@@ -6,16 +6,26 @@ using UnityEngine.SceneManagement;
 public static class GChangeScene
 {
 	/// <summary>
-	/// IsForce: passed as true by the menus and false by the intro; the callers do not show what it
-	/// changed, and it has no effect here.
+	/// IsHideUI hides every panel GUIManager holds before the change (GUIManager.Show(false)); the
+	/// intro passes false so the title panel stays up into the login scene.
 	/// </summary>
-	public static void Run(string strScene, bool IsForce = false)
+	public static void Run(string strScene, bool IsHideUI = true)
 	{
+		_HideUI(IsHideUI);
 		SceneManager.LoadScene(strScene);
 	}
 
-	public static void RunAsync(string strScene, bool IsForce = false)
+	public static void RunAsync(string strScene, bool IsHideUI = true)
 	{
+		_HideUI(IsHideUI);
 		SceneManager.LoadSceneAsync(strScene);
+	}
+
+	static void _HideUI(bool IsHideUI)
+	{
+		if(IsHideUI)
+		{
+			GSingletonMono<GUIManager>.Inst.Show(false);
+		}
 	}
 }

@@ -76,10 +76,13 @@ public class LJMap : GSingletonMono<LJMap>
     public void Reset()
     {
         Release();
+
+        m_objGroundNow = null;
     }
 
     /// <summary>
     /// Returns every piece to the pool, forgets the stage layout and stops the map's update.
+    /// objGroundNow is kept until Reset, since the character may still run this frame.
     /// </summary>
     public void Release()
     {
@@ -106,7 +109,6 @@ public class LJMap : GSingletonMono<LJMap>
 
         GSingleton<LJCSVManager>.Inst.mapStage.Release();
 
-        m_objGroundNow = null;
         m_nFloorNow = 0;
         m_nLoadFloorID = 0;
         m_fGroundSpeed = 0f;

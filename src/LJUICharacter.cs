@@ -159,7 +159,7 @@ public class LJUICharacter : GUIBase
 		// skipped.
 		foreach( KeyValuePair<int, LJCSVCharacter.S_Data> ele in GSingleton<LJCSVManager>.Inst.character.hashData )
 		{			
-			LJUICharacterItem	item	= GSingletonMono<GUIManager>.Inst.GetPool<LJUICharacterItem>();
+			LJUICharacterItem	item	= GSingletonMono<GUIManager>.Inst.GetPool<LJUICharacterItem>(false);
 			if(null != item)
 			{
 				item.tmCache.parent = uiGrid.transform; 			
