@@ -55,7 +55,7 @@ public class GCSVParser
 	/// <summary>
 	/// Splits the text into rows; blank rows are skipped. A missing cell reads as "".
 	/// </summary>
-	public void Parse(string strText)
+	private void Parse(string strText)
 	{
 		List<List<string>> listRow = _Split(strText.TrimStart('\uFEFF'));
 		if (0 == listRow.Count)

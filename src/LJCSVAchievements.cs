@@ -22,12 +22,10 @@ public class LJCSVAchievements : GCSVParser
 
     public struct S_Data
     {
-        private GCryptValue<int> cvID;
         private GCryptValue<int> cvType;
         private GCryptValue<string> cvGlobalID;
         private GCryptValue<int> cvValue;
 
-        public int nID { get { if (cvID == null) { cvID = new GCryptValue<int>(); } return cvID.value; } set { if (cvID == null) { cvID = new GCryptValue<int>(); } cvID.value = value; } }
         public E_TYPE eType { get { if (cvType == null) { cvType = new GCryptValue<int>(); } return (E_TYPE)cvType.value; } set { if (cvType == null) { cvType = new GCryptValue<int>(); } cvType.value = (int)value; } }
         public string strGlobalID { get { if (cvGlobalID == null) { cvGlobalID = new GCryptValue<string>(); } return cvGlobalID.value; } set { if (cvGlobalID == null) { cvGlobalID = new GCryptValue<string>(); } cvGlobalID.value = value; } }
         public int nValue { get { if (cvValue == null) { cvValue = new GCryptValue<int>(); } return cvValue.value; } set { if (cvValue == null) { cvValue = new GCryptValue<int>(); } cvValue.value = value; } }
@@ -52,7 +50,6 @@ public class LJCSVAchievements : GCSVParser
     public void OnCallback(Dictionary<string, string> hashValue)
     {
         S_Data data = new S_Data();
-        data.nID = GetItem_Int(hashValue, "id");
         data.eType = (E_TYPE)GetItem_Int(hashValue, "type");
         data.strGlobalID = GetItem_Str(hashValue, "global_id");
         data.nValue = GetItem_Int(hashValue, "value");

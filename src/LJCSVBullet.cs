@@ -12,7 +12,6 @@ public class LJCSVBullet : GCSVParser
     public struct S_Data
     {
         private GCryptValue<int> cvID;
-        private GCryptValue<string> cvName;
         private GCryptValue<string> cvPrefab;
         private GCryptValue<float> cvSpeed;
         private GCryptValue<float> cvDistance;
@@ -23,7 +22,6 @@ public class LJCSVBullet : GCSVParser
         private GCryptValue<string> cvSoundHit;
 
         public int nID { get { if (cvID == null) { cvID = new GCryptValue<int>(); } return cvID.value; } set { if (cvID == null) { cvID = new GCryptValue<int>(); } cvID.value = value; } }
-        public string strName { get { if (cvName == null) { cvName = new GCryptValue<string>(); } return cvName.value; } set { if (cvName == null) { cvName = new GCryptValue<string>(); } cvName.value = value; } }
         public string strPrefab { get { if (cvPrefab == null) { cvPrefab = new GCryptValue<string>(); } return cvPrefab.value; } set { if (cvPrefab == null) { cvPrefab = new GCryptValue<string>(); } cvPrefab.value = value; } }
         public float fSpeed { get { if (cvSpeed == null) { cvSpeed = new GCryptValue<float>(); } return cvSpeed.value; } set { if (cvSpeed == null) { cvSpeed = new GCryptValue<float>(); } cvSpeed.value = value; } }
         public float fDistance { get { if (cvDistance == null) { cvDistance = new GCryptValue<float>(); } return cvDistance.value; } set { if (cvDistance == null) { cvDistance = new GCryptValue<float>(); } cvDistance.value = value; } }
@@ -58,7 +56,6 @@ public class LJCSVBullet : GCSVParser
     {
         S_Data data = new S_Data();
         data.nID = GetItem_Int(hashValue, "id");
-        data.strName = GetItem_Str(hashValue, "name");
         data.strPrefab = GetItem_Str(hashValue, "prefab");
         data.fSpeed = GetItem_Float(hashValue, "speed");
         data.fDistance = GetItem_Float(hashValue, "distance");

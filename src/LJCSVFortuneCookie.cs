@@ -35,7 +35,6 @@ public class LJCSVFortuneCookie : GCSVParser
     /// Keyed by the "id" column and filled once per CSV row by OnCallback.
     /// </summary>
     private Dictionary<int, S_Data> m_hashData;
-    public Dictionary<int, S_Data> hashData { get { return m_hashData; } }
 
     public LJCSVFortuneCookie()
     {

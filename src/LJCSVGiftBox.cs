@@ -13,12 +13,10 @@ public class LJCSVGiftBox : GCSVParser
 {
     public struct S_Data
     {
-        private GCryptValue<int> cvID;
         private GCryptValue<int> cvParent;
         private GCryptValue<int> cvType;
         private GCryptValue<int> cvRate;
 
-        public int nID { get { if (cvID == null) { cvID = new GCryptValue<int>(); } return cvID.value; } set { if (cvID == null) { cvID = new GCryptValue<int>(); } cvID.value = value; } }
         public LJCSVUpgrade.E_TYPE eParent { get { if (cvParent == null) { cvParent = new GCryptValue<int>(); } return (LJCSVUpgrade.E_TYPE)cvParent.value; } set { if (cvParent == null) { cvParent = new GCryptValue<int>(); } cvParent.value = (int)value; } }
         public LJCSVUpgrade.E_TYPE eType { get { if (cvType == null) { cvType = new GCryptValue<int>(); } return (LJCSVUpgrade.E_TYPE)cvType.value; } set { if (cvType == null) { cvType = new GCryptValue<int>(); } cvType.value = (int)value; } }
         public int nRate { get { if (cvRate == null) { cvRate = new GCryptValue<int>(); } return cvRate.value; } set { if (cvRate == null) { cvRate = new GCryptValue<int>(); } cvRate.value = value; } }
@@ -50,7 +48,6 @@ public class LJCSVGiftBox : GCSVParser
     public void OnCallback(Dictionary<string, string> hashValue)
     {
         S_Data data = new S_Data();
-        data.nID = GetItem_Int(hashValue, "id");
         data.eParent = (LJCSVUpgrade.E_TYPE)GetItem_Int(hashValue, "parent");
         data.eType = (LJCSVUpgrade.E_TYPE)GetItem_Int(hashValue, "type");
         data.nRate = GetItem_Int(hashValue, "rate");

@@ -22,20 +22,16 @@ public class LJCSVGround : GCSVParser
     public struct S_Data
     {
         private GCryptValue<int> cvID;
-        private GCryptValue<string> cvName;
         private GCryptValue<string> cvPrefab;
         private GCryptValue<bool> cvTheme;
-        private GCryptValue<bool> cvFever;
         private GCryptValue<int> cvType;
         private GCryptValue<float> cvMoveSpeedRate;
         private GCryptValue<float> cvMoveInvSpeedRate;
         private GCryptValue<float> cvDropSpeed;
 
         public int nID { get { if (cvID == null) { cvID = new GCryptValue<int>(); } return cvID.value; } set { if (cvID == null) { cvID = new GCryptValue<int>(); } cvID.value = value; } }
-        public string strName { get { if (cvName == null) { cvName = new GCryptValue<string>(); } return cvName.value; } set { if (cvName == null) { cvName = new GCryptValue<string>(); } cvName.value = value; } }
         public string strPrefab { get { if (cvPrefab == null) { cvPrefab = new GCryptValue<string>(); } return cvPrefab.value; } set { if (cvPrefab == null) { cvPrefab = new GCryptValue<string>(); } cvPrefab.value = value; } }
         public bool IsTheme { get { if (cvTheme == null) { cvTheme = new GCryptValue<bool>(); } return cvTheme.value; } set { if (cvTheme == null) { cvTheme = new GCryptValue<bool>(); } cvTheme.value = value; } }
-        public bool IsFever { get { if (cvFever == null) { cvFever = new GCryptValue<bool>(); } return cvFever.value; } set { if (cvFever == null) { cvFever = new GCryptValue<bool>(); } cvFever.value = value; } }
         public E_TYPE eType { get { if (cvType == null) { cvType = new GCryptValue<int>(); } return (E_TYPE)cvType.value; } set { if (cvType == null) { cvType = new GCryptValue<int>(); } cvType.value = (int)value; } }
         public float fMoveSpeedRate { get { if (cvMoveSpeedRate == null) { cvMoveSpeedRate = new GCryptValue<float>(); } return cvMoveSpeedRate.value; } set { if (cvMoveSpeedRate == null) { cvMoveSpeedRate = new GCryptValue<float>(); } cvMoveSpeedRate.value = value; } }
         public float fMoveInvSpeedRate { get { if (cvMoveInvSpeedRate == null) { cvMoveInvSpeedRate = new GCryptValue<float>(); } return cvMoveInvSpeedRate.value; } set { if (cvMoveInvSpeedRate == null) { cvMoveInvSpeedRate = new GCryptValue<float>(); } cvMoveInvSpeedRate.value = value; } }
@@ -70,15 +66,13 @@ public class LJCSVGround : GCSVParser
     {
         S_Data data = new S_Data();
         data.nID = GetItem_Int(hashValue, "id");
-        data.strName = GetItem_Str(hashValue, "name");
         data.strPrefab = GetItem_Str(hashValue, "prefab");
         data.IsTheme = GetItem_Bool(hashValue, "theme");
-        data.IsFever = GetItem_Bool(hashValue, "fever");
         data.eType = (E_TYPE)GetItem_Int(hashValue, "type");
         data.fMoveSpeedRate = GetItem_Float(hashValue, "move_speed_rate");
         data.fMoveInvSpeedRate = GetItem_Float(hashValue, "move_inv_speed_rate");
         data.fDropSpeed = GetItem_Float(hashValue, "drop_speed");
-        if (data.IsFever)
+        if (GetItem_Bool(hashValue, "fever"))
             feverID = data.nID;
 
         // Dictionary.Add throws on a duplicate id.

@@ -25,7 +25,6 @@ public class LJCSVObstacle : GCSVParser
     public struct S_Data
     {
         private GCryptValue<int> cvID;
-        private GCryptValue<string> cvName;
         private GCryptValue<string> cvPrefab;
         private GCryptValue<bool> cvFloorMoving;
         private GCryptValue<int> cvBulletID;
@@ -40,7 +39,6 @@ public class LJCSVObstacle : GCSVParser
         private GCryptValue<int> cvItemChangeID;
 
         public int nID { get { if (cvID == null) { cvID = new GCryptValue<int>(); } return cvID.value; } set { if (cvID == null) { cvID = new GCryptValue<int>(); } cvID.value = value; } }
-        public string strName { get { if (cvName == null) { cvName = new GCryptValue<string>(); } return cvName.value; } set { if (cvName == null) { cvName = new GCryptValue<string>(); } cvName.value = value; } }
         public string strPrefab { get { if (cvPrefab == null) { cvPrefab = new GCryptValue<string>(); } return cvPrefab.value; } set { if (cvPrefab == null) { cvPrefab = new GCryptValue<string>(); } cvPrefab.value = value; } }
         public bool IsFloorMoving { get { if (cvFloorMoving == null) { cvFloorMoving = new GCryptValue<bool>(); } return cvFloorMoving.value; } set { if (cvFloorMoving == null) { cvFloorMoving = new GCryptValue<bool>(); } cvFloorMoving.value = value; } }
         public int nBulletID { get { if (cvBulletID == null) { cvBulletID = new GCryptValue<int>(); } return cvBulletID.value; } set { if (cvBulletID == null) { cvBulletID = new GCryptValue<int>(); } cvBulletID.value = value; } }
@@ -78,7 +76,6 @@ public class LJCSVObstacle : GCSVParser
     {
         S_Data data = new S_Data();
         data.nID = GetItem_Int(hashValue, "id");
-        data.strName = GetItem_Str(hashValue, "name");
         data.strPrefab = GetItem_Str(hashValue, "prefab");
         data.IsFloorMoving = GetItem_Bool(hashValue, "floor_moving");
         data.nBulletID = GetItem_Int(hashValue, "bullet_id");

@@ -12,7 +12,6 @@ public class LJCSVPet : GCSVParser
     public struct S_Data
     {
         private GCryptValue<int> cvID;
-        private GCryptValue<string> cvName;
         private GCryptValue<string> cvPrefab;
 
         /// <summary>
@@ -23,7 +22,6 @@ public class LJCSVPet : GCSVParser
         public LJStatus status { get { if (m_status == null) { m_status = new LJStatus(); } return m_status; } set { m_status = value; } }
 
         public int nID { get { if (cvID == null) { cvID = new GCryptValue<int>(); } return cvID.value; } set { if (cvID == null) { cvID = new GCryptValue<int>(); } cvID.value = value; } }
-        public string strName { get { if (cvName == null) { cvName = new GCryptValue<string>(); } return cvName.value; } set { if (cvName == null) { cvName = new GCryptValue<string>(); } cvName.value = value; } }
         public string strPrefab { get { if (cvPrefab == null) { cvPrefab = new GCryptValue<string>(); } return cvPrefab.value; } set { if (cvPrefab == null) { cvPrefab = new GCryptValue<string>(); } cvPrefab.value = value; } }
     }
 
@@ -31,7 +29,6 @@ public class LJCSVPet : GCSVParser
     /// Keyed by the "id" column and filled once per CSV row by OnCallback.
     /// </summary>
     private Dictionary<int, S_Data> m_hashData;
-    public Dictionary<int, S_Data> hashData { get { return m_hashData; } }
 
     public LJCSVPet()
     {
@@ -50,7 +47,6 @@ public class LJCSVPet : GCSVParser
     {
         S_Data data = new S_Data();
         data.nID = GetItem_Int(hashValue, "id");
-        data.strName = GetItem_Str(hashValue, "name");
         data.strPrefab = GetItem_Str(hashValue, "prefab");
         data.status = LJCSVCharacter.GetStatus(this, hashValue);
 

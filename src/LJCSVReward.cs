@@ -24,14 +24,12 @@ public class LJCSVReward : GCSVParser
     /// </summary>
     public class S_DataItem
     {
-        private GCryptValue<int> cvID;
         private GCryptValue<int> cvRewardID;
         private GCryptValue<int> cvType;
         private GCryptValue<int> cvItemID;
         private GCryptValue<int> cvAmount;
         private GCryptValue<int> cvRate;
 
-        public int nID { get { if (cvID == null) { cvID = new GCryptValue<int>(); } return cvID.value; } set { if (cvID == null) { cvID = new GCryptValue<int>(); } cvID.value = value; } }
         public int nRewardID { get { if (cvRewardID == null) { cvRewardID = new GCryptValue<int>(); } return cvRewardID.value; } set { if (cvRewardID == null) { cvRewardID = new GCryptValue<int>(); } cvRewardID.value = value; } }
         public E_TYPE eType { get { if (cvType == null) { cvType = new GCryptValue<int>(); } return (E_TYPE)cvType.value; } set { if (cvType == null) { cvType = new GCryptValue<int>(); } cvType.value = (int)value; } }
         public int nItemID { get { if (cvItemID == null) { cvItemID = new GCryptValue<int>(); } return cvItemID.value; } set { if (cvItemID == null) { cvItemID = new GCryptValue<int>(); } cvItemID.value = value; } }
@@ -57,7 +55,6 @@ public class LJCSVReward : GCSVParser
     public void OnCallback(Dictionary<string, string> hashValue)
     {
         S_DataItem data = new S_DataItem();
-        data.nID = GetItem_Int(hashValue, "id");
         data.nRewardID = GetItem_Int(hashValue, "reward_id");
         data.eType = (E_TYPE)GetItem_Int(hashValue, "type");
         data.nItemID = GetItem_Int(hashValue, "item_id");

@@ -73,17 +73,5 @@ public class LJCSVShop : GCSVParser
         // Dictionary.Add throws on a duplicate id.
         m_hashData.Add(data.nID, data);
     }
-
-    /// <summary>
-    /// ID로 데이터를 얻는다. An unknown id gives a default row (id 0) rather than null.
-    /// </summary>
-    public S_Data GetData(int nID)
-    {
-        S_Data data;
-        if (m_hashData.TryGetValue(nID, out data))
-            return data;
-
-        return new S_Data();
-    }
 }
 /// @}

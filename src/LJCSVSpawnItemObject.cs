@@ -30,7 +30,6 @@ public class LJCSVSpawnItemObject : GCSVParser
     }
 
     private Dictionary<int, S_Data> m_hashData;
-    public Dictionary<int, S_Data> hashData { get { return m_hashData; } }
 
     public LJCSVSpawnItemObject()
     {

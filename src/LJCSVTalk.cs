@@ -25,7 +25,6 @@ public class LJCSVTalk : GCSVParser
     /// Keyed by the "id" column and filled once per CSV row by OnCallback.
     /// </summary>
     private Dictionary<int, S_Data> m_hashData;
-    public Dictionary<int, S_Data> hashData { get { return m_hashData; } }
 
     public LJCSVTalk()
     {

@@ -24,7 +24,6 @@ public class LJCSVTip : GCSVParser
     /// Keyed by the "id" column and filled once per CSV row by OnCallback.
     /// </summary>
     private Dictionary<int, S_Data> m_hashData;
-    public Dictionary<int, S_Data> hashData { get { return m_hashData; } }
 
     public LJCSVTip()
     {
@@ -65,18 +64,6 @@ public class LJCSVTip : GCSVParser
             if (0 == nIndex--)
                 return pair.Value;
         }
-        return new S_Data();
-    }
-
-    /// <summary>
-    /// ID로 데이터를 얻는다. An unknown id gives a default row (id 0) rather than null.
-    /// </summary>
-    public S_Data GetData(int nID)
-    {
-        S_Data data;
-        if (m_hashData.TryGetValue(nID, out data))
-            return data;
-
         return new S_Data();
     }
 }

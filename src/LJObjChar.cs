@@ -1439,6 +1439,8 @@ public class LJObjChar : LJObject
         LJStageManager.Inst.mapCamera.scrollDelta = Vector3.zero; //x,z 값이 초기화되지않는 문제 저정해줌
 
         LJStageManager.Inst.mapCamera.enabled = true;
+        // Ready's enter puts the character on the start spot, so it runs before the placement below.
+        state = E_STATE.Ready;
         Vector3 vPos = tmCache.localPosition;
         Vector3 vDir = LJMap.Inst.objGroundNow.tmCache.forward * data.fPosZ;
         vPos.x = 0;
@@ -1450,7 +1452,6 @@ public class LJObjChar : LJObject
         tmCache.localPosition = vPos;
         model = E_MODEL.Normal;
         motion = E_MOTION.Ready;
-        state = E_STATE.Ready;
         // All death markers are cleared before the revive jump, because Jump reads m_eJump and
         // Update checks m_DeathFloor.
         m_DeathFloor = 0;

@@ -333,6 +333,8 @@ public class LJStorage : GSingletonMono<LJStorage>
 
 		if(_IsEnableCloud())
 		{
+			// The login scene loads from the local prefs, so they are cleared here too.
+			GCryptPlayerPrefs.DeleteAll();
 			GSingletonMono<VELROBEXCloudServiceManager>.Inst.DeleteKeyCrypt("gold");
 			GSingletonMono<VELROBEXCloudServiceManager>.Inst.DeleteKeyCrypt("exp");
 			GSingletonMono<VELROBEXCloudServiceManager>.Inst.DeleteKeyCrypt("cash");

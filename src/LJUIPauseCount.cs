@@ -7,6 +7,12 @@ public class LJUIPauseCount : GUIBase {
 	
 	int 		m_nCount;
 	
+	public override void Awake()
+	{
+		base.Awake();
+		EventDelegate.Add(m_tweenScale.onFinished, OnFinishedTweenScale);
+	}
+	
 	public override void Show(bool IsShow, E_SHOW_TYPE eType = E_SHOW_TYPE.Hide)
 	{
 		base.Show(IsShow, eType);

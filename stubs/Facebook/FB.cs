@@ -49,6 +49,13 @@ namespace Facebook.Unity
 
 		static int s_nScore = -1;
 
+		/// <summary>Host.Reset: logged out, no score, as in a new process.</summary>
+		public static void Reset()
+		{
+			AccessToken.CurrentAccessToken = null;
+			s_nScore = -1;
+		}
+
 		public static bool IsLoggedIn { get { return null != AccessToken.CurrentAccessToken; } }
 
 		public static void Init(InitDelegate onInitComplete, HideUnityDelegate onHideUnity)

@@ -7,11 +7,7 @@ public class BetterList<T>
 
 	public int size { get { return m_list.Count; } }
 
-	public T this[int i]
-	{
-		get { return m_list[i]; }
-		set { m_list[i] = value; }
-	}
+	public T this[int i] { get { return m_list[i]; } }
 
 	public void Add(T item)
 	{

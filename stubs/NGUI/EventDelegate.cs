@@ -6,11 +6,6 @@ public class EventDelegate
 	public delegate void Callback();
 
 	Callback m_callback;
-	public bool oneShot = false;
-
-	public EventDelegate()
-	{
-	}
 
 	public EventDelegate(Callback call)
 	{
@@ -38,22 +33,11 @@ public class EventDelegate
 				continue;
 			}
 			del.Execute();
-			// A callback may have changed the list.
-			if (i < list.Count && list[i] == del && del.oneShot)
-			{
-				list.RemoveAt(i);
-				continue;
-			}
 			++i;
 		}
 	}
 
 	public static EventDelegate Add(List<EventDelegate> list, Callback callback)
-	{
-		return Add(list, callback, false);
-	}
-
-	public static EventDelegate Add(List<EventDelegate> list, Callback callback, bool oneShot)
 	{
 		for (int i = 0; i < list.Count; ++i)
 		{
@@ -61,27 +45,7 @@ public class EventDelegate
 				return list[i];
 		}
 		EventDelegate del = new EventDelegate(callback);
-		del.oneShot = oneShot;
 		list.Add(del);
 		return del;
-	}
-
-	public static EventDelegate Set(List<EventDelegate> list, Callback callback)
-	{
-		list.Clear();
-		return Add(list, callback);
-	}
-
-	public static bool Remove(List<EventDelegate> list, Callback callback)
-	{
-		for (int i = 0; i < list.Count; ++i)
-		{
-			if (null != list[i] && list[i].m_callback == callback)
-			{
-				list.RemoveAt(i);
-				return true;
-			}
-		}
-		return false;
 	}
 }

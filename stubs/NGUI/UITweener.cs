@@ -7,15 +7,12 @@ namespace AnimationOrTween
 	public enum Direction
 	{
 		Reverse = -1,
-		Toggle = 0,
 		Forward = 1,
 	}
 }
 
 public abstract class UITweener : MonoBehaviour
 {
-	public static UITweener current;
-
 	public float delay = 0f;
 	public float duration = 1f;
 	public List<EventDelegate> onFinished = new List<EventDelegate>();
@@ -58,9 +55,7 @@ public abstract class UITweener : MonoBehaviour
 		if (IsEnd)
 		{
 			enabled = false;
-			current = this;
 			EventDelegate.Execute(onFinished);
-			current = null;
 		}
 	}
 

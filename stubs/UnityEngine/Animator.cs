@@ -4,10 +4,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public class AnimationClip : Object
-	{
-		public float length = 1f;
-	}
+	public class AnimationClip : Object {}
 
 	public struct AnimatorClipInfo
 	{
@@ -33,7 +30,6 @@ namespace UnityEngine
 		float								m_time;
 		Dictionary<string, object>			m_params	= new Dictionary<string, object>();
 
-		public float speed = 1f;
 		public int layerCount { get { return 1; } }
 
 		// A stable hash (FNV-1a); the empty name gives 0.
@@ -57,9 +53,8 @@ namespace UnityEngine
 		public void SetInteger( string name, int value ) { m_params[ name ] = value; }
 		public void SetFloat( string name, float value ) { m_params[ name ] = value; }
 		public void SetBool( string name, bool value ) { m_params[ name ] = value; }
-		public int GetInteger( string name ) { object v; return m_params.TryGetValue( name, out v ) && v is int ? (int)v : 0; }
-		public float GetFloat( string name ) { object v; return m_params.TryGetValue( name, out v ) && v is float ? (float)v : 0f; }
-		public bool GetBool( string name ) { object v; return m_params.TryGetValue( name, out v ) && v is bool ? (bool)v : false; }
+
+
 
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo( int layerIndex )
 		{
@@ -95,7 +90,7 @@ namespace UnityEngine
 			{
 				Animator a = c as Animator;
 				if( (object)a != null && a.m_enabled && false == a.m_destroyed && a.m_gameObject.m_live )
-					a.m_time += Time.deltaTime * a.speed;
+					a.m_time += Time.deltaTime;
 			}
 		}
 	}

@@ -4,17 +4,9 @@ using System.IO;
 
 namespace UnityEngine
 {
-	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11, LinuxPlayer = 13 }
+	public enum RuntimePlatform { IPhonePlayer = 8, Android = 11 }
 
-	public enum SystemLanguage
-	{
-		Afrikaans, Arabic, Basque, Belarusian, Bulgarian, Catalan, Chinese, Czech, Danish, Dutch, English, Estonian,
-		Faroese, Finnish, French, German, Greek, Hebrew, Hungarian, Icelandic, Indonesian, Italian, Japanese, Korean,
-		Latvian, Lithuanian, Norwegian, Polish, Portuguese, Romanian, Russian, SerboCroatian, Slovak, Slovenian,
-		Spanish, Swedish, Thai, Turkish, Ukrainian, Vietnamese, ChineseSimplified, ChineseTraditional, Unknown,
-	}
-
-	public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
+	public enum SystemLanguage { English = 10, Japanese = 22, Korean = 23 }
 
 	public static class Application
 	{
@@ -22,7 +14,7 @@ namespace UnityEngine
 		public static SystemLanguage systemLanguage		{ get { return SystemLanguage.English; } }
 		public static bool isPlaying					{ get { return true; } }
 		public static int targetFrameRate				= -1;
-		public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
+
 
 		// GAME_DATA_DIR, else save/ under the working directory; read each time.
 		public static string persistentDataPath
@@ -41,18 +33,17 @@ namespace UnityEngine
 	public static class SleepTimeout
 	{
 		public const int NeverSleep		= -1;
-		public const int SystemSetting	= -2;
 	}
 
 	public static class Screen
 	{
 		public static int width			{ get { return 720; } }
 		public static int height		{ get { return 1280; } }
-		public static int sleepTimeout	= SleepTimeout.SystemSetting;
+		public static int sleepTimeout	= -2;	// the system setting
 		public static bool fullScreen	= true;
 	}
 
-	public enum BlendWeights { OneBone = 1, TwoBones = 2, FourBones = 4 }
+	public enum BlendWeights { FourBones = 4 }
 
 	public static class QualitySettings
 	{

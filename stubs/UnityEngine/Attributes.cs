@@ -1,14 +1,8 @@
-// Stand-in for Unity's script attributes (SerializeField, HideInInspector, AddComponentMenu, ExecuteInEditMode).
+// Stand-in for Unity's script attributes (AddComponentMenu, ExecuteInEditMode).
 using System;
 
 namespace UnityEngine
 {
-	[AttributeUsage( AttributeTargets.Field )]
-	public sealed class SerializeField : Attribute {}
-
-	[AttributeUsage( AttributeTargets.Field )]
-	public sealed class HideInInspector : Attribute {}
-
 	[AttributeUsage( AttributeTargets.Class )]
 	public sealed class AddComponentMenu : Attribute
 	{
@@ -17,17 +11,4 @@ namespace UnityEngine
 
 	[AttributeUsage( AttributeTargets.Class )]
 	public sealed class ExecuteInEditMode : Attribute {}
-
-	// AddComponent adds the named components first when the object lacks them.
-	[AttributeUsage( AttributeTargets.Class, AllowMultiple = true, Inherited = true )]
-	public sealed class RequireComponent : Attribute
-	{
-		public Type m_Type0;
-		public Type m_Type1;
-		public Type m_Type2;
-
-		public RequireComponent( Type requiredComponent ) { m_Type0 = requiredComponent; }
-		public RequireComponent( Type requiredComponent, Type requiredComponent2 ) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; }
-		public RequireComponent( Type requiredComponent, Type requiredComponent2, Type requiredComponent3 ) { m_Type0 = requiredComponent; m_Type1 = requiredComponent2; m_Type2 = requiredComponent3; }
-	}
 }

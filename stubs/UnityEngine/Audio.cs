@@ -14,15 +14,12 @@ namespace UnityEngine
 		public AudioClip clip;
 		public float volume	= 1f;
 		public bool loop;
-		public bool mute;
 
 		public bool isPlaying { get { return m_playing && null != clip && ( loop || Time.time - m_start < clip.length ); } }
 		public void Play() { m_playing = true; m_start = Time.time; }
 		public void Stop() { m_playing = false; }
 		public void Pause() { m_playing = false; }
 		public void UnPause() { m_playing = true; }
-		public void PlayOneShot( AudioClip c ) {}
-		public void PlayOneShot( AudioClip c, float volumeScale ) {}
 	}
 
 	// A Play lasts one second of game time (plus any Simulate time) unless it loops.
@@ -42,9 +39,5 @@ namespace UnityEngine
 				Play();
 			m_simulated += t;
 		}
-		public void Play( bool withChildren ) { Play(); }
-		public void Stop() { m_playing = false; }
-		public void Stop( bool withChildren ) { Stop(); }
-		public void Clear() {}
 	}
 }

@@ -19,10 +19,8 @@ namespace UnityEngine
 		public T GetComponentInChildren<T>() { return m_gameObject.GetComponentInChildren<T>(); }
 		public T[] GetComponentsInChildren<T>() { return m_gameObject.GetComponentsInChildren<T>( false ); }
 		public T[] GetComponentsInChildren<T>( bool includeInactive ) { return m_gameObject.GetComponentsInChildren<T>( includeInactive ); }
-		public T GetComponentInParent<T>() { return m_gameObject.GetComponentInParent<T>(); }
 
-		public void SendMessage( string methodName ) { m_gameObject.SendMessage( methodName, null ); }
-		public void SendMessage( string methodName, object value ) { m_gameObject.SendMessage( methodName, value ); }
+		public void SendMessage( string methodName ) { m_gameObject.SendMessage( methodName ); }
 
 		// Engine components' own reaction to becoming enabled and live, or not.
 		internal virtual void OnLiveChanged( bool live ) {}
@@ -47,8 +45,6 @@ namespace UnityEngine
 				}
 			}
 		}
-
-		public bool isActiveAndEnabled { get { return m_enabled && m_gameObject.activeInHierarchy; } }
 	}
 
 	public class MonoBehaviour : Behaviour
@@ -57,15 +53,11 @@ namespace UnityEngine
 
 		public Coroutine StartCoroutine( IEnumerator routine ) { return Coroutines.Start( this, routine ); }
 		public void StopCoroutine( Coroutine routine ) { Coroutines.Stop( routine ); }
-		public void StopCoroutine( IEnumerator routine ) { Coroutines.Stop( this, routine ); }
 		public void StopAllCoroutines() { Coroutines.StopAll( this ); }
 
 		public void Invoke( string methodName, float time ) { Invokes.Add( this, methodName, time, -1f ); }
 		public void InvokeRepeating( string methodName, float time, float repeatRate ) { Invokes.Add( this, methodName, time, repeatRate ); }
 		public void CancelInvoke() { Invokes.Cancel( this, null ); }
 		public void CancelInvoke( string methodName ) { Invokes.Cancel( this, methodName ); }
-		public bool IsInvoking( string methodName ) { return Invokes.IsInvoking( this, methodName ); }
-
-		public static void print( object message ) { Debug.Log( message ); }
 	}
 }

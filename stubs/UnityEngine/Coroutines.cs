@@ -19,7 +19,7 @@ namespace UnityEngine
 
 	public sealed class Coroutine : YieldInstruction
 	{
-		internal enum E_WAIT { Frame, Seconds, EndOfFrame, Routine, Operation }
+		internal enum E_WAIT { Frame, Seconds, EndOfFrame, Routine }
 
 		internal MonoBehaviour	m_owner;
 		internal IEnumerator	m_routine;
@@ -29,7 +29,6 @@ namespace UnityEngine
 		internal int			m_frame;
 		internal float			m_until;
 		internal Coroutine		m_waitFor;
-		internal AsyncOperation	m_operation;
 		internal Coroutine		m_nested;		// started by yielding an IEnumerator: part of this routine
 	}
 
@@ -79,7 +78,6 @@ namespace UnityEngine
 			object y = co.m_routine.Current;
 			co.m_frame = Time.frameCount;
 			co.m_waitFor = null;
-			co.m_operation = null;
 			if( y is WaitForSeconds )
 			{
 				co.m_wait = Coroutine.E_WAIT.Seconds;
@@ -94,11 +92,6 @@ namespace UnityEngine
 				Coroutine child = Start( co.m_owner, (IEnumerator)y );
 				co.m_nested = child;
 				WaitOn( co, child );
-			}
-			else if( y is AsyncOperation )
-			{
-				co.m_wait = Coroutine.E_WAIT.Operation;
-				co.m_operation = (AsyncOperation)y;
 			}
 			else
 				co.m_wait = Coroutine.E_WAIT.Frame;
@@ -132,12 +125,6 @@ namespace UnityEngine
 			Stop( co.m_nested );
 		}
 
-		internal static void Stop( MonoBehaviour mb, IEnumerator routine )
-		{
-			foreach( Coroutine co in s_list.ToArray() )
-				if( co.m_owner == (object)mb && co.m_routine == routine )
-					Stop( co );
-		}
 
 		internal static void StopAll( MonoBehaviour mb )
 		{
@@ -161,7 +148,6 @@ namespace UnityEngine
 				case Coroutine.E_WAIT.Frame:		go = Time.frameCount > co.m_frame; break;
 				case Coroutine.E_WAIT.Seconds:		go = Time.frameCount > co.m_frame && Time.time >= co.m_until; break;
 				case Coroutine.E_WAIT.Routine:		go = co.m_waitFor.m_done; break;
-				case Coroutine.E_WAIT.Operation:	go = co.m_operation.isDone; break;
 				}
 				if( go )
 					Step( co );
@@ -211,13 +197,6 @@ namespace UnityEngine
 					e.dead = true;
 		}
 
-		internal static bool IsInvoking( MonoBehaviour mb, string name )
-		{
-			foreach( Entry e in s_list )
-				if( false == e.dead && (object)e.mb == mb && e.name == name )
-					return true;
-			return false;
-		}
 
 		// Called after Update, in scaled time; never in the frame the Invoke was made.
 		internal static void Run()

@@ -17,7 +17,6 @@ namespace UnityEngine
 		public int		layer;
 		public string	tag		= "Untagged";
 
-		public GameObject() : this( "New Game Object" ) {}
 		public GameObject( string name )
 		{
 			this.name = name;
@@ -56,7 +55,6 @@ namespace UnityEngine
 		public T AddComponent<T>() where T : Component { return (T)AddComponent( typeof( T ) ); }
 		public Component AddComponent( Type type )
 		{
-			AddRequired( type );
 			Component c = World.CreateComponent( this, type );
 			Prefab.Fill( c, null );
 			if( m_live )
@@ -64,13 +62,6 @@ namespace UnityEngine
 			return c;
 		}
 
-		internal void AddRequired( Type type )
-		{
-			foreach( RequireComponent r in type.GetCustomAttributes( typeof( RequireComponent ), true ) )
-				foreach( Type t in new Type[] { r.m_Type0, r.m_Type1, r.m_Type2 } )
-					if( null != t && (object)GetComponent( t ) == null )
-						AddComponent( t );
-		}
 
 		public T GetComponent<T>()
 		{
@@ -118,19 +109,7 @@ namespace UnityEngine
 				Collect( child.m_gameObject, includeInactive, list );
 		}
 
-		public T GetComponentInParent<T>()
-		{
-			for( Transform t = m_transform; (object)t != null; t = t.m_parent )
-			{
-				T c = t.m_gameObject.GetComponent<T>();
-				if( null != (object)c )
-					return c;
-			}
-			return default( T );
-		}
-
-		public void SendMessage( string methodName ) { SendMessage( methodName, null ); }
-		public void SendMessage( string methodName, object value )
+		public void SendMessage( string methodName )
 		{
 			if( false == isLive )
 				return;
@@ -144,7 +123,7 @@ namespace UnityEngine
 				if( null == m )
 					continue;
 				found = true;
-				Messages.Call( mb, m, value );
+				Messages.Call( mb, m, null );
 			}
 			if( false == found )
 				Debug.LogError( "SendMessage " + methodName + " has no receiver!" );

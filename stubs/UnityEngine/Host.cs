@@ -14,7 +14,6 @@ namespace UnityEngine
 		internal static string				s_sceneName		= string.Empty;
 		internal static int					s_sceneIndex	= -1;
 		internal static string				s_pendingScene;
-		internal static AsyncOperation		s_pendingOperation;
 
 		// Load right now: the old scene's roots go (not DontDestroyOnLoad ones), the new one is built, OnLevelWasLoaded is sent.
 		public static void LoadScene( string name )
@@ -78,7 +77,6 @@ namespace UnityEngine
 
 			Invokes.Run();
 			Coroutines.Run();
-			World.DueDestroys();
 			Animator.Advance();
 
 			n = World.s_components.Count;
@@ -91,15 +89,11 @@ namespace UnityEngine
 
 			Coroutines.RunEndOfFrame();
 			World.FlushDestroys();
-			if( null != s_pendingScene && ( null == s_pendingOperation || s_pendingOperation.allowSceneActivation ) )
+			if( null != s_pendingScene )
 			{
 				string name = s_pendingScene;
-				AsyncOperation op = s_pendingOperation;
 				s_pendingScene = null;
-				s_pendingOperation = null;
 				LoadScene( name );
-				if( null != op )
-					op.m_done = true;
 			}
 			World.Compact();
 			Input.EndFrame();
@@ -134,11 +128,13 @@ namespace UnityEngine
 			PlayerPrefs.Forget();
 			Random.s_random = new System.Random( 12345 );
 			s_pendingScene = null;
-			s_pendingOperation = null;
 			s_sceneName = string.Empty;
 			s_sceneIndex = -1;
 			s_exceptions.Clear();
 			quitRequested = false;
+			// The SDK stand-ins in memory start over too (signed out, nothing stored or paid).
+			NPBinding.Reset();
+			Facebook.Unity.FB.Reset();
 		}
 
 		// Every live behaviour, in creation order.

@@ -1,4 +1,4 @@
-// Stand-in for Unity's math value types (Vector2/3/4, Quaternion, Color, Color32, Rect, Bounds, Mathf, Random).
+// Stand-in for Unity's math value types (Vector2/3, Quaternion, Color, Bounds, Mathf, Random).
 using System;
 
 namespace UnityEngine
@@ -11,11 +11,7 @@ namespace UnityEngine
 		public Vector2( float x, float y ) { this.x = x; this.y = y; }
 
 		public static Vector2 zero	{ get { return new Vector2( 0f, 0f ); } }
-		public static Vector2 one	{ get { return new Vector2( 1f, 1f ); } }
 		public static Vector2 up	{ get { return new Vector2( 0f, 1f ); } }
-		public static Vector2 down	{ get { return new Vector2( 0f, -1f ); } }
-		public static Vector2 right	{ get { return new Vector2( 1f, 0f ); } }
-		public static Vector2 left	{ get { return new Vector2( -1f, 0f ); } }
 
 		public float magnitude		{ get { return (float)Math.Sqrt( x * x + y * y ); } }
 		public float sqrMagnitude	{ get { return x * x + y * y; } }
@@ -43,16 +39,13 @@ namespace UnityEngine
 		public float z;
 
 		public Vector3( float x, float y, float z ) { this.x = x; this.y = y; this.z = z; }
-		public Vector3( float x, float y ) { this.x = x; this.y = y; this.z = 0f; }
 
 		public static Vector3 zero		{ get { return new Vector3( 0f, 0f, 0f ); } }
 		public static Vector3 one		{ get { return new Vector3( 1f, 1f, 1f ); } }
 		public static Vector3 up		{ get { return new Vector3( 0f, 1f, 0f ); } }
 		public static Vector3 down		{ get { return new Vector3( 0f, -1f, 0f ); } }
 		public static Vector3 right		{ get { return new Vector3( 1f, 0f, 0f ); } }
-		public static Vector3 left		{ get { return new Vector3( -1f, 0f, 0f ); } }
 		public static Vector3 forward	{ get { return new Vector3( 0f, 0f, 1f ); } }
-		public static Vector3 back		{ get { return new Vector3( 0f, 0f, -1f ); } }
 
 		public float magnitude		{ get { return (float)Math.Sqrt( x * x + y * y + z * z ); } }
 		public float sqrMagnitude	{ get { return x * x + y * y + z * z; } }
@@ -71,7 +64,6 @@ namespace UnityEngine
 			return new Vector3( a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x );
 		}
 		public static Vector3 Scale( Vector3 a, Vector3 b ) { return new Vector3( a.x * b.x, a.y * b.y, a.z * b.z ); }
-		public static float Distance( Vector3 a, Vector3 b ) { return ( a - b ).magnitude; }
 
 		public static Vector3 Lerp( Vector3 a, Vector3 b, float t )
 		{
@@ -125,19 +117,6 @@ namespace UnityEngine
 		public override string ToString() { return string.Format( "({0:F1}, {1:F1}, {2:F1})", x, y, z ); }
 	}
 
-	public struct Vector4
-	{
-		public float x;
-		public float y;
-		public float z;
-		public float w;
-
-		public Vector4( float x, float y, float z, float w ) { this.x = x; this.y = y; this.z = z; this.w = w; }
-
-		public static Vector4 zero { get { return new Vector4( 0f, 0f, 0f, 0f ); } }
-
-		public override string ToString() { return string.Format( "({0:F1}, {1:F1}, {2:F1}, {3:F1})", x, y, z, w ); }
-	}
 
 	public struct Quaternion
 	{
@@ -193,7 +172,6 @@ namespace UnityEngine
 				}
 				return new Vector3( Wrap( ex * Mathf.Rad2Deg ), Wrap( ey * Mathf.Rad2Deg ), Wrap( ez * Mathf.Rad2Deg ) );
 			}
-			set { this = Euler( value ); }
 		}
 
 		static float Wrap( float a )
@@ -202,6 +180,7 @@ namespace UnityEngine
 			if( a < 0f ) a += 360f;
 			return a;
 		}
+
 
 		public static Quaternion LookRotation( Vector3 forward, Vector3 upwards )
 		{
@@ -214,7 +193,7 @@ namespace UnityEngine
 			Vector3 vy = Vector3.Cross( vz, vx );
 			return FromBasis( vx, vy, vz );
 		}
-		public static Quaternion LookRotation( Vector3 forward ) { return LookRotation( forward, Vector3.up ); }
+
 
 		// Columns of the rotation matrix are the basis vectors.
 		static Quaternion FromBasis( Vector3 c0, Vector3 c1, Vector3 c2 )
@@ -285,37 +264,19 @@ namespace UnityEngine
 
 		public static Color red		{ get { return new Color( 1f, 0f, 0f, 1f ); } }
 		public static Color green	{ get { return new Color( 0f, 1f, 0f, 1f ); } }
-		public static Color blue	{ get { return new Color( 0f, 0f, 1f, 1f ); } }
 		public static Color white	{ get { return new Color( 1f, 1f, 1f, 1f ); } }
-		public static Color black	{ get { return new Color( 0f, 0f, 0f, 1f ); } }
-		public static Color clear	{ get { return new Color( 0f, 0f, 0f, 0f ); } }
 
 		public static Color operator *( Color a, Color b ) { return new Color( a.r * b.r, a.g * b.g, a.b * b.b, a.a * b.a ); }
 		public static Color operator *( Color a, float d ) { return new Color( a.r * d, a.g * d, a.b * d, a.a * d ); }
 		public static bool operator ==( Color a, Color b ) { return a.r == b.r && a.g == b.g && a.b == b.b && a.a == b.a; }
 		public static bool operator !=( Color a, Color b ) { return !( a == b ); }
-		public static implicit operator Color( Color32 c ) { return new Color( c.r / 255f, c.g / 255f, c.b / 255f, c.a / 255f ); }
+
 
 		public override bool Equals( object o ) { return o is Color && this == (Color)o; }
 		public override int GetHashCode() { return r.GetHashCode() ^ ( g.GetHashCode() << 2 ) ^ ( b.GetHashCode() >> 2 ) ^ ( a.GetHashCode() >> 1 ); }
 		public override string ToString() { return string.Format( "RGBA({0:F3}, {1:F3}, {2:F3}, {3:F3})", r, g, b, a ); }
 	}
 
-	public struct Color32
-	{
-		public byte r;
-		public byte g;
-		public byte b;
-		public byte a;
-
-		public Color32( byte r, byte g, byte b, byte a ) { this.r = r; this.g = g; this.b = b; this.a = a; }
-
-		public static implicit operator Color32( Color c )
-		{
-			return new Color32( (byte)Math.Round( Mathf.Clamp01( c.r ) * 255f ), (byte)Math.Round( Mathf.Clamp01( c.g ) * 255f ),
-				(byte)Math.Round( Mathf.Clamp01( c.b ) * 255f ), (byte)Math.Round( Mathf.Clamp01( c.a ) * 255f ) );
-		}
-	}
 
 	public struct Bounds
 	{
@@ -324,32 +285,15 @@ namespace UnityEngine
 
 		public Bounds( Vector3 center, Vector3 size ) { m_center = center; m_extents = size * 0.5f; }
 
-		public Vector3 center	{ get { return m_center; } set { m_center = value; } }
-		public Vector3 size		{ get { return m_extents * 2f; } set { m_extents = value * 0.5f; } }
-		public Vector3 extents	{ get { return m_extents; } set { m_extents = value; } }
+		public Vector3 center	{ get { return m_center; } }
+		public Vector3 size		{ get { return m_extents * 2f; } }
+		public Vector3 extents	{ get { return m_extents; } }
 		public Vector3 min		{ get { return m_center - m_extents; } }
 		public Vector3 max		{ get { return m_center + m_extents; } }
-
-		public bool Intersects( Bounds o )
-		{
-			Vector3 a0 = min, a1 = max, b0 = o.min, b1 = o.max;
-			return a0.x <= b1.x && a1.x >= b0.x && a0.y <= b1.y && a1.y >= b0.y && a0.z <= b1.z && a1.z >= b0.z;
-		}
-	}
-
-	public struct Rect
-	{
-		public float x;
-		public float y;
-		public float width;
-		public float height;
-
-		public Rect( float x, float y, float width, float height ) { this.x = x; this.y = y; this.width = width; this.height = height; }
 	}
 
 	public static class Mathf
 	{
-		public const float PI			= (float)Math.PI;
 		public const float Deg2Rad		= (float)( Math.PI / 180.0 );
 		public const float Rad2Deg		= (float)( 180.0 / Math.PI );
 		public const float Infinity		= float.PositiveInfinity;
@@ -366,11 +310,8 @@ namespace UnityEngine
 		public static float Clamp01( float v ) { return v < 0f ? 0f : ( v > 1f ? 1f : v ); }
 		public static float Lerp( float a, float b, float t ) { return a + ( b - a ) * Clamp01( t ); }
 		public static float Sin( float f ) { return (float)Math.Sin( f ); }
-		public static float Cos( float f ) { return (float)Math.Cos( f ); }
-		public static float Sqrt( float f ) { return (float)Math.Sqrt( f ); }
 		public static int FloorToInt( float f ) { return (int)Math.Floor( f ); }
 		public static int CeilToInt( float f ) { return (int)Math.Ceiling( f ); }
-		public static int RoundToInt( float f ) { return (int)Math.Round( f, MidpointRounding.ToEven ); }
 
 		public static bool Approximately( float a, float b )
 		{

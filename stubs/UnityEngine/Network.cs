@@ -5,13 +5,11 @@ namespace UnityEngine
 {
 	public class WWW : IDisposable
 	{
-		public WWW( string url ) { this.url = url; }
+		public WWW( string url ) {}
 
-		public string		url;
 		public bool			isDone	{ get { return true; } }
 		public string		error	{ get { return "Could not resolve host: no network"; } }
 		public Texture2D	texture	{ get { return null; } }
-		public string		text	{ get { return string.Empty; } }
 		public void Dispose() {}
 	}
 

@@ -15,7 +15,7 @@ namespace UnityEngine
 
 		public virtual string name { get { return m_name; } set { m_name = value; } }
 
-		public int GetInstanceID() { return m_id; }
+		internal int GetInstanceID() { return m_id; }
 
 		internal static bool IsNull( Object o ) { return (object)o == null || o.m_destroyed; }
 
@@ -33,8 +33,7 @@ namespace UnityEngine
 		public override string ToString() { return IsNull( this ) ? "null" : name + " (" + GetType().FullName + ")"; }
 
 		public static void Destroy( Object obj ) { World.MarkDestroy( obj ); }
-		public static void Destroy( Object obj, float t ) { World.MarkDestroy( obj, t ); }
-		public static void DestroyImmediate( Object obj ) { World.DestroyNow( obj, true ); }
+
 
 		public static void DontDestroyOnLoad( Object target )
 		{
@@ -53,7 +52,12 @@ namespace UnityEngine
 		}
 		public static T Instantiate<T>( T original ) where T : Object { return (T)Instantiate( (Object)original ); }
 
-		public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType( typeof( T ) ); }
+		public static T FindObjectOfType<T>() where T : Object
+		{
+			foreach( Object o in World.FindAll( typeof( T ) ) )
+				return (T)o;
+			return null;
+		}
 		public static T[] FindObjectsOfType<T>() where T : Object
 		{
 			List<T> list = new List<T>();
@@ -61,12 +65,5 @@ namespace UnityEngine
 				list.Add( (T)o );
 			return list.ToArray();
 		}
-		public static Object FindObjectOfType( Type type )
-		{
-			foreach( Object o in World.FindAll( type ) )
-				return o;
-			return null;
-		}
-		public static Object[] FindObjectsOfType( Type type ) { return new List<Object>( World.FindAll( type ) ).ToArray(); }
 	}
 }

@@ -43,7 +43,6 @@ namespace UnityEngine
 		internal Collider m_collider;
 
 		public Vector3		point;
-		public Vector3		normal;
 		public float		distance;
 		public Collider		collider	{ get { return m_collider; } }
 		public Transform	transform	{ get { return null == m_collider ? null : m_collider.transform; } }
@@ -80,25 +79,22 @@ namespace UnityEngine
 				if( false == col.isLive || 0 == ( layerMask & ( 1 << col.m_gameObject.layer ) ) )
 					continue;
 				float dist;
-				Vector3 normal;
-				if( Slab( col.WorldBounds(), origin, dir, out dist, out normal ) && dist <= best )
+				if( Slab( col.WorldBounds(), origin, dir, out dist ) && dist <= best )
 				{
 					best = dist;
 					hit = true;
 					hitInfo.m_collider = col;
 					hitInfo.distance = dist;
 					hitInfo.point = origin + dir * dist;
-					hitInfo.normal = normal;
 				}
 			}
 			return hit;
 		}
 
 		// Entry distance of a ray into a box; a ray starting inside hits nothing, as in Unity.
-		static bool Slab( Bounds b, Vector3 o, Vector3 d, out float dist, out Vector3 normal )
+		static bool Slab( Bounds b, Vector3 o, Vector3 d, out float dist )
 		{
 			dist = 0f;
-			normal = Vector3.zero;
 			Vector3 min = b.min, max = b.max;
 			float tmin = float.NegativeInfinity, tmax = float.PositiveInfinity;
 			int axis = -1;
@@ -124,8 +120,6 @@ namespace UnityEngine
 			if( tmin < 0f || axis < 0 )
 				return false;
 			dist = tmin;
-			float sign = ( 0 == axis ? d.x : ( 1 == axis ? d.y : d.z ) ) > 0f ? -1f : 1f;
-			normal = new Vector3( 0 == axis ? sign : 0f, 1 == axis ? sign : 0f, 2 == axis ? sign : 0f );
 			return true;
 		}
 

@@ -84,12 +84,10 @@ namespace UnityEngine
 
 		static bool IsEngine( Type t ) { return t.Assembly == typeof( Object ).Assembly; }
 
-		// What Unity serializes on a game script: public or [SerializeField], not [NonSerialized], not readonly.
+		// What Unity serializes on a game script: public, not [NonSerialized], not readonly.
 		static bool IsSerialized( FieldInfo f )
 		{
-			if( f.IsDefined( typeof( NonSerializedAttribute ), false ) || f.IsInitOnly || f.IsLiteral )
-				return false;
-			return f.IsPublic || f.IsDefined( typeof( SerializeField ), true );
+			return f.IsPublic && false == f.IsDefined( typeof( NonSerializedAttribute ), false ) && false == f.IsInitOnly && false == f.IsLiteral;
 		}
 
 		// Game scripts copy their serialized fields; engine and NGUI stand-ins copy all their fields.
@@ -193,7 +191,7 @@ namespace UnityEngine
 					if( IsEngine( t ) )
 						continue;
 					foreach( FieldInfo f in t.GetFields( k_fields ) )
-						if( IsSerialized( f ) && false == f.IsDefined( typeof( HideInInspector ), true ) )
+						if( IsSerialized( f ) )
 							FillField( c, f, specs );
 				}
 			}
@@ -411,10 +409,7 @@ namespace UnityEngine
 			}
 			Component c = typeof( Transform ) == t ? go.m_transform : go.GetComponent( t );
 			if( (object)c == null || t != c.GetType() )
-			{
-				go.AddRequired( t );
 				c = World.CreateComponent( go, t );
-			}
 			if( null == args )
 				return;
 			foreach( string pair in SplitTop( args ) )

@@ -3,11 +3,7 @@ using System;
 
 namespace UnityEngine
 {
-	public class Texture : Object
-	{
-		public int width;
-		public int height;
-	}
+	public class Texture : Object {}
 
 	public class Texture2D : Texture {}
 
@@ -19,21 +15,12 @@ namespace UnityEngine
 		public int sortingOrder;
 	}
 
-	public class MeshRenderer : Renderer {}
-	public class SkinnedMeshRenderer : Renderer {}
-
-	// A perspective or orthographic camera looking along its +z, on a 720x1280 screen.
+	// A perspective camera (60 degrees high) looking along its +z, on a 720x1280 screen.
 	public class Camera : Behaviour
 	{
-		public float fieldOfView		= 60f;
-		public bool orthographic;
-		public float orthographicSize	= 5f;
-		public float nearClipPlane		= 0.3f;
-		public float farClipPlane		= 1000f;
+		const float k_fieldOfView = 60f;
 
-		public float aspect		{ get { return (float)Screen.width / Screen.height; } }
-		public int pixelWidth	{ get { return Screen.width; } }
-		public int pixelHeight	{ get { return Screen.height; } }
+		float aspect	{ get { return (float)Screen.width / Screen.height; } }
 
 		static Camera s_main;
 
@@ -59,36 +46,20 @@ namespace UnityEngine
 			return cam.m_enabled && false == cam.m_destroyed && cam.m_gameObject.m_live && "MainCamera" == cam.m_gameObject.tag;
 		}
 
-		public Vector3 WorldToViewportPoint( Vector3 position )
+		Vector3 WorldToViewportPoint( Vector3 position )
 		{
 			Vector3 c = Quaternion.Inverse( transform.rotation ) * ( position - transform.position );
-			float vx, vy;
-			if( orthographic )
-			{
-				vx = c.x / ( orthographicSize * aspect );
-				vy = c.y / orthographicSize;
-			}
-			else
-			{
-				float t = (float)Math.Tan( fieldOfView * 0.5f * Mathf.Deg2Rad );
-				float z = Math.Abs( c.z ) < 1E-6f ? 1E-6f : c.z;
-				vx = c.x / ( z * t * aspect );
-				vy = c.y / ( z * t );
-			}
+			float t = (float)Math.Tan( k_fieldOfView * 0.5f * Mathf.Deg2Rad );
+			float z = Math.Abs( c.z ) < 1E-6f ? 1E-6f : c.z;
+			float vx = c.x / ( z * t * aspect ), vy = c.y / ( z * t );
 			return new Vector3( ( vx + 1f ) * 0.5f, ( vy + 1f ) * 0.5f, c.z );
 		}
 
-		public Vector3 ViewportToWorldPoint( Vector3 position )
+		Vector3 ViewportToWorldPoint( Vector3 position )
 		{
 			float vx = position.x * 2f - 1f, vy = position.y * 2f - 1f, z = position.z;
-			Vector3 c;
-			if( orthographic )
-				c = new Vector3( vx * orthographicSize * aspect, vy * orthographicSize, z );
-			else
-			{
-				float t = (float)Math.Tan( fieldOfView * 0.5f * Mathf.Deg2Rad );
-				c = new Vector3( vx * z * t * aspect, vy * z * t, z );
-			}
+			float t = (float)Math.Tan( k_fieldOfView * 0.5f * Mathf.Deg2Rad );
+			Vector3 c = new Vector3( vx * z * t * aspect, vy * z * t, z );
 			return transform.position + transform.rotation * c;
 		}
 

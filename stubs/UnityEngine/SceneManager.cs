@@ -1,14 +1,7 @@
 // Stand-in for Unity's SceneManager: scene loads happen at the end of the frame, through the Host.
 namespace UnityEngine
 {
-	public class AsyncOperation : YieldInstruction
-	{
-		internal bool m_done;
-
-		public bool isDone		{ get { return m_done; } }
-		public float progress	{ get { return m_done ? 1f : 0.9f; } }
-		public bool allowSceneActivation = true;
-	}
+	public class AsyncOperation : YieldInstruction {}
 }
 
 namespace UnityEngine.SceneManagement
@@ -21,18 +14,12 @@ namespace UnityEngine.SceneManagement
 
 	public static class SceneManager
 	{
-		public static void LoadScene( string sceneName )
-		{
-			Host.s_pendingScene = sceneName;
-			Host.s_pendingOperation = null;
-		}
+		public static void LoadScene( string sceneName ) { Host.s_pendingScene = sceneName; }
 
 		public static AsyncOperation LoadSceneAsync( string sceneName )
 		{
-			AsyncOperation op = new AsyncOperation();
 			Host.s_pendingScene = sceneName;
-			Host.s_pendingOperation = op;
-			return op;
+			return new AsyncOperation();
 		}
 
 		public static Scene GetActiveScene()

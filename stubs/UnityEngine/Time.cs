@@ -15,7 +15,7 @@ namespace UnityEngine
 		public static float smoothDeltaTime		{ get { return deltaTime; } }
 		public static float unscaledDeltaTime	{ get { return k_step; } }
 		public static float unscaledTime		{ get { return s_unscaledTime; } }
-		public static float realtimeSinceStartup { get { return s_unscaledTime; } }
+
 		public static int frameCount			{ get { return s_frameCount; } }
 		public static float timeScale			{ get { return s_timeScale; } set { s_timeScale = value < 0f ? 0f : value; } }
 

@@ -1,12 +1,9 @@
 // Stand-in for Unity's Transform: hierarchy and local/world position, rotation and scale.
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum Space { World, Self }
-
-	public class Transform : Component, IEnumerable
+	public class Transform : Component
 	{
 		internal Transform			m_parent;
 		internal List<Transform>	m_children		= new List<Transform>();
@@ -17,7 +14,6 @@ namespace UnityEngine
 		public Vector3		localPosition	{ get { return m_localPosition; } set { m_localPosition = value; } }
 		public Quaternion	localRotation	{ get { return m_localRotation; } set { m_localRotation = value; } }
 		public Vector3		localScale		{ get { return m_localScale; } set { m_localScale = value; } }
-		public Vector3		localEulerAngles { get { return m_localRotation.eulerAngles; } set { m_localRotation = Quaternion.Euler( value ); } }
 
 		public Vector3 position
 		{
@@ -29,7 +25,6 @@ namespace UnityEngine
 			get { return null == (object)m_parent ? m_localRotation : m_parent.rotation * m_localRotation; }
 			set { m_localRotation = null == (object)m_parent ? value : Quaternion.Inverse( m_parent.rotation ) * value; }
 		}
-		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler( value ); } }
 		public Vector3 lossyScale
 		{
 			get { return null == (object)m_parent ? m_localScale : Vector3.Scale( m_parent.lossyScale, m_localScale ); }
@@ -37,7 +32,6 @@ namespace UnityEngine
 
 		public Vector3 forward	{ get { return rotation * Vector3.forward; } }
 		public Vector3 right	{ get { return rotation * Vector3.right; } }
-		public Vector3 up		{ get { return rotation * Vector3.up; } }
 
 		public Vector3 TransformPoint( Vector3 p ) { return position + rotation * Vector3.Scale( lossyScale, p ); }
 		public Vector3 InverseTransformPoint( Vector3 p )
@@ -47,24 +41,11 @@ namespace UnityEngine
 			return new Vector3( Div( v.x, s.x ), Div( v.y, s.y ), Div( v.z, s.z ) );
 		}
 		static float Div( float a, float b ) { return b == 0f ? 0f : a / b; }
-		public Vector3 TransformDirection( Vector3 d ) { return rotation * d; }
 
-		public void Translate( Vector3 translation ) { Translate( translation, Space.Self ); }
-		public void Translate( Vector3 translation, Space relativeTo )
-		{
-			position += Space.Self == relativeTo ? rotation * translation : translation;
-		}
-		public void Translate( float x, float y, float z ) { Translate( new Vector3( x, y, z ), Space.Self ); }
-
-		public void Rotate( Vector3 eulers ) { Rotate( eulers, Space.Self ); }
-		public void Rotate( Vector3 eulers, Space relativeTo )
-		{
-			if( Space.Self == relativeTo )
-				m_localRotation = m_localRotation * Quaternion.Euler( eulers );
-			else
-				rotation = Quaternion.Euler( eulers ) * rotation;
-		}
-		public void Rotate( float xAngle, float yAngle, float zAngle ) { Rotate( new Vector3( xAngle, yAngle, zAngle ), Space.Self ); }
+		// In the object's own axes, as Unity's default.
+		public void Translate( Vector3 translation ) { position += rotation * translation; }
+		public void Rotate( Vector3 eulers ) { m_localRotation = m_localRotation * Quaternion.Euler( eulers ); }
+		public void Rotate( float xAngle, float yAngle, float zAngle ) { Rotate( new Vector3( xAngle, yAngle, zAngle ) ); }
 
 		public Transform parent
 		{
@@ -72,8 +53,7 @@ namespace UnityEngine
 			set { SetParent( value, true ); }
 		}
 
-		public void SetParent( Transform p ) { SetParent( p, true ); }
-		public void SetParent( Transform p, bool worldPositionStays )
+		internal void SetParent( Transform p, bool worldPositionStays )
 		{
 			if( (object)p != null && p.m_destroyed )
 				p = null;
@@ -132,7 +112,5 @@ namespace UnityEngine
 			return t;
 		}
 		public Transform FindChild( string n ) { return Find( n ); }
-
-		public IEnumerator GetEnumerator() { return new List<Transform>( m_children ).GetEnumerator(); }
 	}
 }

@@ -10,7 +10,6 @@ namespace UnityEngine
 		internal static List<Component>		s_components	= new List<Component>();	// their components, creation order
 		internal static List<Collider>		s_colliders		= new List<Collider>();		// the colliders among them
 		static List<Object>					s_destroyQueue	= new List<Object>();
-		static List<KeyValuePair<Object, float>> s_delayed	= new List<KeyValuePair<Object, float>>();
 
 		internal static void Register( GameObject go )
 		{
@@ -131,28 +130,6 @@ namespace UnityEngine
 			}
 		}
 
-		internal static void MarkDestroy( Object obj, float t )
-		{
-			if( t <= 0f )
-				MarkDestroy( obj );
-			else if( false == Object.IsNull( obj ) )
-				s_delayed.Add( new KeyValuePair<Object, float>( obj, Time.time + t ) );
-		}
-
-		internal static void DueDestroys()
-		{
-			for( int i = 0; i < s_delayed.Count; )
-			{
-				if( Time.time >= s_delayed[ i ].Value )
-				{
-					Object o = s_delayed[ i ].Key;
-					s_delayed.RemoveAt( i );
-					MarkDestroy( o );
-				}
-				else
-					++i;
-			}
-		}
 
 		internal static void FlushDestroys()
 		{
@@ -278,7 +255,6 @@ namespace UnityEngine
 			s_components.Clear();
 			s_colliders.Clear();
 			s_destroyQueue.Clear();
-			s_delayed.Clear();
 		}
 	}
 }

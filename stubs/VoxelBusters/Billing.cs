@@ -14,19 +14,18 @@ namespace VoxelBusters.NativePlugins
 	{
 		public string ProductIdentifier;
 		public eBillingTransactionState TransactionState;
-		public string Error;
 	}
 
 	public class Billing
 	{
-		static readonly List<string> s_listPaid = new List<string>();
+		readonly List<string> m_listPaid = new List<string>();
 
 		/// <summary>
 		/// Test hook: the next purchase of this product is paid (one payment per call).
 		/// </summary>
 		public static void SetPaid(string productID)
 		{
-			s_listPaid.Add(productID);
+			NPBinding.Billing.m_listPaid.Add(productID);
 		}
 
 		public void Initialise(Action<bool> onFinished)
@@ -38,14 +37,13 @@ namespace VoxelBusters.NativePlugins
 		{
 			BillingTransaction transaction = new BillingTransaction();
 			transaction.ProductIdentifier = productID;
-			if (s_listPaid.Remove(productID))
+			if (m_listPaid.Remove(productID))
 			{
 				transaction.TransactionState = eBillingTransactionState.PURCHASED;
 			}
 			else
 			{
 				transaction.TransactionState = eBillingTransactionState.FAILED;
-				transaction.Error = "payment declined";
 			}
 			UnityEngine.Debug.Log("Billing: buy " + productID + " " + transaction.TransactionState);
 			if (null != onFinished) { onFinished(transaction); }

@@ -21,6 +21,12 @@ namespace VoxelBusters.NativePlugins
 		// Never raised: no other device shares this store.
 		public static event KeyValueStoreDidChangeExternally KeyValueStoreDidChangeExternallyEvent;
 
+		internal static void ForgetListeners()
+		{
+			KeyValueStoreDidSynchroniseEvent = null;
+			KeyValueStoreDidChangeExternallyEvent = null;
+		}
+
 		readonly Dictionary<string, object> m_hashStore = new Dictionary<string, object>();
 
 		/// <summary>Kept as set; the store in memory has no server to update.</summary>

@@ -1,0 +1,178 @@
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The framework every job stands on: singletons, panels and their pool, scene changes, the state
+/// machine, encryption and the encrypted save.
+/// </summary>
+public class FrameworkTests
+{
+	static GUIManager UI { get { return GSingletonMono<GUIManager>.Inst; } }
+
+	[Fact]
+	public void IntroFadesOutOnlyOnceItsLoaderIsDestroyed()
+	{
+		GameRun.Boot();
+		LJSceneIntro intro = Object.FindObjectOfType<LJSceneIntro>();
+		// The loader holds 4 s, then pads its own part to at least 3 s more before it destroys itself.
+		GameRun.Do("wait 6.8");
+		LJLoading loader = Object.FindObjectOfType<LJLoading>();
+		Assert.True(null != loader);
+		Assert.True(intro.enabled);
+
+		GameRun.Do("wait 0.5");
+		// The intro holds the loader and sees it compare equal to null once it is destroyed.
+		Assert.True(null == loader);
+		Assert.False(intro.enabled);
+		Assert.Equal(AnimationOrTween.Direction.Reverse, UI.Get<LJUIIntro>().m_tweenAlpha.direction);
+		Assert.Equal("SceneIntro", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+	}
+
+	[Fact]
+	public void SingletonsAreFoundOrMadeOnceAndOutliveSceneLoads()
+	{
+		GameRun.Boot();
+		// The scene's own GUIManager is found, not made again.
+		GUIManager introUI = Object.FindObjectOfType<GUIManager>();
+		Assert.Same(introUI, UI);
+		// A manager no scene holds is made on first use, and then found.
+		LJUserManager user = GSingletonMono<LJUserManager>.Inst;
+		Assert.Same(user, GSingletonMono<LJUserManager>.Inst);
+
+		GameRun.WaitScene("SceneLogin");
+		GameRun.Do("wait 0.1");
+		Assert.True(null != user);
+		Assert.Same(user, GSingletonMono<LJUserManager>.Inst);
+		Assert.Single(Object.FindObjectsOfType<LJUserManager>());
+		// The login scene's GUIManager took over the panels; the old one is gone.
+		Assert.True(null == introUI);
+		Assert.Single(Object.FindObjectsOfType<GUIManager>());
+		Assert.Same(UI.tmCache, UI.Get<LJUITitle>().tmCache.parent);
+	}
+
+	[Fact]
+	public void PanelsShownToBeDestroyedGoAtTheNextLevelWhileTheIntroKeepsTheTitleUp()
+	{
+		GameRun.Boot();
+		GameRun.Do("wait 1");
+		LJUIIntro intro = UI.Get<LJUIIntro>();
+		Assert.Same(intro, UI.Get<LJUIIntro>());
+
+		GameRun.WaitScene("SceneLogin");
+		GameRun.Do("wait 0.1");
+		Assert.True(null == intro);
+		// The intro changes scene without hiding the panels, so the title stays up into the login.
+		LJUITitle title = UI.Get<LJUITitle>();
+		Assert.True(title.isShow);
+
+		// The login shows it again to be destroyed, so it goes when the lobby loads.
+		GameRun.WaitScene("SceneLobby");
+		GameRun.Do("wait 0.1");
+		Assert.True(null == title);
+	}
+
+	[Fact]
+	public void SceneChangesFromTheMenuHideEveryPanel()
+	{
+		GameRun.ToLobby();
+		Assert.True(UI.Get<LJUIMenu>().isShow);
+
+		GameRun.Do("press LJUIMenu OnClickStart");
+		Assert.Equal("(no panel shown)", GameRun.Screen());
+		Assert.False(UI.Get<LJUIMenu>().isShow);
+		Assert.False(UI.Get<LJUIMenu>().isUsed);
+		GameRun.WaitScene("SceneLoading", 5);
+	}
+
+	[Fact]
+	public void HiddenPoolRowsAreReusedWhenTheRankingOpensAgain()
+	{
+		GameRun.ToLobby();
+		GameRun.Do("press LJUIMenu OnClickRanking", "wait 1");
+		LJUIRankItem[] rows = Object.FindObjectsOfType<LJUIRankItem>();
+		Assert.NotEmpty(rows);
+
+		GameRun.Do("press LJUIRank OnClickClose", "wait 1", "press LJUIMenu OnClickRanking", "wait 1");
+		Assert.Equal(rows.Length, UI.GetPoolList<LJUIRankItem>().Count);
+		foreach(LJUIRankItem row in rows)
+		{
+			Assert.True(row.isUsed && row.isShow);
+		}
+		// While every row is in use, the pool makes a new one.
+		LJUIRankItem extra = UI.GetPool<LJUIRankItem>(false);
+		Assert.DoesNotContain(extra, rows);
+		Assert.True(extra.isUsed);
+	}
+
+	enum E_TEST { None, A, B }
+
+	class Owner
+	{
+		public string log = string.Empty;
+		public GFSM<E_TEST> fsm = new GFSM<E_TEST>();
+		void OnAEnter() { log += "A+"; }
+		void OnAUpdate() { log += "Au"; }
+		void OnAExit() { log += "A-"; }
+		// Exit handlers may move on; the later state wins.
+		void OnBEnter() { log += "B+"; }
+		void OnBExit() { log += "B-"; fsm.state = E_TEST.A; }
+	}
+
+	[Fact]
+	public void StateMachineCallsTheOwnersHandlersByName()
+	{
+		Owner owner = new Owner();
+		owner.fsm.AddState(owner, E_TEST.A);
+		owner.fsm.AddState(owner, E_TEST.B);
+
+		owner.fsm.state = E_TEST.A;
+		owner.fsm.Update();
+		owner.fsm.state = E_TEST.A;
+		owner.fsm.state = E_TEST.B;
+		Assert.Equal("A+AuA-A+A-B+", owner.log);
+
+		owner.log = string.Empty;
+		owner.fsm.state = E_TEST.None;
+		Assert.Equal("B-A+", owner.log);
+		Assert.Equal(E_TEST.A, owner.fsm.state);
+
+		// Reset leaves without Exit.
+		owner.log = string.Empty;
+		owner.fsm.Reset();
+		owner.fsm.state = E_TEST.B;
+		Assert.Equal("B+", owner.log);
+	}
+
+	[Fact]
+	public void CryptIsDeterministicAndInvertible()
+	{
+		string key = GCryptPlayerPrefs.aes_key;
+		string cipher = GCrypt.AES_encrypt("gold", key);
+		Assert.Equal(cipher, GCrypt.AES_encrypt("gold", key));
+		Assert.NotEqual(cipher, GCrypt.AES_encrypt("gold", key + "x"));
+		Assert.Equal("gold", GCrypt.AES_decrypt(cipher, key));
+		Assert.Equal(string.Empty, GCrypt.AES_encrypt(string.Empty, key));
+		Assert.Equal(string.Empty, GCrypt.AES_decrypt(null, key));
+	}
+
+	[Fact]
+	public void EncryptedSaveHidesKeysAndValuesAndReadsThemBackAfterARestart()
+	{
+		string dir = GameRun.Boot();
+		GCryptPlayerPrefs.SetString("nickName", "Larva");
+		GCryptPlayerPrefs.SetFloat("volume", 0.25f);
+		GCryptPlayerPrefs.SetBool("tutorial", true);
+		GCryptPlayerPrefs.Save();
+		string file = File.ReadAllText(Path.Combine(dir, "prefs.txt"));
+		Assert.DoesNotContain("nickName", file);
+		Assert.DoesNotContain("Larva", file);
+
+		PlayerHost.Boot();
+		Assert.Equal("Larva", GCryptPlayerPrefs.GetString("nickName", "none"));
+		Assert.Equal(0.25f, GCryptPlayerPrefs.GetFloat("volume", 1f));
+		Assert.True(GCryptPlayerPrefs.GetBool("tutorial", false));
+		Assert.Equal("none", GCryptPlayerPrefs.GetString("missing", "none"));
+		Assert.Equal(7, GCryptPlayerPrefs.GetInt("nickName", 7));
+	}
+}

@@ -1,0 +1,99 @@
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Intro -> login -> lobby, and the outside services on that path: licence, sign-in, billing, cloud save.
+/// </summary>
+public class IntroLoginTests
+{
+	static string Scene() { return UnityEngine.SceneManagement.SceneManager.GetActiveScene().name; }
+
+	// Frame by frame, so a scene that passes within one "wait" is still seen.
+	static void StepTo(string scene)
+	{
+		for(int i = 0; i < 600 && scene != Scene(); ++i) { GameRun.Do("wait 0.034"); }
+		Assert.Equal(scene, Scene());
+	}
+
+	[Fact]
+	public void IntroShowsTheTitleThenLoginLoadsTheSaveAndReachesTheLobby()
+	{
+		GameRun.Boot();
+		GCryptPlayerPrefs.SetInt("gold", 4321);
+		PlayerPrefs.Save();
+		PlayerHost.Boot();	// same folder: starts with that save
+
+		Assert.Contains("LJUIIntro", GameRun.Do("wait 0.5", "screen"));
+		// The title's loading text comes from Localization.csv ("loading" is the key).
+		Assert.Contains("label uiLabelLoading: Loading", GameRun.Do("wait 6", "screen"));
+		Assert.Equal("SceneIntro", Scene());
+
+		StepTo("SceneLogin");
+		StepTo("SceneLobby");
+		Assert.True(GSingletonMono<VELROBEXGameServicesManager>.Inst.authenticated);
+		// The licence server refused; the login went on to billing and the lobby all the same.
+		Assert.False(GLVLCheckManager.Inst.isEnabled);
+		Assert.Contains("uiLabelGold: 4,321", GameRun.Do("wait 1", "screen"));
+	}
+
+	[Fact]
+	public void EscapeQuitsOnlyWhileTheSplashRuns()
+	{
+		GameRun.Boot();
+		Assert.Contains("the game quit", GameRun.Do("wait 1", "key Escape"));
+
+		GameRun.Boot();
+		Assert.DoesNotContain("the game quit", GameRun.Do("wait 6", "key Escape"));
+	}
+
+	[Fact]
+	public void LoginMovesOnOnlyWhenEveryStartedTaskFinishedAndStorageIsNotWaiting()
+	{
+		GameRun.Boot();
+		StepTo("SceneLogin");
+		LJSceneLogin login = Object.FindObjectOfType<LJSceneLogin>();
+		// One task more is started than the stand-ins will finish.
+		FieldInfo max = typeof(LJSceneLogin).GetField("m_nMaxComplete", BindingFlags.Instance | BindingFlags.NonPublic);
+		max.SetValue(login, (int)max.GetValue(login) + 1);
+
+		GameRun.Do("wait 3");
+		Assert.False(GSingletonMono<LJStorage>.Inst.wait);
+		Assert.Equal("SceneLogin", Scene());
+
+		login.OnGameServiceCB(false);
+		GSingletonMono<LJStorage>.Inst.wait = true;
+		GameRun.Do("wait 1");
+		Assert.Equal("SceneLogin", Scene());
+
+		GSingletonMono<LJStorage>.Inst.wait = false;
+		GameRun.WaitScene("SceneLobby", 1);
+	}
+
+	[Fact]
+	public void BillingAnswersUnpaidUnlessTheTestPays()
+	{
+		GameRun.ToLobby();
+		// Storage restores purchases every 0.1 s in the lobby: nothing is found, so nothing is credited.
+		GameRun.Do("press LJUIMenuSub OnClickFree", "press LJUIShop OnClickDonut", "press LJUIShopItem:1 OnClickItem", "wait 1");
+		Assert.Contains("uiLabelCash: 5", GameRun.Screen());
+
+		VoxelBusters.NativePlugins.Billing.SetPaid("donut_10");
+		GameRun.Do("press LJUIShopItem:1 OnClickItem", "wait 1");
+		Assert.Contains("uiLabelCash: 15", GameRun.Screen());
+	}
+
+	[Fact]
+	public void CloudSaveKeepsKeysAndValuesEncrypted()
+	{
+		GameRun.ToLobby();
+		GSingletonMono<LJUserManager>.Inst.userInfo.nGold = 1234;
+		GameRun.Do("wait 0.5");
+
+		string stored = NPBinding.CloudServices.GetString(GCrypt.AES_encrypt("gold", GCryptPlayerPrefs.aes_key));
+		Assert.Null(NPBinding.CloudServices.GetString("gold"));
+		Assert.NotEqual("1234", stored);
+		Assert.Equal("1234", GCrypt.AES_decrypt(stored, GCryptPlayerPrefs.aes_key));
+		Assert.Equal(1234, GSingletonMono<VELROBEXCloudServiceManager>.Inst.GetInt("gold", 0));
+	}
+}
