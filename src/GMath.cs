@@ -3,13 +3,22 @@ using UnityEngine;
 public static class GMath
 {
 	/// <summary>
+	/// Rate at which a jump spends its time: the callers' delta (frame time times the jump speed)
+	/// is taken three times over, so a normal jump (speed 1.2) rises for 1 / (0.5 * 1.2 * 3) = 0.56 s
+	/// and lands in about 0.7 s, and a character can climb to a random box before it has slid
+	/// across its floor (about 3.4 s from the moment the floor is streamed in, two or three floors up).
+	/// </summary>
+	const float TIME_RATE = 3.0f;
+
+	/// <summary>
 	/// One step of a jump: lowers the jump power by gravity scaled by fMaxHeight, then moves vPos
-	/// along vDir by the mean of the power before and after times fDelta, so the steps lie on the
-	/// arc whatever their size, and an arc that starts at full power peaks fMaxHeight along vDir
-	/// when the gravity is 0.5. A negative power means falling; it is kept within +-fMaxHeight.
+	/// along vDir by the mean of the power before and after, so every step lies on the arc
+	/// whatever its size, and an arc that starts at full power peaks fMaxHeight along vDir when the
+	/// gravity is 0.5. A negative power means falling; it is kept within +-fMaxHeight.
 	/// </summary>
 	public static Vector3 GetJumpPos(Vector3 vPos, Vector3 vDir, float fDelta, float fGravity, ref float fJumpPower, float fMaxHeight)
 	{
+		fDelta *= TIME_RATE;
 		float fPrevPower = fJumpPower;
 
 		fJumpPower -= fGravity * fMaxHeight * fDelta;

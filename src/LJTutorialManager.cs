@@ -28,14 +28,17 @@ public class LJTutorialManager : GSingletonMono<LJTutorialManager>
 	int						m_nTalkID;
 	E_STATE					m_eState;
 
+	int						m_nTalkEndFrame	= -1;
+
 	int						m_nCurrentID	= 1;
 	bool					m_IsWait		= true;
 
 	/// Lesson number; 1 is the first lesson. Saved by LJStorage.
 	public int	currentID	{ get { return m_nCurrentID; } set { m_nCurrentID = value; } }
 
-	/// True while a lesson's talk is shown: jump input is ignored then.
-	public bool	play		{ get { return E_STEP.Talk == m_eStep; } }
+	/// True while a lesson's talk is shown, and in the frame of the tap that closed it, whichever
+	/// of LJScenePlay and this manager reads the tap first: jump input is ignored then.
+	public bool	play		{ get { return E_STEP.Talk == m_eStep || m_nTalkEndFrame == Time.frameCount; } }
 
 	/// True from a scene load until the run's intro ends (LJStageManager clears it).
 	public bool	wait		{ get { return m_IsWait; } set { m_IsWait = value; } }
@@ -87,6 +90,7 @@ public class LJTutorialManager : GSingletonMono<LJTutorialManager>
 		case E_STEP.Talk:
 			if(Input.GetMouseButtonDown(0))
 			{
+				m_nTalkEndFrame = Time.frameCount;
 				_Talk(GSingleton<LJCSVManager>.Inst.talk.GetData(m_nTalkID).nNextID);
 			}
 			break;

@@ -4,6 +4,12 @@ public class LJUINewRecord : GUIBase {
 
 	public TweenAlpha tweenAlpha;
 
+	public override void Awake()
+	{
+		base.Awake();
+		EventDelegate.Add(tweenAlpha.onFinished, OnFinshTweenAlpha);
+	}
+
 	public override void Show(bool IsShow, E_SHOW_TYPE eType = E_SHOW_TYPE.Hide)
 	{
 		base.Show(IsShow, eType);

@@ -36,6 +36,11 @@ public static class Localization
 		}
 	}
 
+	public static void Reset()
+	{
+		s_strLanguage = null;
+	}
+
 	public static string Get(string key)
 	{
 		Load();

@@ -135,6 +135,8 @@ namespace UnityEngine
 			// The SDK stand-ins in memory start over too (signed out, nothing stored or paid).
 			NPBinding.Reset();
 			Facebook.Unity.FB.Reset();
+			// NGUI's language is read again from the prefs, as on a new start.
+			global::Localization.Reset();
 		}
 
 		// Every live behaviour, in creation order.

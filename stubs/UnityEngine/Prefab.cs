@@ -177,7 +177,8 @@ namespace UnityEngine
 		}
 
 		// The prefab's part: each serialized reference field of a game script that is still null gets a child
-		// named after the field carrying that component (an existing child of that name is used); an array gets
+		// named after the field carrying that component (an existing object of that name is used, a direct child first, else
+		// one deeper in the outline, as a prefab may hold a widget inside the group the code shows and hides); an array gets
 		// as many as the prefab outline gives (field: Type[N]), else none.
 		internal static void Fill( Component c, Dictionary<string, int> specs )
 		{
@@ -246,6 +247,8 @@ namespace UnityEngine
 		static object MakeRef( GameObject owner, string childName, Type t )
 		{
 			Transform found = owner.m_transform.Find( childName );
+			if( null == (object)found )
+				found = Below( owner.m_transform, childName );
 			GameObject child;
 			if( null != (object)found && childName.IndexOf( '/' ) < 0 )
 				child = found.m_gameObject;
@@ -264,6 +267,20 @@ namespace UnityEngine
 				return child.m_transform;
 			Component comp = child.GetComponent( t );
 			return (object)comp != null ? comp : child.AddComponent( t );
+		}
+
+		// The first object of that name below tm, depth first.
+		static Transform Below( Transform tm, string childName )
+		{
+			foreach( Transform c in tm.m_children )
+			{
+				if( false == c.m_destroyed && c.m_gameObject.name == childName )
+					return c;
+				Transform found = Below( c, childName );
+				if( null != (object)found )
+					return found;
+			}
+			return null;
 		}
 
 		//---- Placeholder prefab outline --------------------------------------------------------

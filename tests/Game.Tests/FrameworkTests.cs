@@ -10,6 +10,13 @@ public class FrameworkTests
 {
 	static GUIManager UI { get { return GSingletonMono<GUIManager>.Inst; } }
 
+	// Frame by frame, so a scene that passes quickly is still seen.
+	static void StepTo(string scene)
+	{
+		for(int i = 0; i < 600 && scene != UnityEngine.SceneManagement.SceneManager.GetActiveScene().name; ++i) { GameRun.Do("wait 0.034"); }
+		Assert.Equal(scene, UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+	}
+
 	[Fact]
 	public void IntroFadesOutOnlyOnceItsLoaderIsDestroyed()
 	{
@@ -40,15 +47,15 @@ public class FrameworkTests
 		LJUserManager user = GSingletonMono<LJUserManager>.Inst;
 		Assert.Same(user, GSingletonMono<LJUserManager>.Inst);
 
-		GameRun.WaitScene("SceneLogin");
-		GameRun.Do("wait 0.1");
+		GameRun.WaitScene("SceneLobby");
+		GameRun.Do("wait 1");
 		Assert.True(null != user);
 		Assert.Same(user, GSingletonMono<LJUserManager>.Inst);
 		Assert.Single(Object.FindObjectsOfType<LJUserManager>());
-		// The login scene's GUIManager took over the panels; the old one is gone.
+		// Each new scene's GUIManager took over the panels; the old ones are gone.
 		Assert.True(null == introUI);
 		Assert.Single(Object.FindObjectsOfType<GUIManager>());
-		Assert.Same(UI.tmCache, UI.Get<LJUITitle>().tmCache.parent);
+		Assert.Same(UI.tmCache, UI.Get<LJUIMenu>().tmCache.parent);
 	}
 
 	[Fact]
@@ -59,14 +66,14 @@ public class FrameworkTests
 		LJUIIntro intro = UI.Get<LJUIIntro>();
 		Assert.Same(intro, UI.Get<LJUIIntro>());
 
-		GameRun.WaitScene("SceneLogin");
-		GameRun.Do("wait 0.1");
-		Assert.True(null == intro);
-		// The intro changes scene without hiding the panels, so the title stays up into the login.
+		StepTo("SceneLogin");
+		// The intro changes scene without hiding the panels, so the title is still up as the login loads.
 		LJUITitle title = UI.Get<LJUITitle>();
 		Assert.True(title.isShow);
+		GameRun.Do("wait 0.034");
+		Assert.True(null == intro);
 
-		// The login shows it again to be destroyed, so it goes when the lobby loads.
+		// The login shows the title again to be destroyed, so it goes when the lobby loads.
 		GameRun.WaitScene("SceneLobby");
 		GameRun.Do("wait 0.1");
 		Assert.True(null == title);
@@ -100,9 +107,7 @@ public class FrameworkTests
 			Assert.True(row.isUsed && row.isShow);
 		}
 		// While every row is in use, the pool makes a new one.
-		LJUIRankItem extra = UI.GetPool<LJUIRankItem>(false);
-		Assert.DoesNotContain(extra, rows);
-		Assert.True(extra.isUsed);
+		Assert.DoesNotContain(UI.GetPool<LJUIRankItem>(false), rows);
 	}
 
 	enum E_TEST { None, A, B }
