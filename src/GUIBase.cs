@@ -54,6 +54,15 @@ public class GUIBase : MonoBehaviour
 
 	public virtual void Awake()
 	{
+		// A panel made inside another panel's prefab (a menu's slot) goes with that panel, which GUIManager
+		// holds, hides and hands on; Get still finds it while it is shown.
+		for(Transform tm = transform.parent; null != tm; tm = tm.parent)
+		{
+			if(null != tm.GetComponent<GUIBase>())
+			{
+				return;
+			}
+		}
 		GSingletonMono<GUIManager>.Inst.Add(this);
 	}
 

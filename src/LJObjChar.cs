@@ -1439,9 +1439,9 @@ public class LJObjChar : LJObject
         LJStageManager.Inst.mapCamera.scrollDelta = Vector3.zero; //x,z 값이 초기화되지않는 문제 저정해줌
 
         LJStageManager.Inst.mapCamera.enabled = true;
+        Vector3 vPos = tmCache.localPosition;
         // Ready's enter puts the character on the start spot, so it runs before the placement below.
         state = E_STATE.Ready;
-        Vector3 vPos = tmCache.localPosition;
         Vector3 vDir = LJMap.Inst.objGroundNow.tmCache.forward * data.fPosZ;
         vPos.x = 0;
         vPos.z = 0;

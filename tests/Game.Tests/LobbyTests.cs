@@ -130,15 +130,18 @@ public class LobbyTests
 		GameRun.ToLobby();
 		Assert.Contains("button btnItem", Panel("LJUITimeRewardItem"));
 		GameRun.Do("press LJUITimeRewardItem OnClickSlot", "wait 1.5");
-		Assert.Contains("labelCount: 200", Panel("LJUITimeReward"));
-		Assert.Equal(1200, U.userInfo.nGold);
+		// Reward 4: 200 gold or one Start Dash.
+		bool IsGold = 1200 == U.userInfo.nGold;
+		Assert.True(IsGold || 1 == U.GetItemAmount(1));
+		Assert.Contains(IsGold ? "labelCount: 200" : "labelCount: 1", Panel("LJUITimeReward"));
+		int nGold = U.userInfo.nGold;
 
 		GameRun.Do("press LJUITimeReward OnCLickTab", "wait 0.1");
 		Assert.Contains("lbReminingTime: 02:59:5", Panel("LJUITimeRewardItem"));
 		Assert.DoesNotContain("button btnItem", Panel("LJUITimeRewardItem"));
 		GameRun.Do("press LJUITimeRewardItem OnClickSlot", "wait 0.5");
 		Assert.DoesNotContain("LJUITimeReward\n", GameRun.Screen());
-		Assert.Equal(1200, U.userInfo.nGold);
+		Assert.Equal(nGold, U.userInfo.nGold);
 
 		// The timer runs on across a restart, and once it is done the slot opens again.
 		Restart();
@@ -232,6 +235,8 @@ public class LobbyTests
 		Assert.Equal(2, U.userInfo.nSelCharID);
 		Assert.False(U.HasCharacter(4));
 		Assert.Equal(0, U.GetUpgradeLevel(LJCSVUpgrade.E_TYPE.Giant));
+		// The menu's time reward slot came through the scene changes with it.
+		Assert.Contains("button btnItem", Panel("LJUITimeRewardItem"));
 
 		Restart();
 		Assert.Equal(1000, U.userInfo.nGold);

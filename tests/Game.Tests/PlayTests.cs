@@ -20,10 +20,10 @@ public class PlayTests
 	// Runs frames until the condition holds, for at most the given game time.
 	static bool Until(Func<bool> cond, float seconds)
 	{
-		for(float t = 0f; t < seconds; t += 0.1f)
+		for(float t = 0f; t < seconds; t += 1f / 30f)
 		{
 			if(cond()) return true;
-			PlayerHost.Command("wait 0.1");
+			PlayerHost.Command("wait 0.03");
 		}
 		return cond();
 	}
@@ -80,7 +80,7 @@ public class PlayTests
 
 		// A new player's first lesson talks during the intro; its two lines take two taps.
 		Assert.True(Until(() => LJTutorialManager.Inst.play, 5));
-		GameRun.Do("tap", "wait 0.5", "tap");
+		GameRun.Do("tap", "wait 0.5", "tap", "wait 0.1");
 		Assert.False(LJTutorialManager.Inst.play);
 
 		Assert.True(Until(() => Shows("LJUITextReady"), 5));
@@ -187,18 +187,20 @@ public class PlayTests
 	public void AGiftBoxFliesBetweenTheFloorsAndGivesABuff()
 	{
 		StartRun();
+		GameRun.Do("tap");
+		Assert.True(Until(Grounded, 2));
 
 		LJObjItemGiftBox box = (LJObjItemGiftBox)PutItem(E_ITEM.GiftBox);
 		// It comes up from five floors below (here floor 0) to the middle of its floor and the next,
 		// where a jump meets it.
 		Assert.True(Until(() => LJObjItemGiftBox.E_STATE.Moving == box.state, 2));
-		Assert.Equal(Map.FindGroundPos(0, 0).y + 1.25f, box.tmCache.localPosition.y, 2);
-		Assert.Contains(box, Map.hashFloor[0].listItem);
+		Assert.Equal(Map.FindGroundPos(1, 0).y + 1.25f, box.tmCache.localPosition.y, 2);
+		Assert.Contains(box, Map.hashFloor[1].listItem);
 
 		box.tmCache.localPosition = Char.tmCache.localPosition + new Vector3(0f, 0.3f, 0f);
 		E_BUFF[] arGift = { E_BUFF.Giant, E_BUFF.Magnet, E_BUFF.Shadow, E_BUFF.Shield, E_BUFF.ChangeItem, E_BUFF.Spring };
 		Assert.True(Until(() => Array.Exists(arGift, Buffs.HasBuff), 1));
-		Assert.DoesNotContain(box, Map.hashFloor[0].listItem);
+		Assert.DoesNotContain(box, Map.hashFloor[1].listItem);
 		Assert.Contains("LJUIBuffItem", GameRun.Screen());
 	}
 
@@ -242,7 +244,8 @@ public class PlayTests
 		int nFloor = Map.floorNow, nGold = Stage.gold;
 		PutItem(E_ITEM.SuperBox);
 		Assert.True(Until(() => LJObjChar.E_JUMP.Super == Char.jump, 1));
-		Assert.Equal(nGold + Stage.status.jumpSuperGold, Stage.gold);
+		// It pays its gold (coins met on the way add to it).
+		Assert.True(Stage.gold >= nGold + Stage.status.jumpSuperGold);
 		Assert.True(Until(Grounded, 3));
 		Assert.Equal(nFloor + LJConfig.JUMP_UP_FLOOR_SUPER, Map.floorNow);
 		Assert.Equal(0, Stage.sp);
@@ -377,6 +380,8 @@ public class PlayTests
 	public void AHitOnAMoverPopsTheCharacterOffTheScreenAndEndsTheRun()
 	{
 		StartRun();
+		GameRun.Do("tap");
+		Assert.True(Until(Grounded, 2));
 
 		PutObstacle(2);
 		Assert.True(Until(() => LJObjChar.E_STATE.Death == Char.state, 1));
