@@ -63,6 +63,11 @@ public class GUIBase : MonoBehaviour
 				return;
 			}
 		}
+		// A pooled copy (GetPool files its type before making it) stays in the list that holds it.
+		if(null != typeof(GUIManager).GetMethod("GetPoolList").MakeGenericMethod(GetType()).Invoke(GSingletonMono<GUIManager>.Inst, null))
+		{
+			return;
+		}
 		GSingletonMono<GUIManager>.Inst.Add(this);
 	}
 
