@@ -1,11 +1,20 @@
-// Replacement for NGUI's EventDelegate: a callback kept in a list and run by Execute (tween onFinished, GUIPlayAnimation).
+// Replacement for NGUI's EventDelegate: a callback kept in a list and run by Execute (tween onFinished, GUIPlayAnimation), or a method a prefab names (a button's onClick).
 using System.Collections.Generic;
 
+[System.Serializable]
 public class EventDelegate
 {
 	public delegate void Callback();
 
 	Callback m_callback;
+
+	// The handler a prefab wires by name; its target is the panel the button is on.
+	public string methodName { get; private set; }
+
+	public EventDelegate(string methodName)
+	{
+		this.methodName = methodName;
+	}
 
 	public EventDelegate(Callback call)
 	{

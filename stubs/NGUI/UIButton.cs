@@ -1,4 +1,5 @@
-// Replacement for NGUI's UIButtonColor and UIButton: a button keeping its state (pressing is the Player's "press").
+// Replacement for NGUI's UIButtonColor and UIButton: a button keeping its state and the handlers wired to it (pressing is the Player's "press").
+using System.Collections.Generic;
 using UnityEngine;
 
 public class UIButtonColor : MonoBehaviour
@@ -25,6 +26,8 @@ public class UIButtonColor : MonoBehaviour
 
 public class UIButton : UIButtonColor
 {
+	public List<EventDelegate> onClick = new List<EventDelegate>();
+
 	public bool isEnabled
 	{
 		get { return enabled && State.Disabled != state; }

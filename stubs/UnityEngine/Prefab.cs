@@ -286,6 +286,7 @@ namespace UnityEngine
 		//---- Placeholder prefab outline --------------------------------------------------------
 
 		static Dictionary<string, Type> s_types = new Dictionary<string, Type>();
+		static List<Action<GameObject>> s_named;	// reference fields the outline sets by an object's name, set once all objects are made
 
 		// A component type by name, from every loaded assembly.
 		internal static Type FindType( string name )
@@ -313,11 +314,13 @@ namespace UnityEngine
 		}
 
 		// One object a line, two spaces of indent a level: "name: Component, Component(field=value, ...)";
-		// '!' after the name makes it inactive; "field: Type[N]" under an object gives its scripts' array field N entries.
+		// '!' after the name makes it inactive; "field: Type[N]" under an object gives its scripts' array field N entries;
+		// a reference field's value names an object of the outline (boxCollider=btnBuy), a button's onClick its handler.
 		internal static GameObject Parse( string assetName, string text )
 		{
 			bool prev = s_buildingAsset;
 			s_buildingAsset = true;
+			s_named = new List<Action<GameObject>>();
 			try
 			{
 				List<GameObject> stack = new List<GameObject>();
@@ -378,6 +381,8 @@ namespace UnityEngine
 					foreach( string comp in comps )
 						AddOutlineComponent( go, comp );
 				}
+				foreach( Action<GameObject> set in s_named )
+					set( root );
 				foreach( GameObject go in all )
 					foreach( Component c in go.m_components.ToArray() )
 						Fill( c, go.m_arraySpecs );
@@ -449,6 +454,11 @@ namespace UnityEngine
 					return;
 				}
 				FieldInfo f = t.GetField( member, k_fields );
+				if( null != f && IsRef( f.FieldType ) )
+				{
+					s_named.Add( delegate( GameObject root ) { f.SetValue( target, MakeRef( root, value, f.FieldType ) ); } );
+					return;
+				}
 				if( null != f )
 				{
 					f.SetValue( target, ParseValue( f.FieldType, value ) );
@@ -462,6 +472,8 @@ namespace UnityEngine
 		{
 			if( typeof( string ) == t )
 				return s;
+			if( typeof( List<EventDelegate> ) == t )
+				return new List<EventDelegate> { new EventDelegate( s ) };
 			if( t.IsEnum )
 				return Enum.Parse( t, s );
 			if( typeof( Vector3 ) == t || typeof( Vector2 ) == t )

@@ -431,4 +431,18 @@ public class LobbyTests
 		Assert.True(U.userInfo.nGold > nGold || U.userInfo.nCash > nCash || 0 < U.GetItemAmount(2));
 		Assert.Equal(0, U.fortuneCookie.FortuneCookie.nID);
 	}
+
+	[Fact]
+	public void ACharacterThePlayerCannotPayForIsNotBoughtThroughItsDisabledButton()
+	{
+		GameRun.ToLobby();
+		// Pink costs 10 donuts, more than the 5 held.
+		GameRun.Do("press LJUIMenu OnClickCharacter", "wait 0.2", "press UICenterOnClick:4 OnClick", "wait 0.2");
+		Assert.Contains("labelName: Pink", Panel("LJUICharacter"));
+
+		Assert.Equal("button uiButtonBuy is disabled: OnClickBuy not called", GameRun.Do("press LJUICharacter OnClickBuy", "wait 0.1").Trim());
+		Assert.Equal(new int[] { 1000, 5 }, new int[] { U.userInfo.nGold, U.userInfo.nCash });
+		Assert.False(U.HasCharacter(4));
+		Assert.Contains("button uiButtonBuy (disabled)", Panel("LJUICharacter"));
+	}
 }
