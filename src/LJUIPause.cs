@@ -18,7 +18,7 @@ public class LJUIPause : GUIBase {
         }
         else
         {
-			// While the stage is in the Start state, play resumes at once; otherwise a frozen game
+			// While the stage is in the Ready (start) state, play resumes at once; otherwise a frozen game
 			// resumes only after the countdown.
 			if(LJStageManager.E_STATE.Ready == GSingletonMono<LJStageManager>.Inst.state)
 			{
