@@ -183,6 +183,10 @@ public class LJBuffManager : GSingletonMono<LJBuffManager>
 		case LJCSVUpgrade.E_TYPE.Shadow:
 			_ResetModel(objChar);
 			break;
+
+		case LJCSVUpgrade.E_TYPE.Spring:
+			_ShowBalloon(true);
+			break;
 		}
 	}
 
@@ -209,9 +213,25 @@ public class LJBuffManager : GSingletonMono<LJBuffManager>
 			_ResetModel(objChar);
 			break;
 
+		case LJCSVUpgrade.E_TYPE.Spring:
+			_ShowBalloon(false);
+			break;
+
 		case LJCSVUpgrade.E_TYPE.Unbeatable:
 			objChar.unbeatableTime = 0.0f;
 			break;
+		}
+	}
+
+	/// <summary>
+	/// The balloon LJStageManager hangs on the character, hidden, is up while Spring runs.
+	/// </summary>
+	void _ShowBalloon(bool IsShow)
+	{
+		GameObject goBalloon = GSingletonMono<LJStageManager>.Inst.goBalloon;
+		if(null != goBalloon)
+		{
+			goBalloon.SetActive(IsShow);
 		}
 	}
 

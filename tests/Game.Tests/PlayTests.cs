@@ -212,6 +212,7 @@ public class PlayTests
 		PutItem(E_ITEM.Spring);
 		Assert.True(Until(() => Buffs.HasBuff(E_BUFF.Spring), 1));
 		Assert.Equal(Stage.status.springTime, Buffs.GetBuff(E_BUFF.Spring).leftTime, 0);
+		Assert.True(Stage.goBalloon.activeSelf);
 
 		GameRun.Do("tap");
 		Assert.True(Until(Grounded, 2));
