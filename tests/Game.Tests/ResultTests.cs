@@ -119,6 +119,7 @@ public class ResultTests
 		ToGameOver();
 		Assert.True(Panel<LJUIRelay>().isShow);
 		Assert.False(Panel<LJUIRelay>().goFree.activeSelf);
+		Assert.Contains("disabled", GameRun.Do("press LJUIRelay OnClickFreeRelay"));
 	}
 
 	[Fact]
