@@ -8,6 +8,12 @@ public class LJUIFaceBookLog : GUIBase
 	public GameObject goLogin;
 	public GameObject goLogout;
 
+	public override void Awake()
+	{
+		base.Awake();
+		EventDelegate.Add( m_tweenPosition.onFinished, OnEndTweenPosition );
+	}
+
 	public override void Show( bool IsShow, GUIBase.E_SHOW_TYPE eType = GUIBase.E_SHOW_TYPE.Hide )
 	{
 		base.Show( IsShow, eType );

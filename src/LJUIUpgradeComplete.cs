@@ -10,6 +10,12 @@ public class LJUIUpgradeComplete : GUIBase
     //-------------------------------------------
     // core-function
     //-------------------------------------------
+    public override void Awake()
+    {
+        base.Awake();
+        EventDelegate.Add( m_tweenPosition.onFinished, OnEndTweenPosition );
+    }
+
     public override void Show( bool IsShow, E_SHOW_TYPE eType = E_SHOW_TYPE.Hide )
     {
         base.Show( IsShow, eType );

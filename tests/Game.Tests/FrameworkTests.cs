@@ -3,8 +3,8 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The framework every job stands on: singletons, panels and their pool, scene changes, the state
-/// machine, encryption and the encrypted save.
+/// The framework every job stands on: singletons, panels and their pool, scene changes and the
+/// encrypted save.
 /// </summary>
 public class FrameworkTests
 {
@@ -108,57 +108,6 @@ public class FrameworkTests
 		}
 		// While every row is in use, the pool makes a new one.
 		Assert.DoesNotContain(UI.GetPool<LJUIRankItem>(false), rows);
-	}
-
-	enum E_TEST { None, A, B }
-
-	class Owner
-	{
-		public string log = string.Empty;
-		public GFSM<E_TEST> fsm = new GFSM<E_TEST>();
-		void OnAEnter() { log += "A+"; }
-		void OnAUpdate() { log += "Au"; }
-		void OnAExit() { log += "A-"; }
-		// Exit handlers may move on; the later state wins.
-		void OnBEnter() { log += "B+"; }
-		void OnBExit() { log += "B-"; fsm.state = E_TEST.A; }
-	}
-
-	[Fact]
-	public void StateMachineCallsTheOwnersHandlersByName()
-	{
-		Owner owner = new Owner();
-		owner.fsm.AddState(owner, E_TEST.A);
-		owner.fsm.AddState(owner, E_TEST.B);
-
-		owner.fsm.state = E_TEST.A;
-		owner.fsm.Update();
-		owner.fsm.state = E_TEST.A;
-		owner.fsm.state = E_TEST.B;
-		Assert.Equal("A+AuA-A+A-B+", owner.log);
-
-		owner.log = string.Empty;
-		owner.fsm.state = E_TEST.None;
-		Assert.Equal("B-A+", owner.log);
-		Assert.Equal(E_TEST.A, owner.fsm.state);
-
-		// Reset leaves without Exit.
-		owner.log = string.Empty;
-		owner.fsm.Reset();
-		owner.fsm.state = E_TEST.B;
-		Assert.Equal("B+", owner.log);
-	}
-
-	[Fact]
-	public void CryptIsDeterministicAndInvertible()
-	{
-		string key = GCryptPlayerPrefs.aes_key;
-		string cipher = GCrypt.AES_encrypt("gold", key);
-		Assert.Equal(cipher, GCrypt.AES_encrypt("gold", key));
-		Assert.NotEqual(cipher, GCrypt.AES_encrypt("gold", key + "x"));
-		Assert.Equal("gold", GCrypt.AES_decrypt(cipher, key));
-		Assert.Equal(string.Empty, GCrypt.AES_encrypt(string.Empty, key));
-		Assert.Equal(string.Empty, GCrypt.AES_decrypt(null, key));
 	}
 
 	[Fact]

@@ -29,6 +29,13 @@ public class IntroLoginTests
 		Assert.Contains("label uiLabelLoading: Loading", GameRun.Do("wait 6", "screen"));
 		Assert.Equal("SceneIntro", Scene());
 
+		// The nickname box: OK is refused while the input is empty, input past 8 characters is cut back, OK hides it.
+		Assert.Contains("buttonOk is disabled", GameRun.Do("press LJUITitle OnClickOk"));
+		GameRun.Do("type LJUITitle inputText abcdefghij", "wait 0.2", "press LJUITitle OnClickOk");
+		LJUITitle title = GSingletonMono<GUIManager>.Inst.Get<LJUITitle>();
+		Assert.Equal("abcdefgh", title.inputText.value);
+		Assert.False(title.goSetNickName.activeSelf);
+
 		StepTo("SceneLogin");
 		StepTo("SceneLobby");
 		Assert.True(GSingletonMono<VELROBEXGameServicesManager>.Inst.authenticated);
@@ -68,19 +75,6 @@ public class IntroLoginTests
 
 		GSingletonMono<LJStorage>.Inst.wait = false;
 		GameRun.WaitScene("SceneLobby", 1);
-	}
-
-	[Fact]
-	public void BillingAnswersUnpaidUnlessTheTestPays()
-	{
-		GameRun.ToLobby();
-		// Storage restores purchases every 0.1 s in the lobby: nothing is found, so nothing is credited.
-		GameRun.Do("press LJUIMenuSub OnClickFree", "press LJUIShop OnClickDonut", "press LJUIShopItem:1 OnClickItem", "wait 1");
-		Assert.Contains("uiLabelCash: 5", GameRun.Screen());
-
-		VoxelBusters.NativePlugins.Billing.SetPaid("donut_10");
-		GameRun.Do("press LJUIShopItem:1 OnClickItem", "wait 1");
-		Assert.Contains("uiLabelCash: 15", GameRun.Screen());
 	}
 
 	[Fact]

@@ -110,6 +110,9 @@ public class LobbyTests
 		Assert.Contains("uiLabelGold: 900", Panel("LJUIState"));
 		Assert.Contains("uiLabelComplete: Magnet Lv. 1", Panel("LJUIUpgradeComplete"));
 		Assert.Contains("labelPrice: 200", Panel("LJUIUpgradeItem:1"));
+		// The toast slides in, stays two seconds and slides away.
+		GameRun.Do("wait 5");
+		Assert.DoesNotContain("LJUIUpgradeComplete", GameRun.Screen());
 
 		// Balloon opens at floor 50: no buy button, the floor instead.
 		Assert.DoesNotContain("button btnBuy", Panel("LJUIUpgradeItem:6"));
@@ -134,6 +137,11 @@ public class LobbyTests
 		bool IsGold = 1200 == U.userInfo.nGold;
 		Assert.True(IsGold || 1 == U.GetItemAmount(1));
 		Assert.Contains(IsGold ? "labelCount: 200" : "labelCount: 1", Panel("LJUITimeReward"));
+		// The ad doubles it once: the Double button goes with its group.
+		GameRun.Do("press LJUITimeReward OnClickDouble", "wait 1.5");
+		Assert.Contains(IsGold ? "labelCount: 400" : "labelCount: 2", Panel("LJUITimeReward"));
+		Assert.Contains("btnDouble is disabled", GameRun.Do("press LJUITimeReward OnClickDouble"));
+		Assert.True(IsGold ? 1400 == U.userInfo.nGold : 2 == U.GetItemAmount(1));
 		int nGold = U.userInfo.nGold;
 
 		GameRun.Do("press LJUITimeReward OnCLickTab", "wait 0.1");
@@ -215,6 +223,12 @@ public class LobbyTests
 		GameRun.Do("press LJUIMenuSub OnClickOption", "wait 0.1");
 		Assert.Contains("listLabel[0]: 끄기", Panel("LJUIOption"));
 		Assert.Contains("labelLanguage: 한국어", Panel("LJUIOption"));
+
+		// The Facebook login's notice slides in, then away.
+		GameRun.Do("press LJUIOption OnClickFaceBook", "wait 1");
+		Assert.Contains("LJUIFaceBookLog", GameRun.Screen());
+		GameRun.Do("wait 5");
+		Assert.DoesNotContain("LJUIFaceBookLog", GameRun.Screen());
 	}
 
 	[Fact]
@@ -267,8 +281,10 @@ public class LobbyTests
 	public void EscapeWalksBackThroughTheMenusThenOffersToQuit()
 	{
 		GameRun.ToLobby();
-		GameRun.Do("press LJUIMenuSub OnClickOption", "press LJUIOption OnClickLanguage", "key Escape");
 		LJUIOption option = GSingletonMono<GUIManager>.Inst.Get<LJUIOption>();
+		GameRun.Do("press LJUIMenuSub OnClickOption", "key Escape");
+		Assert.False(option.isShow);
+		GameRun.Do("press LJUIMenuSub OnClickOption", "press LJUIOption OnClickLanguage", "key Escape");
 		Assert.False(option.goLanguage.activeSelf);
 		Assert.True(option.isShow);
 		GameRun.Do("key Escape");
@@ -420,6 +436,10 @@ public class LobbyTests
 		Assert.Contains("labelTap: Tap to continue", Panel("LJUIChallengeReward"));
 		Assert.Equal(0, U.fortuneCookie.FortuneCookie.nID);
 		Assert.Equal(LJUserManager.S_Challenge.E_ChallengeState.material, U.challenge.eChallengeState);
+		// The ad doubles it (3 donuts, 300 gold or a Last Dash) once: the Double button goes with its group.
+		GameRun.Do("press LJUIChallengeReward OnClickDouble", "wait 1.5");
+		Assert.Contains("btnDouble is disabled", GameRun.Do("press LJUIChallengeReward OnClickDouble"));
+		Assert.True(23 == U.userInfo.nCash || 1600 == U.userInfo.nGold || 2 == U.GetItemAmount(2));
 		int nGold = U.userInfo.nGold, nCash = U.userInfo.nCash;
 
 		// A chest whose time is up opens for nothing.

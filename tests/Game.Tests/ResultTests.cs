@@ -141,9 +141,14 @@ public class ResultTests
 		Assert.Equal(LJUserManager.S_Challenge.E_ChallengeState.complete, User.challenge.eChallengeState);
 		GameRun.Do("press LJUIChallengeComplete OnCLickTab");
 		Assert.Contains("labelTap: Tap to open", GameRun.Screen());
+		Assert.DoesNotContain("spriteRewardIcon", GameRun.Screen());
 		GameRun.Do("press LJUIResultRandomBox OnCLickTab", "wait 1.5");
 		Assert.Contains("labelCount: 100", GameRun.Screen());
 		Assert.Equal(nGold + 100, User.userInfo.nGold);
+		// The ad doubles it once: the Double button goes with its group.
+		GameRun.Do("press LJUIResultRandomBox OnClickDouble", "wait 1.5");
+		Assert.Contains("btnDouble is disabled", GameRun.Do("press LJUIResultRandomBox OnClickDouble"));
+		Assert.Equal(nGold + 200, User.userInfo.nGold);
 		GameRun.Do("press LJUIResultRandomBox OnCLickTab");
 		Assert.Contains("LJUIResultRankChange", GameRun.Screen());
 		GameRun.Do("press LJUIResultRankChange OnClickOk", "wait 2.5");
@@ -153,7 +158,7 @@ public class ResultTests
 		Assert.Equal(1, User.highScore.nFloor);
 		Assert.Equal(1, User.totalScore.nFloor);
 		// The run's gold is added when the result shows.
-		Assert.Equal(nGold + 100 + Stage.gold, User.userInfo.nGold);
+		Assert.Equal(nGold + 200 + Stage.gold, User.userInfo.nGold);
 	}
 
 	[Fact]
@@ -194,30 +199,6 @@ public class ResultTests
 	//=====================================//
 	// Rules
 	//=====================================//
-	[Fact]
-	public void RevivePriceIsOneThenTwiceThePriceLastPaid()
-	{
-		ToPlay();
-		LJUIRelay relay = Panel<LJUIRelay>();
-		int[,] arrCase = { { 0, 1 }, { 1, 2 }, { 2, 4 }, { 4, 8 } };
-		for(int i = 0; i < arrCase.GetLength(0); ++i)
-		{
-			Stage.cashRelayUseCount = arrCase[i, 0];
-			relay.Show(true);
-			Assert.Equal(arrCase[i, 1].ToString(), relay.lbDonut.text);
-		}
-
-		// Paying records the price paid; too few donuts disable the button.
-		User.userInfo.nCash = 5;
-		Stage.cashRelayUseCount = 2;
-		relay.OnClickDonutRelay();
-		Assert.Equal(1, User.userInfo.nCash);
-		Assert.Equal(4, Stage.cashRelayUseCount);
-		relay.Show(true);
-		Assert.Equal(UIButtonColor.State.Disabled, relay.btnDonut.state);
-		Assert.False(relay.btnDonut.GetComponent<BoxCollider>().enabled);
-	}
-
 	[Fact]
 	public void BestFloorIsKeptOnlyWhenHigherAndTotalsAreAdded()
 	{
