@@ -205,6 +205,22 @@ public class PlayTests
 	}
 
 	[Fact]
+	public void TheGraveOnStageOnesFirstFloorShowsTheGhostAndGivesShadow()
+	{
+		StartRun();
+		GameRun.Do("tap");
+		Assert.True(Until(Grounded, 2));
+		Assert.Equal(1, Map.floorNow);
+
+		Assert.True(Until(() => Buffs.HasBuff(E_BUFF.Shadow), 3));
+		Assert.Equal(Stage.status.shadowTime, Buffs.GetBuff(E_BUFF.Shadow).duration);
+		Assert.Equal(LJObjChar.E_MODEL.Ghost, Char.model);
+		string screen = GameRun.Screen();
+		Assert.Contains("LJUITextGhost", screen);
+		Assert.Contains("labelDesc: Ghost!", screen);
+	}
+
+	[Fact]
 	public void ASpringMakesNormalJumpsClimbTwoFloors()
 	{
 		StartRun();
