@@ -71,7 +71,9 @@ public class LobbyTests
 	public void ChoosingACharacterAndBuyingItCostsItsPriceAndIsKept()
 	{
 		GameRun.ToLobby();
-		GameRun.Do("press LJUIMenu OnClickCharacter", "wait 0.2");
+		// The picker opens on the selected character: Red on a fresh save.
+		GameRun.Do("press LJUIMenu OnClickCharacter", "wait 1");
+		Assert.Contains("sprite listGoButton[2]: selected\nlabel labelName: Red", Panel("LJUICharacter"));
 		// Pink costs 10 donuts, more than the 5 held: its buy button is off.
 		GameRun.Do("press UICenterOnClick:4 OnClick", "wait 0.2");
 		Assert.Contains("labelName: Pink", Panel("LJUICharacter"));
@@ -83,6 +85,9 @@ public class LobbyTests
 		GameRun.Do("press LJUICharacterItem:1 OnClickCharacter", "wait 0.1");
 		Assert.Contains("sprite listGoButton[2]: selected", Panel("LJUICharacter"));
 		Assert.Contains("uiLabelGold: 500", Panel("LJUIState"));
+		// Left on Pink, closed and opened again, it is back on Yellow.
+		GameRun.Do("press UICenterOnClick:4 OnClick", "wait 0.2", "press LJUICharacter OnclickClose", "wait 0.2", "press LJUIMenu OnClickCharacter", "wait 1");
+		Assert.Contains("sprite listGoButton[2]: selected\nlabel labelName: Yellow", Panel("LJUICharacter"));
 
 		Restart();
 		Assert.Equal(1, U.userInfo.nSelCharID);
@@ -208,7 +213,7 @@ public class LobbyTests
 		Assert.Contains("listLabel[0]: 끄기", Panel("LJUIOption"));
 		Assert.Contains("labelLanguage: 한국어", Panel("LJUIOption"));
 		GameRun.Do("key Escape", "press LJUIMenu OnClickCharacter", "wait 0.2");
-		Assert.Contains("labelName: 노랑", Panel("LJUICharacter"));
+		Assert.Contains("labelName: 빨강", Panel("LJUICharacter"));
 
 		Restart();
 		Assert.Equal(0f, U.soundVolume);
@@ -370,7 +375,7 @@ public class LobbyTests
 	public void CharacterPricesAndLocksFollowTheirPriceType()
 	{
 		GameRun.ToLobby();
-		GameRun.Do("press LJUIMenu OnClickCharacter", "wait 0.2");
+		GameRun.Do("press LJUIMenu OnClickCharacter", "wait 0.2", "press UICenterOnClick:1 OnClick", "wait 0.1");
 		LJUICharacter ch = GSingletonMono<GUIManager>.Inst.Get<LJUICharacter>();
 
 		// Gold (Yellow, 500): on with 500, off with 499.
