@@ -67,7 +67,9 @@ public class LJSceneLogin : MonoBehaviour
 		}
 		else
 		{
-			++m_nCompleteCount;
+			// Already signed in (back in this scene in the same session): the login's own steps
+			// still run, so storage loads and this task counts as done.
+			OnGameServiceLoginCB(true, null);
 		}
 
 		if (true == m_IsLVLEnable)

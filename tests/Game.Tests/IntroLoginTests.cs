@@ -78,6 +78,20 @@ public class IntroLoginTests
 	}
 
 	[Fact]
+	public void ComingBackToLoginStillSignedInLoadsTheSaveAndReachesTheLobby()
+	{
+		GameRun.ToLobby();
+		GSingletonMono<LJUserManager>.Inst.userInfo.nGold = 777;
+		GameRun.Do("wait 0.5");
+		Assert.True(GSingletonMono<VELROBEXGameServicesManager>.Inst.authenticated);
+
+		GChangeScene.Run("SceneLogin");
+		StepTo("SceneLogin");
+		GameRun.WaitScene("SceneLobby", 10);
+		Assert.Equal(777, GSingletonMono<LJUserManager>.Inst.userInfo.nGold);
+	}
+
+	[Fact]
 	public void CloudSaveKeepsKeysAndValuesEncrypted()
 	{
 		GameRun.ToLobby();
