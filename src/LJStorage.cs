@@ -506,7 +506,16 @@ public class LJStorage : GSingletonMono<LJStorage>
 	//	Callback ======================================================================
 	public void	OnDidSynchroniseCB(bool success)
 	{
-		if(success == false) return;
+		if(success == false)
+		{
+			//	A failed reload keeps the data already loaded and ends the wait.
+			if(m_IsReload == true)
+			{
+				m_IsReload	= false;
+				wait		= false;
+			}
+			return;
+		}
 
 		if(m_onCallback != null)
 		{

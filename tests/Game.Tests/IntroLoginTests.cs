@@ -92,6 +92,17 @@ public class IntroLoginTests
 	}
 
 	[Fact]
+	public void AFailedCloudReloadEndsTheStorageWait()
+	{
+		GameRun.ToLobby();
+		LJStorage storage = GSingletonMono<LJStorage>.Inst;
+		GSingletonMono<VELROBEXCloudServiceManager>.Inst.callbackSynchronise = (bool success) => storage.OnDidSynchroniseCB(false);
+
+		storage.LoadCloud();
+		Assert.False(storage.wait);
+	}
+
+	[Fact]
 	public void CloudSaveKeepsKeysAndValuesEncrypted()
 	{
 		GameRun.ToLobby();
