@@ -61,7 +61,9 @@ public class LJCSVMapStage
         {
             if (null != data.mapBG && m_mapBG != data.mapBG)
             {
-                m_mapBG.materialAniAlpha.PlayForward();
+                // No background is shown yet on the first load or after a stage without one.
+                if (null != m_mapBG)
+                    m_mapBG.materialAniAlpha.PlayForward();
                 m_mapBG = data.mapBG;
                 m_mapBG.materialAniAlpha.PlayReverse();
             }
@@ -125,7 +127,7 @@ public class LJCSVMapStage
         // Floors below 0 always map to stage 1.
         int nStageID = 1; // StageID는 1부터 존재함.
         if (0 > nFloorID)
-            return nStageID;
+            nFloorID = 0;
 
         do
         {
@@ -191,11 +193,11 @@ public class LJCSVMapStage
                 }
 
                 stMapBG.csvStage = stage;
-                // The stage length is move_floor, capped at the stage's maxID when move_floor
-                // exceeds maxID + 1. With begin 0 and maxID 30, move_floor 50 gives end 30 and
-                // move_floor 20 gives end 20.
+                // The stage length is move_floor, capped at the stage's maxID + 1 rows when
+                // move_floor exceeds that. With begin 0 and maxID 30, move_floor 50 gives end 31
+                // and move_floor 20 gives end 20.
                 if (stCSVMap.nMoveFloor > stMapBG.csvStage.maxID + 1)       // 배경을 뿌리는 기준은 MoveFloor이기 때문이다. 바닥이 완성되지 않아도 배경은 만들어져 있어야 한다.
-                    stMapBG.nEndID = stMapBG.nBeginID + stMapBG.csvStage.maxID;
+                    stMapBG.nEndID = stMapBG.nBeginID + stMapBG.csvStage.maxID + 1;
                 else stMapBG.nEndID = stMapBG.nBeginID + stCSVMap.nMoveFloor;
             }
 

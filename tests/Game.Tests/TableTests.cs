@@ -181,6 +181,35 @@ public class TableTests
 	}
 
 	[Fact]
+	public void MapStagesStartAtStageOneAndCoverEveryStageRow()
+	{
+		// The first background shown is a later stage's: it fades in with nothing to fade out.
+		LJCSVMapStage fresh = new LJCSVMapStage();
+		LJMapBG bg = new UnityEngine.GameObject("bg").AddComponent<LJMapBG>();
+		fresh.GetData(25).mapBG = bg;
+		fresh.LoadBG(25);
+
+		LJCSVMap.S_Data row = GSingleton<LJCSVManager>.Inst.map.GetData(1);
+		int nMove = row.nMoveFloor;
+		int nMax = GSingleton<LJCSVManager>.Inst.GetStage(row.nID).maxID;
+		try
+		{
+			// move_floor past the stage's rows: stage 1 still holds its last row, floor maxID.
+			row.nMoveFloor = nMax + 5;
+			LJCSVMapStage mapStage = new LJCSVMapStage();
+			// Below floor 0, before any stage is laid out, is stage 1.
+			LJCSVMapStage.S_Data first = mapStage.GetData(-1);
+			Assert.Equal(0, first.nBeginID);
+			Assert.Same(first, mapStage.GetData(nMax));
+			Assert.Equal(nMax + 1, first.nEndID);
+		}
+		finally
+		{
+			row.nMoveFloor = nMove;
+		}
+	}
+
+	[Fact]
 	public void GetDataOfAnUnknownIdGivesADefaultRowTheCallersCanRead()
 	{
 		LJCSVManager csv = new LJCSVManager();
