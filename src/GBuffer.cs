@@ -5,7 +5,8 @@ using UnityEngine;
 
 /// <summary>
 /// A growable array. Only the first Count slots are valid, and buffer may be longer. Replaced
-/// arrays are kept in a free list, up to maxBuffer, for reuse at an exact length.
+/// arrays, but for one ToArray handed out, are kept in a free list, up to maxBuffer, for reuse at
+/// an exact length.
 /// </summary>
 public class GBuffer < T >
 {
@@ -14,6 +15,9 @@ public class GBuffer < T >
     private List< T[] > m_listFree = new List< T[] >();
 
 	private int m_nMaxBuffer= 20;
+
+	// The array ToArray last handed out; the caller keeps it, so it never goes to the free list.
+	private T[] m_vHandedOut = null;
 
     //----Public Members-----------------------
 	public int			Count	= 0;
@@ -82,7 +86,7 @@ public class GBuffer < T >
 			return false;
     
         for (int i = 0; i < Count; ++i)
-			if( buffer[ i ].Equals( item ) )
+			if( EqualityComparer< T >.Default.Equals( buffer[ i ], item ) )
 				return true;
     
         return false;
@@ -94,6 +98,7 @@ public class GBuffer < T >
     public T[] ToArray()
     {
         _Trim();
+        m_vHandedOut = buffer;
     
         return buffer;
     }
@@ -102,7 +107,7 @@ public class GBuffer < T >
 	{
 	    if (null == buffer)
 	    {
-	        buffer = new T[32];
+	        buffer = _Pop( 32 );
 	    }
 	    else
 	    {
@@ -133,7 +138,8 @@ public class GBuffer < T >
 		}
 		
 
-		m_listFree.Add( buffer );
+		if( m_vHandedOut != buffer )
+			m_listFree.Add( buffer );
 
 		buffer = vNewBuffer;
 
@@ -179,8 +185,10 @@ public class GBuffer < T >
         else
         {
 			// When empty, the array goes back to the free list and buffer becomes null.
-			if( null != buffer )
+			if( null != buffer && m_vHandedOut != buffer )
 				m_listFree.Add( buffer );
+			if( m_nMaxBuffer < m_listFree.Count )
+				m_listFree.RemoveAt( 0 );
 
             buffer  = null;
         }

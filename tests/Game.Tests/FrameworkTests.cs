@@ -129,4 +129,17 @@ public class FrameworkTests
 		Assert.Equal("none", GCryptPlayerPrefs.GetString("missing", "none"));
 		Assert.Equal(7, GCryptPlayerPrefs.GetInt("nickName", 7));
 	}
+
+	[Fact]
+	public void AnArrayHandedOutByToArrayIsNotOverwrittenByALaterTrim()
+	{
+		GBuffer<int> buffer = new GBuffer<int>();
+		for(int i = 1; i <= 5; ++i) { buffer.Add(i); }
+		int[] kept = buffer.ToArray();
+
+		buffer.Add(6);
+		buffer.RemoveAt(0);
+		Assert.Equal(new int[] { 2, 3, 4, 5, 6 }, buffer.ToArray());
+		Assert.Equal(new int[] { 1, 2, 3, 4, 5 }, kept);
+	}
 }
