@@ -48,19 +48,21 @@ public class LJAdsManager : GSingletonMono<LJAdsManager>
 		m_nRewardQty = nRewardQty;
 		// Calc Ready
 		isShow = true;
+		int nSel = m_nSel;
 		if(!_IsReady(m_nSel))
 		{
 			// Returns the first ready network counting up from m_nSel, or -1 if none of the three
 			// is ready.
-			m_nSel = _FindSelReady();
+			nSel = _FindSelReady();
 		}
 			
-		// If no network is ready, the callback is never called.
-		if(-1 == m_nSel)
+		// If no network is ready, the callback is never called and m_nSel keeps its place.
+		if(-1 == nSel)
 		{
 			isShow = false;
 			return;
 		}
+		m_nSel = nSel;
 		switch(m_nSel % MAX_COUNT)
 		{
 		case 0:
@@ -76,12 +78,13 @@ public class LJAdsManager : GSingletonMono<LJAdsManager>
 	}
 	
 	/// <summary>
-	/// The offerwall clears any pending rewarded callback, so its result is reported to no one.
+	/// The offerwall clears any pending rewarded callback, and its result is reported to no one,
+	/// so it neither moves the rewarded rotation on nor retries as a video.
 	/// </summary>
 	public void ShowOfferwall()
 	{
 		m_onShowAdCB = null;
-		GSingletonMono<GTapJoyManager>.Inst.ShowPlacement(TAPJOY_FREEITEM, OnShowAdCB);
+		GSingletonMono<GTapJoyManager>.Inst.ShowPlacement(TAPJOY_FREEITEM);
 	}
 	
 	public bool IsReady()

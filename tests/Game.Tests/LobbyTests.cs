@@ -283,6 +283,16 @@ public class LobbyTests
 	}
 
 	[Fact]
+	public void TheFreeShopsOfferwallPlaysNoVideoAndLeavesTheVideoRotationWhereItWas()
+	{
+		GameRun.ToLobby();
+		Assert.Contains("AdColony: video", Printed("press LJUIMenuSub OnClickFree", "wait 0.1", "press LJUIFreeItemShopItem:1 OnClickItem", "wait 0.1"));
+		// Shown or not, the offerwall is no video and does not move the rotation on.
+		Assert.DoesNotContain("UnityAds", Printed("press LJUIFreeItemShopItem:2 OnClickItem", "wait 0.1"));
+		Assert.Contains("UnityAds: rewardedVideo Finished", Printed("press LJUIFreeItemShopItem:1 OnClickItem", "wait 0.1"));
+	}
+
+	[Fact]
 	public void EscapeWalksBackThroughTheMenusThenOffersToQuit()
 	{
 		GameRun.ToLobby();
