@@ -115,7 +115,7 @@ public class GAStar
             {
                 pTemp = m_pClose.pNext;
                 m_pClose = null;
-                m_pOpen = pTemp;
+                m_pClose = pTemp;
             }
         }
 
@@ -170,9 +170,9 @@ public class GAStar
         {
             pChild = pNode.pChild[i];
 
-            if (nParentG + 1 < pChild.nG)
+            if (nParentG + _GetMoveCost(pChild) < pChild.nG)
             {
-                pChild.nG = nParentG + 1;
+                pChild.nG = nParentG + _GetMoveCost(pChild);
                 pChild.nF = pChild.nG + pChild.nH;
                 pChild.pParent = pNode;
 
@@ -189,7 +189,7 @@ public class GAStar
             {
                 pChild = pTemp.pChild[i];
 
-                if (pTemp.nG + 1 < pChild.nG)
+                if (pTemp.nG + _GetMoveCost(pChild) < pChild.nG)
                 {
                     pChild.nG = pTemp.nG + _GetMoveCost(pChild);
                     pChild.nF = pChild.nG + pChild.nH;
@@ -268,6 +268,9 @@ public class GAStar
                 pNode.pParent = pParent;
                 pNode.nG = nG;
                 pNode.nF = nG + pNode.nH;
+                // Its F dropped, so it moves up to keep the open list sorted.
+                _RemoveOpen(pNode);
+                _Add2Open(pNode);
             }
         }
         else if (null != (pNode = _CheckList(m_pClose, nNum)))
@@ -312,6 +315,25 @@ public class GAStar
             pNode = pNode.pNext;
         }
         return null;
+    }
+
+    /// <summary>
+    /// Unlinks pNode, which must be in the open list.
+    /// </summary>
+    private void _RemoveOpen(S_Node pNode)
+    {
+        if (m_pOpen == pNode)
+        {
+            m_pOpen = pNode.pNext;
+        }
+        else
+        {
+            S_Node pBefore = m_pOpen;
+            while (pBefore.pNext != pNode)
+                pBefore = pBefore.pNext;
+            pBefore.pNext = pNode.pNext;
+        }
+        pNode.pNext = null;
     }
 
     /// <summary>

@@ -142,4 +142,15 @@ public class FrameworkTests
 		Assert.Equal(new int[] { 2, 3, 4, 5, 6 }, buffer.ToArray());
 		Assert.Equal(new int[] { 1, 2, 3, 4, 5 }, kept);
 	}
+
+	[Fact]
+	public void PathFindingTakesTheShortestPathWhenAnOpenCellIsReachedMoreCheaply()
+	{
+		// Rows from the top (y 2) down, '#' blocked; from (0,2) to the occupied (3,0) the shortest way is 3 moves.
+		string[] rows = { "..#.", ".#.#", "...#" };
+		GAStar astar = new GAStar((x, y) => 0 <= x && x < 4 && 0 <= y && y < 3 && '.' == rows[2 - y][x]);
+		astar.SetRows(4, true);
+		Assert.True(astar.GeneratePath(0, 2, 3, 0));
+		Assert.Equal(3, astar.GetPath().Count);
+	}
 }
