@@ -391,7 +391,10 @@ public class GFaceBookManager : GSingletonMono<GFaceBookManager>
 
 				// Cached before callbacks run, so a GetPicture made from a callback is served from
 				// the cache, not lost in the list cleared below.
-				m_hashPicture.Add(url , www.texture) ;
+				// texture makes a new Texture2D on each read, so it is read once for the cache and
+				// every callback.
+				Texture2D texture = www.texture ;
+				m_hashPicture.Add(url , texture) ;
 
 				List<funcTexture> listCB = null ;
 				if(m_hashPictureCallback.TryGetValue(url , out listCB))
@@ -402,7 +405,7 @@ public class GFaceBookManager : GSingletonMono<GFaceBookManager>
 					{
 						if(null!=listCB[i])
 						{
-							listCB[i](www.texture);
+							listCB[i](texture);
 						}
 
 						++ i ;
@@ -411,6 +414,7 @@ public class GFaceBookManager : GSingletonMono<GFaceBookManager>
 				}
 
 				m_hashPictureCallback.Remove(url) ;
+				www.Dispose() ;
 
 				break ;
 			}

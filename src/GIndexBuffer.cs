@@ -52,9 +52,11 @@ public class GIndexBuffer
 
 			if( m_nMaxBuffer < m_listRemove.Count )
 			{
+				// The oldest key goes; the one just added only when it is the only key (maxBuffer 0).
 				int i = 0;
-				while( m_listRemove[ i++ ] == nIndexCount )
+				while( i < m_listRemove.Count - 1 && m_listRemove[ i ] == nIndexCount )
 				{
+					++i;
 				}
 
 				m_hashCache.Remove( m_listRemove[ i ] );

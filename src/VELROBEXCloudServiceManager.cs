@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.Collections;
+using System.Globalization;
 
 public class VELROBEXCloudServiceManager : GSingletonMono<VELROBEXCloudServiceManager>
 {
@@ -96,7 +97,7 @@ public class VELROBEXCloudServiceManager : GSingletonMono<VELROBEXCloudServiceMa
 	{
 		Init() ;
 
-		NPBinding.CloudServices.SetString(GCrypt.AES_encrypt(_key , GCryptPlayerPrefs.aes_key) , GCrypt.AES_encrypt(_value.ToString() , GCryptPlayerPrefs.aes_key));
+		NPBinding.CloudServices.SetString(GCrypt.AES_encrypt(_key , GCryptPlayerPrefs.aes_key) , GCrypt.AES_encrypt(_value.ToString("R", CultureInfo.InvariantCulture) , GCryptPlayerPrefs.aes_key));
 	}
 
 	public void SetList(string _key , IList _value)
@@ -185,7 +186,7 @@ public class VELROBEXCloudServiceManager : GSingletonMono<VELROBEXCloudServiceMa
 		if (false==string.IsNullOrEmpty(value))
 		{
 			float returnValue = 0.0f ;
-			if(float.TryParse(value , out returnValue))
+			if(float.TryParse(value , NumberStyles.Float, CultureInfo.InvariantCulture, out returnValue))
 			{
 				return returnValue ;
 			}
