@@ -81,9 +81,12 @@ public class LJUIBoosterItem : GUIBase
 	
 	public void OnClickBuy()
 	{
-		// Buying subtracts nGold and adds one to the owned count, then refreshes the row so
-		// affordability updates.
-		GSingletonMono<LJUserManager>.Inst.userInfo.nGold -= sData.nGold;
+		// Buying subtracts the price in the item's price type and adds one to the owned count, then
+		// refreshes the row so affordability updates.
+		if(sData.ePriceType == LJCSVItem.E_PRICETYPE.Cash)
+			GSingletonMono<LJUserManager>.Inst.userInfo.nCash -= sData.nCash;
+		else
+			GSingletonMono<LJUserManager>.Inst.userInfo.nGold -= sData.nGold;
 		int nValue = GSingletonMono<LJUserManager>.Inst.GetItemAmount(sData.nID);
 		nValue++;
 		GSingletonMono<LJUserManager>.Inst.SetItemAmount(sData.nID,nValue);

@@ -54,6 +54,7 @@ public class LJUIChallengeReward : GUIBase
 			// Show always enters in Open, so UpdateInfo grants the reward once per showing; it
 			// moves the state to Get before returning.
 			eState = E_STATE.Open;
+			goDouble.SetActive(true);
 			UpdateInfo();
 		}
 	}

@@ -139,9 +139,9 @@ public class LJUILimit : GUIBase
 
         if("character" == m_listClear[nIndex].strType)
         {
-            // For characters only the texture object's name is set; no texture asset is assigned
-            // here.
+            // For characters the texture is loaded from the table's texture path.
             uiTexture.name = m_listClear[nIndex].strsprite;
+            uiTexture.mainTexture = Resources.Load( m_listClear[nIndex].strsprite ) as Texture;
             uiTexture.gameObject.SetActive(true);
             uiSpriteIcon.gameObject.SetActive(false);
         }

@@ -252,8 +252,8 @@ public class LJUIRank : GUIBase
 
 		// Rows are 110 units high. Near the bottom of the list the view scrolls to the last rows
 		// instead of centring on the player; for example with 20 entries the shift is
-		// 16*110-365-42 = 1353.
-		if(nRankCount - nRank < 7)
+		// 16*110-365-42 = 1353. Seven rows or fewer fit the view, so they are not shifted.
+		if(7 < nRankCount && nRankCount - nRank < 7)
 		{
 			uiScrollView.panel.clipOffset -= Vector2.up * ((nRankCount - 4) * 110 - 365 - 42);
 			uiScrollView.gameObject.transform.localPosition += Vector3.up * ((nRankCount - 4) * 110 - 365 - 42);

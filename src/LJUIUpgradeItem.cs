@@ -53,7 +53,7 @@ public class LJUIUpgradeItem : GUIBase
                     spritePrice.spriteName = "ic_gold";
                     break;
                 case LJCSVUpgrade.E_PRICETYPE.Cash:
-                    spritePrice.spriteName = "ic_gold";
+                    spritePrice.spriteName = "ic_donut";
                     break;
             }
 
@@ -79,8 +79,11 @@ public class LJUIUpgradeItem : GUIBase
         if ( GSingletonMono<LJUserManager>.Inst.GetUpgradeLevel(data.eType) + 1 > GSingleton<LJCSVManager>.Inst.upgrade.GetMaxLevel(data.eType) ) return;
 
         // The data was read before UpgradeLevel, so the charge is the price for the level held at
-        // click time.
-        GSingletonMono<LJUserManager>.Inst.userInfo.nGold -= data.nGold;
+        // click time, in the row's price type.
+        if( LJCSVUpgrade.E_PRICETYPE.Cash == data.ePriceType )
+            GSingletonMono<LJUserManager>.Inst.userInfo.nCash -= data.nCash;
+        else
+            GSingletonMono<LJUserManager>.Inst.userInfo.nGold -= data.nGold;
         GSingletonMono<LJUserManager>.Inst.UpgradeLevel( data.eType );
 
         // The level is read after UpgradeLevel, so the toast shows the new level.

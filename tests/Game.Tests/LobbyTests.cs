@@ -304,6 +304,71 @@ public class LobbyTests
 	}
 
 	[Fact]
+	public void ACashPricedBoosterAndUpgradeCostDonutsNotGold()
+	{
+		GameRun.ToLobby();
+		// The rows share their values with the tables: Start Dash and Magnet now cost 2 donuts each.
+		LJCSVItem.S_Data item = CSV.item.GetData(1);
+		LJCSVUpgrade.S_Data upgrade = CSV.upgrade.GetData(LJCSVUpgrade.E_TYPE.Magnet, 0);
+		try
+		{
+			item.ePriceType = LJCSVItem.E_PRICETYPE.Cash;
+			item.nCash = 2;
+			upgrade.ePriceType = LJCSVUpgrade.E_PRICETYPE.Cash;
+			upgrade.nCash = 2;
+			GameRun.Do("press LJUIMenu OnClickBooster", "wait 0.2", "press LJUIBoosterItem:1 OnClickBuy", "press LJUIUpgradeItem:1 OnClickUpgrade", "wait 0.1");
+			Assert.Equal(new int[] { 1000, 1, 1, 1 }, new int[] { U.userInfo.nGold, U.userInfo.nCash, U.GetItemAmount(1), U.GetUpgradeLevel(LJCSVUpgrade.E_TYPE.Magnet) });
+		}
+		finally { CSV.item.Release(); CSV.upgrade.Release(); }
+	}
+
+	[Fact]
+	public void TheChallengeRewardOffersItsDoubleAgainForTheNextChest()
+	{
+		GameRun.ToLobby();
+		for(int i = 0; i < 2; ++i)
+		{
+			U.fortuneCookie.FortuneCookie = CSV.fortuneCookie.GetData(4);
+			U.fortuneCookie.dtEndTime = DateTime.Now.AddMinutes(-1);
+			GameRun.Do("press LJUIMenuSub OnClickChallenge", "wait 0.1", "press LJUIChallengeRewardItem OnClickSlot", "wait 1.5");
+			Assert.Contains("button btnDouble", Panel("LJUIChallengeReward"));
+			GameRun.Do("press LJUIChallengeReward OnClickDouble", "wait 1.5", "press LJUIChallengeReward OnCLickTab");
+		}
+	}
+
+	[Fact]
+	public void AShortRankingStaysInView()
+	{
+		GameRun.ToLobby();
+		GameRun.Do("press LJUIMenu OnClickRanking", "wait 0.5");
+		UIScrollView view = GSingletonMono<GUIManager>.Inst.Get<LJUIRank>().uiScrollView;
+		Assert.Equal(6, U.rank.listRank.Count);
+		Assert.Equal(new float[] { 0f, 0f }, new float[] { view.transform.localPosition.y, view.panel.clipOffset.y });
+	}
+
+	[Fact]
+	public void ACharacterUnlockedInARunShowsItsOwnTexture()
+	{
+		GameRun.ToLobby();
+		LJUILimit limit = GSingletonMono<GUIManager>.Inst.Get<LJUILimit>();
+		// The texture an earlier popup left on the widget.
+		Texture stale = new Texture();
+		limit.uiTexture.mainTexture = stale;
+		U.totalScore.nFloor = 100;
+		GameRun.Do("press LJUIMenu OnClickStart");
+		GameRun.WaitScene("ScenePlay");
+		GameRun.Do("wait 3", "key Escape", "press LJUIPause OnClickHome");
+		GameRun.WaitScene("SceneLobby");
+		GameRun.Do("wait 1");
+
+		// Balloon (floor 50) first, then Super Star and Violet (floor 100).
+		Assert.Contains("Balloon is unlocked!", Panel("LJUILimit"));
+		GameRun.Do("press LJUILimit OnClickNextClear", "press LJUILimit OnClickNextClear");
+		Assert.Contains("Violet is unlocked!", Panel("LJUILimit"));
+		Assert.NotSame(stale, limit.uiTexture.mainTexture);
+	}
+
+	[Fact]
 	public void StartLeadsToTheLoadingScene()
 	{
 		GameRun.ToLobby();
