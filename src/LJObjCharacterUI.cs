@@ -45,13 +45,14 @@ public class LJObjCharacterUI : MonoBehaviour
 		}
 	}
     /// <summary>
-    /// Each state fires its animation trigger and starts its sound, replacing the stored reference
-    /// without removing the earlier sound.
+    /// Each state fires its animation trigger and starts its sound, removing the earlier sound
+    /// first.
     /// </summary>
     public E_STATE state
     {
         set
         {
+            GSingletonMono< GSoundManager >.Inst.Remove( m_sound );
             switch( value )
             {
             case E_STATE.Lobby:

@@ -102,9 +102,9 @@ public class LJUIChallengeComplete : GUIBase
 		switch (nShowItemCount) 
 		{
 		case 3:
-			spFruit[0].transform.localPosition = new Vector3(120.0f, spFruit[0].transform.localPosition.y, spFruit[0].transform.localPosition.z);
+			spFruit[0].transform.localPosition = new Vector3(-120.0f, spFruit[0].transform.localPosition.y, spFruit[0].transform.localPosition.z);
 			spFruit[1].transform.localPosition = new Vector3(0.0f, spFruit[1].transform.localPosition.y, spFruit[1].transform.localPosition.z);
-			spFruit[2].transform.localPosition = new Vector3(-120.0f, spFruit[2].transform.localPosition.y, spFruit[2].transform.localPosition.z);
+			spFruit[2].transform.localPosition = new Vector3(120.0f, spFruit[2].transform.localPosition.y, spFruit[2].transform.localPosition.z);
 			break;
 			
 		case 4:

@@ -83,9 +83,9 @@ public class LJUIMessageBox : GUIBase {
     public override void OnDisable( )
     {
         base.OnDisable();
-		// Only the OK callback is dropped on disable; a No callback set earlier stays until Cancel
-		// is pressed.
+		// Both callbacks are dropped on disable, so a later box never runs an earlier one.
 		m_callbackOK = null;
+		m_callbackNo = null;
     }
 
     public void OnClickOK()

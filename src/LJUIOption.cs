@@ -341,6 +341,7 @@ public class LJUIOption : GUIBase {
 
         // Setters rerun so the on/off and login texts use the new language.
         isMusic = m_isMusic;
+        isEffect = m_isEffect;
         isFaceBook = m_isFaceBook;
     }
 }
