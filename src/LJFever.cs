@@ -53,13 +53,19 @@ public class LJFever : MonoBehaviour
 						if( E_STATE.Total == m_eState )
 							m_vInitScale = tmCache.localScale;
 
+						// A step still running stops first, and OnDisable gives back the time scale it
+						// froze; the state is set before enabling, since OnEnable reads it.
+						enabled = false;
+						m_eState = value;
 						enabled = true;
-						StartCoroutine( OnBegin() );
+						m_coroutine = StartCoroutine( OnBegin() );
 					break;
 
 					case E_STATE.End :
+						enabled = false;
+						m_eState = value;
 						enabled = true;
-						StartCoroutine( OnEnd() );
+						m_coroutine = StartCoroutine( OnEnd() );
 					break;
 				}
 

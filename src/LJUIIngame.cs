@@ -72,9 +72,13 @@ public class LJUIIngame : GUIBase
 			}
 		}
 
-		// While a fever buff is active the bar shows its remaining time instead of fever points.
+		// While a fever buff is active the bar shows its remaining time instead of fever points;
+		// once it is over (leftTime 0) the bar goes back to the points.
 		if ( null != m_buff ) {
 			progressFever.value = m_buff.leftTime / m_buff.duration;
+			if ( 0.0f >= m_buff.leftTime ) {
+				m_buff = null;
+			}
 		} else {
 			if ( m_nFP != GSingletonMono<LJStageManager>.Inst.fp ) {
 				if ( null != m_coroutineFever ) StopCoroutine( m_coroutineFever );
@@ -255,11 +259,11 @@ public class LJUIIngame : GUIBase
     {
         // Rises animate toward the target; drops are set at once.
         if ( 0 <= nTarget - nNow ) {
-            int nStep = (nTarget - nNow) / 10;
+            // Rises under ten still move by one per tick.
+            int nStep = Mathf.Max( (nTarget - nNow) / 10, 1 );
             while ( nNow != nTarget ) {
                 nNow += nStep;
-                // Max never drops below the target, so the first tick jumps straight to it.
-                nNow = Mathf.Max( nNow, nTarget );
+                nNow = Mathf.Min( nNow, nTarget );
                 // 75 fever points fill the bar.
                 pBar.value = nNow / 75.0f;
                 yield return new WaitForSeconds( 0.05f );

@@ -411,4 +411,44 @@ public class PlayTests
 		Assert.True(Until(() => LJStageManager.E_STATE.GameOver == Stage.state, 15));
 		Assert.True(Stage.mapCamera.tmCache.localPosition.y - Char.tmCache.localPosition.y > Char.destroyDistance - 1f);
 	}
+
+	//=====================================//
+	// Fever steps and bar, drops, the moved map, obstacles
+	//=====================================//
+	[Fact]
+	public void FeverStepsRunEnabledGiveTheTimeBackAndTheBarShowsPointsAfter()
+	{
+		StartRun();
+		LJUIIngame ingame = GSingletonMono<GUIManager>.Inst.Get<LJUIIngame>();
+
+		// The growing steps run with the component on and time stopped.
+		Stage.fp = 74;
+		PutItem(E_ITEM.Gold);
+		Assert.True(Until(() => Buffs.HasBuff(E_BUFF.Giant), 1));
+		Assert.True(Char.fever.enabled);
+		Assert.Equal(0f, Time.timeScale);
+
+		// After the fever the points show on the bar again.
+		Assert.True(Until(() => !Buffs.HasBuff(E_BUFF.Giant), 12));
+		GameRun.Do("wait 2");
+		PutItem(E_ITEM.Jelly);
+		Assert.True(Until(() => Mathf.Approximately(ingame.progressFever.value, 5f / 75f), 1));
+
+		// Ended during the growing steps (a death removes every buff), it shrinks back and time runs.
+		Vector3 vScale = Char.tmCache.localScale;
+		Stage.fp = 74;
+		PutItem(E_ITEM.Gold);
+		Assert.True(Until(() => Buffs.HasBuff(E_BUFF.Giant), 1));
+		Buffs.Remove(E_BUFF.Giant);
+		GameRun.Do("wait 2");
+		Assert.Equal(1f, Time.timeScale);
+		Assert.Equal(vScale.x, Char.tmCache.localScale.x, 3);
+
+		// The character put away during a step leaves time running.
+		Stage.fp = 74;
+		PutItem(E_ITEM.Gold);
+		Assert.True(Until(() => Buffs.HasBuff(E_BUFF.Giant), 1));
+		Char.gameObject.SetActive(false);
+		Assert.Equal(1f, Time.timeScale);
+	}
 }
