@@ -151,8 +151,9 @@ public class LJMapChangeItem : MonoBehaviour
 				AddGround( kvp.Value.listGround[i] );
 				
 				// If the character stands on this tile, point the map at the copy just added; this
-				// needs AddGround to have appended it, and skips that if the copy was not created.
-				if( GSingletonMono< LJMap >.Inst.objGroundNow == kvp.Value.listGround[i] )
+				// needs AddGround to have appended it, and skips that if the copy was not created
+				// (the tile is then not marked changed).
+				if( GSingletonMono< LJMap >.Inst.objGroundNow == kvp.Value.listGround[i] && kvp.Value.listGround[i].changed )
 				{
 					GSingletonMono< LJMap >.Inst.objGroundNow = m_listGroundFever[ m_listGroundFever.Count - 1];
 				}

@@ -972,9 +972,9 @@ public class LJObjChar : LJObject
         // The landing probe reaches at least GROUND_LOCAL_Y, so a tiny step near the floor can
         // still land.
         float fMoveRay = Mathf.Max(GROUND_LOCAL_Y, fMoveDistance);
-        // The probe starts one step above the character and casts downward, so ground the step
-        // would pass through is caught before it is skipped.
-        Vector3 vPosRay = tmCache.position - LJStageManager.Inst.mapCamera.scrollDir * fMoveRay;
+        // The probe starts at the character and casts downward, so ground the step would pass
+        // through is caught before it is skipped.
+        Vector3 vPosRay = tmCache.position;
         Vector3 vPosGround = Vector3.zero;
         LJObjMapGround objGround = _FindGroundPos(out vPosGround, vPosRay, -LJStageManager.Inst.mapCamera.scrollDir);
 		if (null != objGround)

@@ -107,7 +107,7 @@ public class LJObjItemRandomBox : LJObjItem
         bool isHit = colliderCast.colliderCast.Cast(vDirRay, out hitInfo, Mathf.Infinity, m_nLayerMask[(int)E_LAYER_MASK.Wall]);
         if (true == isHit)
         {
-            tmCache.localPosition = hitInfo.point;
+            tmCache.position = hitInfo.point;
 
             m_vDir = -vDirRay;
 

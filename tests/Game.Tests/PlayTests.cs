@@ -451,4 +451,54 @@ public class PlayTests
 		Char.gameObject.SetActive(false);
 		Assert.Equal(1f, Time.timeScale);
 	}
+
+	[Fact]
+	public void AFeverWithNoGroundCopyKeepsTheGroundAndCopiesTheWalls()
+	{
+		StartRun();
+		LJCSVGround grounds = GSingleton<LJCSVManager>.Inst.ground;
+		int nFeverID = grounds.feverID;
+		LJObjMapGround ground = Map.objGroundNow;
+		// A ground table with no fever row.
+		grounds.feverID = 0;
+		try
+		{
+			Buffs.Add(E_BUFF.Giant, 5f);
+			GameRun.Do("wait 0.1");
+			Assert.Same(ground, Map.objGroundNow);
+			Assert.Contains(Map.hashFloor[Map.floorNow].listWall, w => null != w.objWall);
+		}
+		finally
+		{
+			grounds.feverID = nFeverID;
+		}
+	}
+
+	[Fact]
+	public void ADropWithTheFloorWithinAStepLandsOnIt()
+	{
+		StartRun();
+		GameRun.Do("tap");
+		Assert.True(Until(Grounded, 2));
+		LJObjMapGround ground = Map.objGroundNow;
+
+		// A drop that begins a little above floor 1 reaches it within its first steps.
+		Char.tmCache.localPosition += new Vector3(0f, 0.026f, 0f);
+		Char.state = LJObjChar.E_STATE.Drop;
+		Assert.True(Until(() => LJObjChar.E_STATE.Moving == Char.state, 1));
+		Assert.Same(ground, Map.objGroundNow);
+		Assert.Equal(1, Map.floorNow);
+		Assert.InRange(Char.tmCache.localPosition.y - ground.tmCache.localPosition.y, 0f, 0.05f);
+	}
+
+	[Fact]
+	public void ARandomBoxOnAMovedMapStartsAtItsWall()
+	{
+		StartRun();
+		Map.tmCache.position = new Vector3(1f, 0f, 0f);
+
+		LJObjItem box = PutItem(E_ITEM.RandomBox);
+		GameRun.Do("wait 0.1");
+		Assert.InRange(Mathf.Abs(box.tmCache.localPosition.x), 2.4f, 2.6f);
+	}
 }
