@@ -204,8 +204,8 @@ public class LJObjObstacle : LJObject
 		bool IsExit = false;
 		while( !IsExit )
 		{
-            // Delta is sampled once per cycle and reused for each frame of the countdown, so
-            // time-scale changes during a cycle are not picked up.
+            // Delta is sampled again on each frame of the countdown, so a cycle begun while time
+            // is stopped still ends once it runs again.
             float fDeltaTime = Time.smoothDeltaTime * GSingletonMono<LJStageManager>.Inst.timeSacle;
 			_CreateAlert();
             float fDuration = dataAlert.fDuration;
@@ -213,6 +213,7 @@ public class LJObjObstacle : LJObject
 			{
                 fDuration -= fDeltaTime;
 				yield return null;
+                fDeltaTime = Time.smoothDeltaTime * GSingletonMono<LJStageManager>.Inst.timeSacle;
 			}
 			_DestroyAlert();
             if (isAlertOnce)
@@ -226,6 +227,7 @@ public class LJObjObstacle : LJObject
 				{
 					fDelay -= fDeltaTime;
 					yield return null;
+					fDeltaTime = Time.smoothDeltaTime * GSingletonMono<LJStageManager>.Inst.timeSacle;
 				}
 			}
 		}

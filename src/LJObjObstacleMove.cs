@@ -68,11 +68,12 @@ public class LJObjObstacleMove : LJObjObstacle
                 if( !Mathf.Approximately( dataMovePattern.stWayPoint[m_nSel].vRotate.sqrMagnitude, 0.0f ) )
                 {
                     // Spin scales with current speed over the waypoint's base speed, so
-                    // acceleration also speeds up the spin; a base speed of zero divides by zero.
+                    // acceleration also speeds up the spin.
                     float fMult = m_fSpeed / dataMovePattern.stWayPoint[m_nSel].fSpeed;
-                    if( ( E_STATE.Wait == state ) || ( 0.0f < m_fStartDelay ) )
+                    if( ( E_STATE.Wait == state ) || ( 0.0f < m_fStartDelay ) || Mathf.Approximately( dataMovePattern.stWayPoint[m_nSel].fSpeed, 0.0f ) )
                     {
-                        // While waiting or in start delay the spin runs at base rate.
+                        // While waiting, in start delay or at a base speed of zero the spin runs
+                        // at base rate.
                         fMult = 1.0f;
                     }
 				    tmCache.Rotate( dataMovePattern.stWayPoint[m_nSel].vRotate * fMult * Time.smoothDeltaTime );
@@ -88,6 +89,9 @@ public class LJObjObstacleMove : LJObjObstacle
         m_nLoopCount = 0;
         // Start position is recorded for Loop patterns to snap back to each cycle.
         m_vInitPos = tmCache.localPosition;
+        // The reset state machine runs nothing until a state is entered, so the first waypoint
+        // begins here.
+        state = E_STATE.Moving;
 	}
 	//========================================================
 	// 内部関数

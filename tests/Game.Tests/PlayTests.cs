@@ -501,4 +501,46 @@ public class PlayTests
 		GameRun.Do("wait 0.1");
 		Assert.InRange(Mathf.Abs(box.tmCache.localPosition.x), 2.4f, 2.6f);
 	}
+
+	// An obstacle made out of the character's way, with its data set before it is switched on.
+	static LJObjObstacle PutObstacleAside(int nID, Action<LJObjObstacle> setData)
+	{
+		LJObjObstacle obstacle = PutObstacle(nID);
+		obstacle.gameObject.SetActive(false);
+		obstacle.tmCache.localPosition += new Vector3(0f, 0f, 5f);
+		setData(obstacle);
+		obstacle.gameObject.SetActive(true);
+		return obstacle;
+	}
+
+	[Fact]
+	public void MoversPatrolSpinAtAStandingWaypointAndAnAlertBegunInStoppedTimeEnds()
+	{
+		StartRun();
+
+		// The mover walks its first waypoint, three to the right at 1.5 a second.
+		LJObjObstacle mover = PutObstacleAside(2, o => { });
+		float fX = mover.tmCache.localPosition.x;
+		GameRun.Do("wait 1");
+		Assert.Equal(fX + 1.5f, mover.tmCache.localPosition.x, 1);
+
+		// A waypoint of speed zero spins at its own rate: 90 degrees a second.
+		LJCSVMovePattern.S_WayPoint stPoint = new LJCSVMovePattern.S_WayPoint();
+		stPoint.vRotate = new Vector3(0f, 0f, 90f);
+		LJCSVMovePattern.S_Data stSpin = new LJCSVMovePattern.S_Data();
+		stSpin.eType = LJCSVMovePattern.E_TYPE.Loop;
+		stSpin.stWayPoint = new[] { stPoint };
+		LJObjObstacle spinner = PutObstacleAside(2, o => o.dataMovePattern = stSpin);
+		GameRun.Do("wait 0.5");
+		Assert.Equal(45f, spinner.tmCache.localRotation.eulerAngles.z, 0);
+
+		// An alert begun while the stage time is stopped ends once it runs again.
+		FieldInfo alert = typeof(LJObjObstacle).GetField("m_stParticle", BindingFlags.NonPublic | BindingFlags.Instance);
+		Stage.timeSacle = 0f;
+		LJObjObstacle plant = PutObstacleAside(1, o => o.dataAlert = GSingleton<LJCSVManager>.Inst.alert.GetData(1));
+		GameRun.Do("wait 0.1");
+		Stage.timeSacle = 1f;
+		Assert.NotNull(alert.GetValue(plant));
+		Assert.True(Until(() => null == alert.GetValue(plant), 2));
+	}
 }
