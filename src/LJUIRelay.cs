@@ -148,7 +148,7 @@ public class LJUIRelay : GUIBase
 		GSingletonMono<LJUserManager>.Inst.userInfo.nCash -= nMinDonut;	
 
 		// 도넛으로 부활을 했을 경우 부활 횟수를 증가 해준다..
-		GSingletonMono<LJStageManager>.Inst.cashRelayUseCount = nMinDonut;
+		GSingletonMono<LJStageManager>.Inst.cashRelayUseCount++;
 
 		GSingletonMono<LJStageManager>.Inst.relayUseCount++;
 		GSingletonMono<LJStageManager>.Inst.state = LJStageManager.E_STATE.Revive;

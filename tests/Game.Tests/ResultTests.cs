@@ -105,6 +105,21 @@ public class ResultTests
 	}
 
 	[Fact]
+	public void EachDonutReviveRaisesThePriceByTwo()
+	{
+		ToPlay();
+		User.userInfo.nCash = 20;
+		for(int i = 0; i < 3; ++i)
+		{
+			ToGameOver();
+			GameRun.Do("press LJUIRelay OnClickDonutRelay", "wait 3");
+		}
+		ToGameOver();
+		Assert.Contains("lbDonut: 6", GameRun.Screen());
+		Assert.Equal(20 - 1 - 2 - 4, User.userInfo.nCash);
+	}
+
+	[Fact]
 	public void FreeReviveAfterTheAdIsOfferedOnce()
 	{
 		ToPlay();
