@@ -82,9 +82,12 @@ public class LJMapObstacleToItem: MonoBehaviour
 			
 			for( int i = 0, iCount = kvp.Value.listObstacle.Count; i < iCount; ++i )
 			{
-				// The destruction effect plays for every obstacle, even ones AddObstacle then
-				// skips for having no item-change ID.
-				kvp.Value.listObstacle[i].DestructionFX();
+				// The destruction effect plays only for obstacles that AddObstacle turns into
+				// items, those with an item-change ID.
+				if( 0 != kvp.Value.listObstacle[i].data.nItemChangeID )
+				{
+					kvp.Value.listObstacle[i].DestructionFX();
+				}
 				
 				AddObstacle( kvp.Value.listObstacle[i] );
 			}

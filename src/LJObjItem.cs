@@ -65,8 +65,12 @@ public class LJObjItem : LJObject
 				// 추가
 				if( null != value )
 				{
-					// Moving the item straight from one obstacle to another adds it to the new
-					// list but leaves it in the old one.
+					// Moving the item straight from one obstacle to another takes it out of the
+					// old one's list first.
+					if( null != m_objObstacle )
+					{
+						m_objObstacle.listItem.Remove( this );
+					}
 					value.listItem.Add( this );
 				}
 				// 제거

@@ -45,7 +45,8 @@ public class LJObjItemCreateCoin : LJObjItem
 		// 단계 설정
 		float fStep = (fTotalLeft + fTotalRight) / (this.data.nCount - 1);
 		float fDistanceLeft = 0f;
-		float fDistanceRight = 0f;
+		// The first side takes the centre coin, so the second starts one step out.
+		float fDistanceRight = fStep;
 
 		// 오른쪽, 왼쪽 번갈아 생성
 		while( true )

@@ -372,9 +372,10 @@ public class LJObjItemGiftBox : LJObjItem
 			// 접촉된놈과 체크된놈과 같다?
 			if( other == m_colliderWall )
 			{
-				// Staying in contact with the tracked wall flips the box every frame until it
-				// leaves.
+				// Touching the tracked wall flips the box once; the wall is then forgotten until
+				// the move finds the next one ahead.
 				_FlipDir();
+				m_colliderWall = null;
 			}
 		}
 	}

@@ -134,7 +134,7 @@ public class LJObjObstacleFloorMove : LJObjObstacle
 		// Small sine bob of ±0.005 at 100 degrees per second while it rolls along the floor.
 		float fSin = m_fSin * Mathf.Deg2Rad;
 		m_fSin += 100.0f * fDeltaTime;
-		float fY = vPos.y + Mathf.Sin( fSin ) * 0.005f;
+		float fY = m_vGroundPos.y + 0.35f + Mathf.Sin( fSin ) * 0.005f;
 		float fOldY = vPos.y;
 		vPos.y = fY;
 		vPos.z -= 1.5f * fDeltaTime;

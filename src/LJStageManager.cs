@@ -572,6 +572,7 @@ public class LJStageManager : GSingletonMono<LJStageManager>
         fp = 0;
         gold = 0;
         score = 0;
+        shieldPassive = 0;
 
         // time scale
         timeSacle = 1f;
