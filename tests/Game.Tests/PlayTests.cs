@@ -411,4 +411,136 @@ public class PlayTests
 		Assert.True(Until(() => LJStageManager.E_STATE.GameOver == Stage.state, 15));
 		Assert.True(Stage.mapCamera.tmCache.localPosition.y - Char.tmCache.localPosition.y > Char.destroyDistance - 1f);
 	}
+
+	//=====================================//
+	// Fever steps and bar, drops, the moved map, obstacles
+	//=====================================//
+	[Fact]
+	public void FeverStepsRunEnabledGiveTheTimeBackAndTheBarShowsPointsAfter()
+	{
+		StartRun();
+		LJUIIngame ingame = GSingletonMono<GUIManager>.Inst.Get<LJUIIngame>();
+
+		// The growing steps run with the component on and time stopped.
+		Stage.fp = 74;
+		PutItem(E_ITEM.Gold);
+		Assert.True(Until(() => Buffs.HasBuff(E_BUFF.Giant), 1));
+		Assert.True(Char.fever.enabled);
+		Assert.Equal(0f, Time.timeScale);
+
+		// After the fever the points show on the bar again.
+		Assert.True(Until(() => !Buffs.HasBuff(E_BUFF.Giant), 12));
+		GameRun.Do("wait 2");
+		PutItem(E_ITEM.Jelly);
+		Assert.True(Until(() => Mathf.Approximately(ingame.progressFever.value, 5f / 75f), 1));
+
+		// Ended during the growing steps (a death removes every buff), it shrinks back and time runs.
+		Vector3 vScale = Char.tmCache.localScale;
+		Stage.fp = 74;
+		PutItem(E_ITEM.Gold);
+		Assert.True(Until(() => Buffs.HasBuff(E_BUFF.Giant), 1));
+		Buffs.Remove(E_BUFF.Giant);
+		GameRun.Do("wait 2");
+		Assert.Equal(1f, Time.timeScale);
+		Assert.Equal(vScale.x, Char.tmCache.localScale.x, 3);
+
+		// The character put away during a step leaves time running.
+		Stage.fp = 74;
+		PutItem(E_ITEM.Gold);
+		Assert.True(Until(() => Buffs.HasBuff(E_BUFF.Giant), 1));
+		Char.gameObject.SetActive(false);
+		Assert.Equal(1f, Time.timeScale);
+	}
+
+	[Fact]
+	public void AFeverWithNoGroundCopyKeepsTheGroundAndCopiesTheWalls()
+	{
+		StartRun();
+		LJCSVGround grounds = GSingleton<LJCSVManager>.Inst.ground;
+		int nFeverID = grounds.feverID;
+		LJObjMapGround ground = Map.objGroundNow;
+		// A ground table with no fever row.
+		grounds.feverID = 0;
+		try
+		{
+			Buffs.Add(E_BUFF.Giant, 5f);
+			GameRun.Do("wait 0.1");
+			Assert.Same(ground, Map.objGroundNow);
+			Assert.Contains(Map.hashFloor[Map.floorNow].listWall, w => null != w.objWall);
+		}
+		finally
+		{
+			grounds.feverID = nFeverID;
+		}
+	}
+
+	[Fact]
+	public void ADropWithTheFloorWithinAStepLandsOnIt()
+	{
+		StartRun();
+		GameRun.Do("tap");
+		Assert.True(Until(Grounded, 2));
+		LJObjMapGround ground = Map.objGroundNow;
+
+		// A drop that begins a little above floor 1 reaches it within its first steps.
+		Char.tmCache.localPosition += new Vector3(0f, 0.026f, 0f);
+		Char.state = LJObjChar.E_STATE.Drop;
+		Assert.True(Until(() => LJObjChar.E_STATE.Moving == Char.state, 1));
+		Assert.Same(ground, Map.objGroundNow);
+		Assert.Equal(1, Map.floorNow);
+		Assert.InRange(Char.tmCache.localPosition.y - ground.tmCache.localPosition.y, 0f, 0.05f);
+	}
+
+	[Fact]
+	public void ARandomBoxOnAMovedMapStartsAtItsWall()
+	{
+		StartRun();
+		Map.tmCache.position = new Vector3(1f, 0f, 0f);
+
+		LJObjItem box = PutItem(E_ITEM.RandomBox);
+		GameRun.Do("wait 0.1");
+		Assert.InRange(Mathf.Abs(box.tmCache.localPosition.x), 2.4f, 2.6f);
+	}
+
+	// An obstacle made out of the character's way, with its data set before it is switched on.
+	static LJObjObstacle PutObstacleAside(int nID, Action<LJObjObstacle> setData)
+	{
+		LJObjObstacle obstacle = PutObstacle(nID);
+		obstacle.gameObject.SetActive(false);
+		obstacle.tmCache.localPosition += new Vector3(0f, 0f, 5f);
+		setData(obstacle);
+		obstacle.gameObject.SetActive(true);
+		return obstacle;
+	}
+
+	[Fact]
+	public void MoversPatrolSpinAtAStandingWaypointAndAnAlertBegunInStoppedTimeEnds()
+	{
+		StartRun();
+
+		// The mover walks its first waypoint, three to the right at 1.5 a second.
+		LJObjObstacle mover = PutObstacleAside(2, o => { });
+		float fX = mover.tmCache.localPosition.x;
+		GameRun.Do("wait 1");
+		Assert.Equal(fX + 1.5f, mover.tmCache.localPosition.x, 1);
+
+		// A waypoint of speed zero spins at its own rate: 90 degrees a second.
+		LJCSVMovePattern.S_WayPoint stPoint = new LJCSVMovePattern.S_WayPoint();
+		stPoint.vRotate = new Vector3(0f, 0f, 90f);
+		LJCSVMovePattern.S_Data stSpin = new LJCSVMovePattern.S_Data();
+		stSpin.eType = LJCSVMovePattern.E_TYPE.Loop;
+		stSpin.stWayPoint = new[] { stPoint };
+		LJObjObstacle spinner = PutObstacleAside(2, o => o.dataMovePattern = stSpin);
+		GameRun.Do("wait 0.5");
+		Assert.Equal(45f, spinner.tmCache.localRotation.eulerAngles.z, 0);
+
+		// An alert begun while the stage time is stopped ends once it runs again.
+		FieldInfo alert = typeof(LJObjObstacle).GetField("m_stParticle", BindingFlags.NonPublic | BindingFlags.Instance);
+		Stage.timeSacle = 0f;
+		LJObjObstacle plant = PutObstacleAside(1, o => o.dataAlert = GSingleton<LJCSVManager>.Inst.alert.GetData(1));
+		GameRun.Do("wait 0.1");
+		Stage.timeSacle = 1f;
+		Assert.NotNull(alert.GetValue(plant));
+		Assert.True(Until(() => null == alert.GetValue(plant), 2));
+	}
 }
