@@ -1,6 +1,7 @@
 /// <summary>
-/// One buff. LJBuffManager keeps one per type and reuses it, so a widget that holds it (LJUIBuffItem,
-/// LJUIIngame's fever bar) also follows the next buff of that type. leftTime 0 means it is over.
+/// One buff. LJBuffManager keeps one per type and reuses it, so a widget that holds it (LJUIBuffItem)
+/// also follows the next buff of that type; LJUIIngame's fever bar lets go of it once it is over.
+/// leftTime 0 means it is over.
 /// </summary>
 public class LJBuff
 {
