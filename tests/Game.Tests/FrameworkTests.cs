@@ -3,7 +3,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The framework every job stands on: singletons, panels and their pool, scene changes and the
+/// The framework the whole game stands on: singletons, panels and their pool, scene changes and the
 /// encrypted save.
 /// </summary>
 public class FrameworkTests

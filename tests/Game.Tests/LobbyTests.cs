@@ -4,7 +4,7 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The lobby's jobs, driven as the Player drives them, then the rules they rest on: LJUserManager's data
+/// The lobby's panels, driven as the Player drives them, then the rules they rest on: LJUserManager's data
 /// through LJStorage and a restart, Release, prices and locks.
 /// </summary>
 public class LobbyTests
@@ -52,7 +52,7 @@ public class LobbyTests
 	}
 
 	//=====================================//
-	// Jobs
+	// What the player does
 	//=====================================//
 	[Fact]
 	public void LobbyShowsTheSavedFloorsGoldAndDonuts()

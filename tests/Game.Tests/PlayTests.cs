@@ -68,7 +68,7 @@ public class PlayTests
 	}
 
 	//=====================================//
-	// One test a job
+	// What the player does
 	//=====================================//
 	[Fact]
 	public void StartShowsLoadingThenTheReadySequenceThenPlay()

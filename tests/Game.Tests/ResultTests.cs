@@ -41,7 +41,7 @@ public class ResultTests
 	}
 
 	//=====================================//
-	// Jobs
+	// What the player does
 	//=====================================//
 	[Fact]
 	public void EscapePausesTheRunAndContinueCountsThreeTwoOne()
