@@ -51,7 +51,7 @@ public static class Localization
 		return key;
 	}
 
-	// The file "Localization" is read once, as soon as loadFunction is set.
+	// The file "Localization" is read once, on the first use after loadFunction is set.
 	static void Load()
 	{
 		if (s_IsLoaded || null == loadFunction)
