@@ -10,7 +10,7 @@ public class LJConfig
     public const string URL_YOUTUBE = "http://youtube.studio.example/channel";
     public const string URL_TWITTER = "http://twitter.studio.example/channel?lang=ko";
     public const string URL_POLICY = "http://forum.studio.example/legal_policy.html";
-    public const string URL_AGREMENT = "http://forum.studio.example/legal_policy.html";
+    public const string URL_AGREEMENT = "http://forum.studio.example/legal_policy.html";
 
     /// <summary>
     /// Empty strings here leave push icon and sound unset.
@@ -83,7 +83,7 @@ public class LJConfig
     /// <summary>
     /// Jump speeds scale upward from normal 1.2 to star 2.2; the start dash at 3.0 is the fastest.
     /// </summary>
-    public const float JUMP_BOTOOM_SCROLL_RATE = 5.5f;
+    public const float JUMP_BOTTOM_SCROLL_RATE = 5.5f;
     public const float JUMP_SPEED_NORMAL = 1.2f;
     public const float JUMP_SPEED_SUPER = 1.8f;
     public const float JUMP_SPEED_STAR = 2.2f;
@@ -185,10 +185,10 @@ public class LJConfig
     /// Times are expressed in minutes: 60 * 60 is 3600 minutes, and 60 * 3 is 180.
     /// </summary>
     public const int MAX_CHALLENGE_RESETTIME_MIN = 60 * 60;
-    public const int MAX_CHALLENGE_REMININGTIME_BASIC_MIN = 60 * 3;
-    public const int MAX_CHALLENGE_REMININGTIME_BRONZE_MIN = 60 * 3;
-    public const int MAX_CHALLENGE_REMININGTIME_SILVER_MIN = 60 * 8;
-    public const int MAX_CHALLENGE_REMININGTIME_GOLD_MIN = 60 * 12;
+    public const int MAX_CHALLENGE_REMAININGTIME_BASIC_MIN = 60 * 3;
+    public const int MAX_CHALLENGE_REMAININGTIME_BRONZE_MIN = 60 * 3;
+    public const int MAX_CHALLENGE_REMAININGTIME_SILVER_MIN = 60 * 8;
+    public const int MAX_CHALLENGE_REMAININGTIME_GOLD_MIN = 60 * 12;
     public const int MIN_MEGAJUMP_FLOOR = 50;
     public const int MEGAJUMP_RANDOM_RANGE = 150;
     public const int MIN_RANDOMBOX_FLOOR = 100;
@@ -204,7 +204,7 @@ public class LJConfig
     //Rival
     public const int RIVAL_RANDOM_VALUE = 25;
     public const float RIVAL_DELAY_TIME = 2.8f;
-    public const int RIVaL_REWARD_DONUT = 2;
+    public const int RIVAL_REWARD_DONUT = 2;
 
     //RandomBox
     public const int RANDOMBOX_ID_INGAME = 1;

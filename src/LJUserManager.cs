@@ -172,11 +172,11 @@ public class LJUserManager : GSingletonMono<LJUserManager>
 		{
 			switch(eType)
 			{
-			case LJCSVFortuneCookie.E_TYPE.Bronze:	return LJConfig.MAX_CHALLENGE_REMININGTIME_BRONZE_MIN;
-			case LJCSVFortuneCookie.E_TYPE.Silver:	return LJConfig.MAX_CHALLENGE_REMININGTIME_SILVER_MIN;
-			case LJCSVFortuneCookie.E_TYPE.Gold:	return LJConfig.MAX_CHALLENGE_REMININGTIME_GOLD_MIN;
+			case LJCSVFortuneCookie.E_TYPE.Bronze:	return LJConfig.MAX_CHALLENGE_REMAININGTIME_BRONZE_MIN;
+			case LJCSVFortuneCookie.E_TYPE.Silver:	return LJConfig.MAX_CHALLENGE_REMAININGTIME_SILVER_MIN;
+			case LJCSVFortuneCookie.E_TYPE.Gold:	return LJConfig.MAX_CHALLENGE_REMAININGTIME_GOLD_MIN;
 			}
-			return LJConfig.MAX_CHALLENGE_REMININGTIME_BASIC_MIN;
+			return LJConfig.MAX_CHALLENGE_REMAININGTIME_BASIC_MIN;
 		}
 
 		/// nID|endTicks|notificationID
