@@ -31,7 +31,7 @@ public class LJStorage : GSingletonMono<LJStorage>
 
 	private string	m_strTimeReward			= string.Empty;
 
-	private	string	m_strTodayFirstLiginTime= string.Empty;
+	private	string	m_strTodayFirstLoginTime= string.Empty;
 
 	private	float	m_fSoundVolume;
 
@@ -238,13 +238,13 @@ public class LJStorage : GSingletonMono<LJStorage>
 			if(_IsEnableCloud()) GSingletonMono<VELROBEXCloudServiceManager>.Inst.SetString("timeReward",m_strTimeReward);
 		}
 
-		if(!m_strTodayFirstLiginTime.Equals(GSingletonMono<LJUserManager>.Inst.strTodayFirstLoginTime))
+		if(!m_strTodayFirstLoginTime.Equals(GSingletonMono<LJUserManager>.Inst.strTodayFirstLoginTime))
 		{
-			m_strTodayFirstLiginTime = GSingletonMono<LJUserManager>.Inst.todayFirstLoginTime.ToString();
+			m_strTodayFirstLoginTime = GSingletonMono<LJUserManager>.Inst.todayFirstLoginTime.ToString();
 			m_IsSave = true;
-			GCryptPlayerPrefs.SetString("todayFirstLiginTime",m_strTodayFirstLiginTime);
+			GCryptPlayerPrefs.SetString("todayFirstLiginTime",m_strTodayFirstLoginTime);
 
-			if(_IsEnableCloud()) GSingletonMono<VELROBEXCloudServiceManager>.Inst.SetString("todayFirstLiginTime",m_strTodayFirstLiginTime);
+			if(_IsEnableCloud()) GSingletonMono<VELROBEXCloudServiceManager>.Inst.SetString("todayFirstLiginTime",m_strTodayFirstLoginTime);
 		}
 
 		if(m_fSoundVolume != GSingletonMono<LJUserManager>.Inst.soundVolume)
@@ -398,7 +398,7 @@ public class LJStorage : GSingletonMono<LJStorage>
 
 		GSingletonMono<LJAchievementsManager>.Inst.list		= m_strAchievements		= GCryptPlayerPrefs.GetString("achievementsList",string.Empty);
 
-		GSingletonMono<LJUserManager>.Inst.strTodayFirstLoginTime	= m_strTodayFirstLiginTime	= GCryptPlayerPrefs.GetString("todayFirstLiginTime",string.Empty);
+		GSingletonMono<LJUserManager>.Inst.strTodayFirstLoginTime	= m_strTodayFirstLoginTime	= GCryptPlayerPrefs.GetString("todayFirstLiginTime",string.Empty);
 
 		GSingletonMono<LJUserManager>.Inst.soundVolume		= m_fSoundVolume	= GCryptPlayerPrefs.GetFloat("soundVolume",1.0f);
 
@@ -459,7 +459,7 @@ public class LJStorage : GSingletonMono<LJStorage>
 		GSingletonMono<LJUserManager>.Inst.fortuneCookie.GetStrToObj( m_strChallengeReward = GSingletonMono<VELROBEXCloudServiceManager>.Inst.GetString("challengeReward",string.Empty));
 		GSingletonMono<LJUserManager>.Inst.timeReward.GetStrToObj(m_strTimeReward = GSingletonMono<VELROBEXCloudServiceManager>.Inst.GetString("timeReward",string.Empty));
 
-		GSingletonMono<LJUserManager>.Inst.strTodayFirstLoginTime	= m_strTodayFirstLiginTime	= GSingletonMono<VELROBEXCloudServiceManager>.Inst.GetString("todayFirstLiginTime",string.Empty);
+		GSingletonMono<LJUserManager>.Inst.strTodayFirstLoginTime	= m_strTodayFirstLoginTime	= GSingletonMono<VELROBEXCloudServiceManager>.Inst.GetString("todayFirstLiginTime",string.Empty);
 
 		GSingletonMono<LJUserManager>.Inst.soundVolume		= m_fSoundVolume	= GSingletonMono<VELROBEXCloudServiceManager>.Inst.GetFloat("soundVolume",1.0f);
 
