@@ -374,10 +374,10 @@ public class LJStorage : GSingletonMono<LJStorage>
 
 	public	void	Load()
 	{
-		GSingletonMono<LJUserManager>.Inst.userInfo.nGold		= m_nGold		= GCryptPlayerPrefs.GetInt("gold",1000);
+		GSingletonMono<LJUserManager>.Inst.userInfo.nGold		= m_nGold		= GCryptPlayerPrefs.GetInt("gold",LJConfig.INIT_GOLD);
 		GSingletonMono<LJUserManager>.Inst.userInfo.nExp		= m_nExp		= GCryptPlayerPrefs.GetInt("exp",0);
-		GSingletonMono<LJUserManager>.Inst.userInfo.nCash		= m_nCash		= GCryptPlayerPrefs.GetInt("cash",5);
-		GSingletonMono<LJUserManager>.Inst.userInfo.nSelCharID	= m_nSelCharID	= GCryptPlayerPrefs.GetInt("selCharID",2);
+		GSingletonMono<LJUserManager>.Inst.userInfo.nCash		= m_nCash		= GCryptPlayerPrefs.GetInt("cash",LJConfig.INIT_CASH);
+		GSingletonMono<LJUserManager>.Inst.userInfo.nSelCharID	= m_nSelCharID	= GCryptPlayerPrefs.GetInt("selCharID",LJConfig.INIT_CHARID);
 		GSingletonMono<LJUserManager>.Inst.userInfo.nSelPetID	= m_nSelPetID	= GCryptPlayerPrefs.GetInt("setlPetID",0);
 		GSingletonMono<LJUserManager>.Inst.userInfo.nSelRelayID	= m_nSelRelayID	= GCryptPlayerPrefs.GetInt("selRelayID",0);
 		GSingletonMono<LJUserManager>.Inst.highScore.nFloor		= m_nHighScore	= GCryptPlayerPrefs.GetInt("highScore",0);
@@ -439,10 +439,10 @@ public class LJStorage : GSingletonMono<LJStorage>
 
 	void	_LoadCloudService()
 	{
-		GSingletonMono<LJUserManager>.Inst.userInfo.nGold		= m_nGold		= GSingletonMono<VELROBEXCloudServiceManager>.Inst.GetInt("gold",1000);
+		GSingletonMono<LJUserManager>.Inst.userInfo.nGold		= m_nGold		= GSingletonMono<VELROBEXCloudServiceManager>.Inst.GetInt("gold",LJConfig.INIT_GOLD);
 		GSingletonMono<LJUserManager>.Inst.userInfo.nExp		= m_nExp		= GSingletonMono<VELROBEXCloudServiceManager>.Inst.GetInt("exp",0);
-		GSingletonMono<LJUserManager>.Inst.userInfo.nCash		= m_nCash		= GSingletonMono<VELROBEXCloudServiceManager>.Inst.GetInt("cash",5);
-		GSingletonMono<LJUserManager>.Inst.userInfo.nSelCharID	= m_nSelCharID	= GSingletonMono<VELROBEXCloudServiceManager>.Inst.GetInt("selCharID",2);
+		GSingletonMono<LJUserManager>.Inst.userInfo.nCash		= m_nCash		= GSingletonMono<VELROBEXCloudServiceManager>.Inst.GetInt("cash",LJConfig.INIT_CASH);
+		GSingletonMono<LJUserManager>.Inst.userInfo.nSelCharID	= m_nSelCharID	= GSingletonMono<VELROBEXCloudServiceManager>.Inst.GetInt("selCharID",LJConfig.INIT_CHARID);
 		GSingletonMono<LJUserManager>.Inst.userInfo.nSelPetID	= m_nSelPetID	= GSingletonMono<VELROBEXCloudServiceManager>.Inst.GetInt("setlPetID",0);
 		GSingletonMono<LJUserManager>.Inst.userInfo.nSelRelayID	= m_nSelRelayID	= GSingletonMono<VELROBEXCloudServiceManager>.Inst.GetInt("selRelayID",0);
 		GSingletonMono<LJUserManager>.Inst.highScore.nFloor		= m_nHighScore	= GSingletonMono<VELROBEXCloudServiceManager>.Inst.GetInt("highScore",0);
@@ -481,7 +481,7 @@ public class LJStorage : GSingletonMono<LJStorage>
 	{
 		if(string.IsNullOrEmpty(GSingletonMono<LJUserManager>.Inst.charList)){
 			GSingletonMono<LJUserManager>.Inst.charList = string.Empty;
-			GSingletonMono<LJUserManager>.Inst.SetCharacter(2);
+			GSingletonMono<LJUserManager>.Inst.SetCharacter(LJConfig.INIT_CHARID);
 
 			m_strCharList = GSingletonMono<LJUserManager>.Inst.charList;
 		}
