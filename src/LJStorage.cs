@@ -499,8 +499,7 @@ public class LJStorage : GSingletonMono<LJStorage>
 
 	bool	_IsEnableCloud()
 	{
-		bool	bIsNotMicrosoft = true;
-		return (bIsNotMicrosoft == GSingletonMono<VELROBEXGameServicesManager>.Inst.authenticated);
+		return GSingletonMono<VELROBEXGameServicesManager>.Inst.authenticated;
 	}
 
 	//	Callback ======================================================================
