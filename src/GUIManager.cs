@@ -249,7 +249,7 @@ public class GUIManager : GSingletonMono<GUIManager>
 		GUIBase uiBase = null;
 		if(!m_hashList.TryGetValue(strResID, out uiBase))
 		{
-			uiBase = (GUIBase)GameObject.FindObjectOfType<T>();
+			uiBase = GameObject.FindObjectOfType<T>();
 			
 			if(null == uiBase) 
 			{
@@ -260,7 +260,7 @@ public class GUIManager : GSingletonMono<GUIManager>
 				m_hashList.Add(strResID, uiBase);
 			}
 		}
-		return (T)(object)uiBase;
+		return (T)uiBase;
 	}
 	//=====================================//
 	// Duplicate
@@ -306,7 +306,7 @@ public class GUIManager : GSingletonMono<GUIManager>
 						
 			return DuplicateUI<T>(strResID);
 		}
-		return (T)(object)null;
+		return null;
 	}
 	//=====================================//
 	// Duplicate Pool
@@ -333,7 +333,7 @@ public class GUIManager : GSingletonMono<GUIManager>
 			{
 				uiBase.isUsed = true;
 				uiBase.Show(IsShow, eType);				
-				return (T)(object)uiBase;
+				return (T)uiBase;
 			}
 		}
 		
