@@ -23,7 +23,7 @@ public class LJSceneIntro : MonoBehaviour
 	//-----------------------------
 	void Start ()
 	{
-        Screen.sleepTimeout = (int)SleepTimeout.NeverSleep;
+        Screen.sleepTimeout = SleepTimeout.NeverSleep;
 
         GSingletonMono<GUIManager>.Inst.resPath = "UI/Prefabs";
         GSingletonMono<GUIManager>.Inst.GetLoad<LJUIIntro>( "UI/Prefabs" ).Show( true, GUIBase.E_SHOW_TYPE.Destroy );
