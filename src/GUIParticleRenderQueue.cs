@@ -25,8 +25,7 @@ public class GUIParticleRenderQueue : MonoBehaviour
 		m_lastQueue = type == RenderType.BACK ? -1 : 1;
 		foreach(Renderer each in m_renderers)
 		{
-			Renderer renderer = each;
-			renderer.sortingOrder = m_lastQueue;	
+			each.sortingOrder = m_lastQueue;	
 		}
 	}
 }

@@ -104,8 +104,6 @@ public class LJLoading : MonoBehaviour
     {
         GameObject go = new GameObject("LJLoading");
 
-        LJLoading window = go.AddComponent<LJLoading>();
-
-        return window;
+        return go.AddComponent<LJLoading>();
     }
 }
