@@ -201,7 +201,7 @@ public class GAStar
         }
     }
 
-    private void _CreateChild(S_Node pChild)
+    private void _CreateChild(S_Node pParent)
     {
         // One scratch node is reused for every direction. _SetLinkChild reads only its coordinates
         // and finds or creates the real node.
@@ -209,11 +209,11 @@ public class GAStar
 
         // With diagonals all eight directions are tried. Otherwise a step of 2 keeps only 0, 2, 4
         // and 6: up, right, down and left.
-        int nGab = (m_IsDiagonal ? 1 : 2);
+        int nStep = (m_IsDiagonal ? 1 : 2);
         int nX = 0;
         int nY = 0;
 
-        for (int i = 0; i < 8; i += nGab)
+        for (int i = 0; i < 8; i += nStep)
         {
             switch (i)
             {
@@ -227,8 +227,8 @@ public class GAStar
                 case 7: nX = -1; nY = 1; break;
             }
 
-            pNew.nX = pChild.nX + nX;
-            pNew.nY = pChild.nY + nY;
+            pNew.nX = pParent.nX + nX;
+            pNew.nY = pParent.nY + nY;
 
             // 이동 가능 검사
 
@@ -243,7 +243,7 @@ public class GAStar
                 }
             }
 
-            _SetLinkChild(pChild, pNew);
+            _SetLinkChild(pParent, pNew);
         }
     }
 
@@ -402,14 +402,14 @@ public class GAStar
         if (null == m_pOpen)
             return null;
 
-        S_Node pTemp = m_pOpen;
-        S_Node pTemp2 = m_pClose;
+        S_Node pBest = m_pOpen;
+        S_Node pOldClose = m_pClose;
 
-        m_pOpen = pTemp.pNext;
-        m_pClose = pTemp;
-        m_pClose.pNext = pTemp2;
+        m_pOpen = pBest.pNext;
+        m_pClose = pBest;
+        m_pClose.pNext = pOldClose;
 
-        return pTemp;
+        return pBest;
     }
 
     private int _Coord2Num(int nX, int nY)
@@ -419,7 +419,7 @@ public class GAStar
 
     private int _GetMoveCost(S_Node pNode)
     {
-        int nEnemyIndex = m_funcIsMoving(pNode.nX, pNode.nY) ? 1 : 0;
-        return nEnemyIndex + 1;
+        int nExtraCost = m_funcIsMoving(pNode.nX, pNode.nY) ? 1 : 0;
+        return nExtraCost + 1;
     }
 }
