@@ -32,7 +32,7 @@ public class GFaceBookManager : GSingletonMono<GFaceBookManager>
 	Dictionary<string , Texture2D>				m_hashPicture = new Dictionary<string, Texture2D>();
 	Dictionary<string , List<funcTexture>>		m_hashPictureCallback = new Dictionary<string, List<funcTexture>>();
 
-	public delegate void funcTexture(Texture2D texutre);
+	public delegate void funcTexture(Texture2D texture);
 
 	public bool						connected { get { return FB.IsLoggedIn; } }
 	public bool						publishAction
