@@ -97,8 +97,8 @@ public class LJCSVCharacter : GCSVParser
         private GCryptValue<string> cvSoundJumpStartDash;
         private GCryptValue<string> cvEffectLastDash;
         private GCryptValue<string> cvSoundJumpLastDash;
-        private GCryptValue<string> cvSoundJumpRivive;
-        private GCryptValue<string> cvEffectJumpRivive;
+        private GCryptValue<string> cvSoundJumpRevive;
+        private GCryptValue<string> cvEffectJumpRevive;
         private GCryptValue<string> cvEffectRunShield;
         private GCryptValue<string> cvEffectRunShadow;
         private GCryptValue<string> cvSoundRunShield;
@@ -147,8 +147,8 @@ public class LJCSVCharacter : GCSVParser
         public string strSoundJumpStartDash { get { if (cvSoundJumpStartDash == null) { cvSoundJumpStartDash = new GCryptValue<string>(); } return cvSoundJumpStartDash.value; } set { if (cvSoundJumpStartDash == null) { cvSoundJumpStartDash = new GCryptValue<string>(); } cvSoundJumpStartDash.value = value; } }
         public string strEffectLastDash { get { if (cvEffectLastDash == null) { cvEffectLastDash = new GCryptValue<string>(); } return cvEffectLastDash.value; } set { if (cvEffectLastDash == null) { cvEffectLastDash = new GCryptValue<string>(); } cvEffectLastDash.value = value; } }
         public string strSoundJumpLastDash { get { if (cvSoundJumpLastDash == null) { cvSoundJumpLastDash = new GCryptValue<string>(); } return cvSoundJumpLastDash.value; } set { if (cvSoundJumpLastDash == null) { cvSoundJumpLastDash = new GCryptValue<string>(); } cvSoundJumpLastDash.value = value; } }
-        public string strSoundJumpRivive { get { if (cvSoundJumpRivive == null) { cvSoundJumpRivive = new GCryptValue<string>(); } return cvSoundJumpRivive.value; } set { if (cvSoundJumpRivive == null) { cvSoundJumpRivive = new GCryptValue<string>(); } cvSoundJumpRivive.value = value; } }
-        public string strEffectJumpRivive { get { if (cvEffectJumpRivive == null) { cvEffectJumpRivive = new GCryptValue<string>(); } return cvEffectJumpRivive.value; } set { if (cvEffectJumpRivive == null) { cvEffectJumpRivive = new GCryptValue<string>(); } cvEffectJumpRivive.value = value; } }
+        public string strSoundJumpRevive { get { if (cvSoundJumpRevive == null) { cvSoundJumpRevive = new GCryptValue<string>(); } return cvSoundJumpRevive.value; } set { if (cvSoundJumpRevive == null) { cvSoundJumpRevive = new GCryptValue<string>(); } cvSoundJumpRevive.value = value; } }
+        public string strEffectJumpRevive { get { if (cvEffectJumpRevive == null) { cvEffectJumpRevive = new GCryptValue<string>(); } return cvEffectJumpRevive.value; } set { if (cvEffectJumpRevive == null) { cvEffectJumpRevive = new GCryptValue<string>(); } cvEffectJumpRevive.value = value; } }
         public string strEffectRunShield { get { if (cvEffectRunShield == null) { cvEffectRunShield = new GCryptValue<string>(); } return cvEffectRunShield.value; } set { if (cvEffectRunShield == null) { cvEffectRunShield = new GCryptValue<string>(); } cvEffectRunShield.value = value; } }
         public string strEffectRunShadow { get { if (cvEffectRunShadow == null) { cvEffectRunShadow = new GCryptValue<string>(); } return cvEffectRunShadow.value; } set { if (cvEffectRunShadow == null) { cvEffectRunShadow = new GCryptValue<string>(); } cvEffectRunShadow.value = value; } }
         public string strSoundRunShield { get { if (cvSoundRunShield == null) { cvSoundRunShield = new GCryptValue<string>(); } return cvSoundRunShield.value; } set { if (cvSoundRunShield == null) { cvSoundRunShield = new GCryptValue<string>(); } cvSoundRunShield.value = value; } }
@@ -213,8 +213,8 @@ public class LJCSVCharacter : GCSVParser
         data.strSoundJumpStartDash = GetItem_Str(hashValue, "sound_jump_start_dash");
         data.strEffectLastDash = GetItem_Str(hashValue, "effect_last_dash");
         data.strSoundJumpLastDash = GetItem_Str(hashValue, "sound_jump_last_dash");
-        data.strSoundJumpRivive = GetItem_Str(hashValue, "sound_jump_rivive");
-        data.strEffectJumpRivive = GetItem_Str(hashValue, "effect_jump_rivive");
+        data.strSoundJumpRevive = GetItem_Str(hashValue, "sound_jump_rivive");
+        data.strEffectJumpRevive = GetItem_Str(hashValue, "effect_jump_rivive");
         data.strEffectRunShield = GetItem_Str(hashValue, "effect_run_shield");
         data.strEffectRunShadow = GetItem_Str(hashValue, "effect_run_shadow");
         data.strSoundRunShield = GetItem_Str(hashValue, "sound_run_shield");

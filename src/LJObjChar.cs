@@ -404,8 +404,8 @@ public class LJObjChar : LJObject
             case E_JUMP.Revive:
                 m_fJumpSpeed = 2.2f;
                 m_fHighLimit = 4.0f;
-                GSingletonMono<GSoundManager>.Inst.Add(m_stData.strSoundJumpRivive);
-                m_stParticleJump = GSingletonMono<GParticleManager>.Inst.Add(m_stData.strEffectJumpRivive, tmCache);
+                GSingletonMono<GSoundManager>.Inst.Add(m_stData.strSoundJumpRevive);
+                m_stParticleJump = GSingletonMono<GParticleManager>.Inst.Add(m_stData.strEffectJumpRevive, tmCache);
                 GSingletonMono<GUIManager>.Inst.Get<LJUITextRevival>().Show();
                 break;
         }
