@@ -174,8 +174,8 @@ public class LJCSVMapStage
                 }
 
                 // Index of the previous stage, which is nStageID - 2 because ids are 1-based.
-                int nTemp = nStageID - 1 - 1;
-                S_Data stMapLast = (0 > nTemp) ? null : m_listData[nTemp];
+                int nPrevIndex = nStageID - 1 - 1;
+                S_Data stMapLast = (0 > nPrevIndex) ? null : m_listData[nPrevIndex];
                 if (null == stMapLast)
                 {
                     stMapBG.vPos = Vector3.zero;
