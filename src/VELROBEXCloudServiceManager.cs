@@ -164,10 +164,10 @@ public class VELROBEXCloudServiceManager : GSingletonMono<VELROBEXCloudServiceMa
 		string value = GCrypt.AES_decrypt(sizeString,GCryptPlayerPrefs.aes_key);
 		if (false==string.IsNullOrEmpty(value))
 		{
-			int SceIndex = 0 ;
-			if(int.TryParse(value , out SceIndex))
+			int nValue = 0 ;
+			if(int.TryParse(value , out nValue))
 			{
-				return SceIndex ;
+				return nValue ;
 			}
 			
 			return _defaultValue;
