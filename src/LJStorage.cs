@@ -31,7 +31,7 @@ public class LJStorage : GSingletonMono<LJStorage>
 
 	private string	m_strTimeReward			= string.Empty;
 
-	private	string	m_strTodayFirstLiginTime= string.Empty;
+	private	string	m_strTodayFirstLoginTime= string.Empty;
 
 	private	float	m_fSoundVolume;
 
@@ -238,13 +238,13 @@ public class LJStorage : GSingletonMono<LJStorage>
 			if(_IsEnableCloud()) GSingletonMono<VELROBEXCloudServiceManager>.Inst.SetString("timeReward",m_strTimeReward);
 		}
 
-		if(!m_strTodayFirstLiginTime.Equals(GSingletonMono<LJUserManager>.Inst.strTodayFirstLoginTime))
+		if(!m_strTodayFirstLoginTime.Equals(GSingletonMono<LJUserManager>.Inst.strTodayFirstLoginTime))
 		{
-			m_strTodayFirstLiginTime = GSingletonMono<LJUserManager>.Inst.todayFirstLoginTime.ToString();
+			m_strTodayFirstLoginTime = GSingletonMono<LJUserManager>.Inst.todayFirstLoginTime.ToString();
 			m_IsSave = true;
-			GCryptPlayerPrefs.SetString("todayFirstLiginTime",m_strTodayFirstLiginTime);
+			GCryptPlayerPrefs.SetString("todayFirstLiginTime",m_strTodayFirstLoginTime);
 
-			if(_IsEnableCloud()) GSingletonMono<VELROBEXCloudServiceManager>.Inst.SetString("todayFirstLiginTime",m_strTodayFirstLiginTime);
+			if(_IsEnableCloud()) GSingletonMono<VELROBEXCloudServiceManager>.Inst.SetString("todayFirstLiginTime",m_strTodayFirstLoginTime);
 		}
 
 		if(m_fSoundVolume != GSingletonMono<LJUserManager>.Inst.soundVolume)
@@ -374,10 +374,10 @@ public class LJStorage : GSingletonMono<LJStorage>
 
 	public	void	Load()
 	{
-		GSingletonMono<LJUserManager>.Inst.userInfo.nGold		= m_nGold		= GCryptPlayerPrefs.GetInt("gold",1000);
+		GSingletonMono<LJUserManager>.Inst.userInfo.nGold		= m_nGold		= GCryptPlayerPrefs.GetInt("gold",LJConfig.INIT_GOLD);
 		GSingletonMono<LJUserManager>.Inst.userInfo.nExp		= m_nExp		= GCryptPlayerPrefs.GetInt("exp",0);
-		GSingletonMono<LJUserManager>.Inst.userInfo.nCash		= m_nCash		= GCryptPlayerPrefs.GetInt("cash",5);
-		GSingletonMono<LJUserManager>.Inst.userInfo.nSelCharID	= m_nSelCharID	= GCryptPlayerPrefs.GetInt("selCharID",2);
+		GSingletonMono<LJUserManager>.Inst.userInfo.nCash		= m_nCash		= GCryptPlayerPrefs.GetInt("cash",LJConfig.INIT_CASH);
+		GSingletonMono<LJUserManager>.Inst.userInfo.nSelCharID	= m_nSelCharID	= GCryptPlayerPrefs.GetInt("selCharID",LJConfig.INIT_CHARID);
 		GSingletonMono<LJUserManager>.Inst.userInfo.nSelPetID	= m_nSelPetID	= GCryptPlayerPrefs.GetInt("setlPetID",0);
 		GSingletonMono<LJUserManager>.Inst.userInfo.nSelRelayID	= m_nSelRelayID	= GCryptPlayerPrefs.GetInt("selRelayID",0);
 		GSingletonMono<LJUserManager>.Inst.highScore.nFloor		= m_nHighScore	= GCryptPlayerPrefs.GetInt("highScore",0);
@@ -398,7 +398,7 @@ public class LJStorage : GSingletonMono<LJStorage>
 
 		GSingletonMono<LJAchievementsManager>.Inst.list		= m_strAchievements		= GCryptPlayerPrefs.GetString("achievementsList",string.Empty);
 
-		GSingletonMono<LJUserManager>.Inst.strTodayFirstLoginTime	= m_strTodayFirstLiginTime	= GCryptPlayerPrefs.GetString("todayFirstLiginTime",string.Empty);
+		GSingletonMono<LJUserManager>.Inst.strTodayFirstLoginTime	= m_strTodayFirstLoginTime	= GCryptPlayerPrefs.GetString("todayFirstLiginTime",string.Empty);
 
 		GSingletonMono<LJUserManager>.Inst.soundVolume		= m_fSoundVolume	= GCryptPlayerPrefs.GetFloat("soundVolume",1.0f);
 
@@ -439,10 +439,10 @@ public class LJStorage : GSingletonMono<LJStorage>
 
 	void	_LoadCloudService()
 	{
-		GSingletonMono<LJUserManager>.Inst.userInfo.nGold		= m_nGold		= GSingletonMono<VELROBEXCloudServiceManager>.Inst.GetInt("gold",1000);
+		GSingletonMono<LJUserManager>.Inst.userInfo.nGold		= m_nGold		= GSingletonMono<VELROBEXCloudServiceManager>.Inst.GetInt("gold",LJConfig.INIT_GOLD);
 		GSingletonMono<LJUserManager>.Inst.userInfo.nExp		= m_nExp		= GSingletonMono<VELROBEXCloudServiceManager>.Inst.GetInt("exp",0);
-		GSingletonMono<LJUserManager>.Inst.userInfo.nCash		= m_nCash		= GSingletonMono<VELROBEXCloudServiceManager>.Inst.GetInt("cash",5);
-		GSingletonMono<LJUserManager>.Inst.userInfo.nSelCharID	= m_nSelCharID	= GSingletonMono<VELROBEXCloudServiceManager>.Inst.GetInt("selCharID",2);
+		GSingletonMono<LJUserManager>.Inst.userInfo.nCash		= m_nCash		= GSingletonMono<VELROBEXCloudServiceManager>.Inst.GetInt("cash",LJConfig.INIT_CASH);
+		GSingletonMono<LJUserManager>.Inst.userInfo.nSelCharID	= m_nSelCharID	= GSingletonMono<VELROBEXCloudServiceManager>.Inst.GetInt("selCharID",LJConfig.INIT_CHARID);
 		GSingletonMono<LJUserManager>.Inst.userInfo.nSelPetID	= m_nSelPetID	= GSingletonMono<VELROBEXCloudServiceManager>.Inst.GetInt("setlPetID",0);
 		GSingletonMono<LJUserManager>.Inst.userInfo.nSelRelayID	= m_nSelRelayID	= GSingletonMono<VELROBEXCloudServiceManager>.Inst.GetInt("selRelayID",0);
 		GSingletonMono<LJUserManager>.Inst.highScore.nFloor		= m_nHighScore	= GSingletonMono<VELROBEXCloudServiceManager>.Inst.GetInt("highScore",0);
@@ -459,7 +459,7 @@ public class LJStorage : GSingletonMono<LJStorage>
 		GSingletonMono<LJUserManager>.Inst.fortuneCookie.GetStrToObj( m_strChallengeReward = GSingletonMono<VELROBEXCloudServiceManager>.Inst.GetString("challengeReward",string.Empty));
 		GSingletonMono<LJUserManager>.Inst.timeReward.GetStrToObj(m_strTimeReward = GSingletonMono<VELROBEXCloudServiceManager>.Inst.GetString("timeReward",string.Empty));
 
-		GSingletonMono<LJUserManager>.Inst.strTodayFirstLoginTime	= m_strTodayFirstLiginTime	= GSingletonMono<VELROBEXCloudServiceManager>.Inst.GetString("todayFirstLiginTime",string.Empty);
+		GSingletonMono<LJUserManager>.Inst.strTodayFirstLoginTime	= m_strTodayFirstLoginTime	= GSingletonMono<VELROBEXCloudServiceManager>.Inst.GetString("todayFirstLiginTime",string.Empty);
 
 		GSingletonMono<LJUserManager>.Inst.soundVolume		= m_fSoundVolume	= GSingletonMono<VELROBEXCloudServiceManager>.Inst.GetFloat("soundVolume",1.0f);
 
@@ -481,7 +481,7 @@ public class LJStorage : GSingletonMono<LJStorage>
 	{
 		if(string.IsNullOrEmpty(GSingletonMono<LJUserManager>.Inst.charList)){
 			GSingletonMono<LJUserManager>.Inst.charList = string.Empty;
-			GSingletonMono<LJUserManager>.Inst.SetCharacter(2);
+			GSingletonMono<LJUserManager>.Inst.SetCharacter(LJConfig.INIT_CHARID);
 
 			m_strCharList = GSingletonMono<LJUserManager>.Inst.charList;
 		}
@@ -499,8 +499,7 @@ public class LJStorage : GSingletonMono<LJStorage>
 
 	bool	_IsEnableCloud()
 	{
-		bool	bIsNotMicrosoft = true;
-		return (bIsNotMicrosoft == GSingletonMono<VELROBEXGameServicesManager>.Inst.authenticated);
+		return GSingletonMono<VELROBEXGameServicesManager>.Inst.authenticated;
 	}
 
 	//	Callback ======================================================================
