@@ -93,7 +93,7 @@ public class LJObjChar : LJObject
 	private LJCSVCharacter.S_Data	    m_stData		= null;
     private GFSM<E_STATE>               m_fsm           = null;
     private Collider                    m_colliderWall  = null;
-    private Animator[]				    m_aniamtor	    = null;
+    private Animator[]				    m_animator	    = null;
     private LJCharNearCollider		    m_nearCollider	= null;
     private LJFever                     m_fever         = null;
     private Transform                   m_tmShieldFX    = null;
@@ -127,9 +127,9 @@ public class LJObjChar : LJObject
     public override E_OBJ_TYPE                  objType             { get { return E_OBJ_TYPE.Character; } }
     /// <summary>
     /// Setting data also resolves the shield effect parent under the fourth animator (index 3), so
-    /// m_aniamtor must already be filled by Awake and hold at least four entries.
+    /// m_animator must already be filled by Awake and hold at least four entries.
     /// </summary>
-    public LJCSVCharacter.S_Data                data                { get { return m_stData; } set { m_stData = value; m_tmShieldFX = m_aniamtor[3].transform.FindChild(m_stData.strShieldFXParent);} }
+    public LJCSVCharacter.S_Data                data                { get { return m_stData; } set { m_stData = value; m_tmShieldFX = m_animator[3].transform.FindChild(m_stData.strShieldFXParent);} }
     /// <summary>
     /// The state machine is built lazily on first access, so any use of state, including OnEnable's
     /// fsm.Reset, creates it; Total is never registered as a state.
@@ -192,15 +192,15 @@ public class LJObjChar : LJObject
 		{
 			m_eModel = eModel;
 
-			for(int i=0;i<m_aniamtor.Length;++i)
+			for(int i=0;i<m_animator.Length;++i)
 			{
 				if (i == nModel) 
 				{
-					m_aniamtor[i].gameObject.SetActive(true);
+					m_animator[i].gameObject.SetActive(true);
 				} 
 				else 
 				{
-					m_aniamtor[i].gameObject.SetActive(false);
+					m_animator[i].gameObject.SetActive(false);
 				}
 			}
 		} 
@@ -217,35 +217,35 @@ public class LJObjChar : LJObject
             switch (m_eMotion)
             {
                 case E_MOTION.Ready:
-                    m_aniamtor[nModelIndex].SetTrigger("Ready");
+                    m_animator[nModelIndex].SetTrigger("Ready");
                     break;
                 case E_MOTION.ReadyAction:
-                    m_aniamtor[nModelIndex].SetTrigger("ReadyAction");
+                    m_animator[nModelIndex].SetTrigger("ReadyAction");
                     break;
                 case E_MOTION.Jump:
                     // Ready is reset before Jump so that a still-pending Ready trigger cannot pull
                     // the animator back out of the jump.
-                    m_aniamtor[nModelIndex].ResetTrigger("Ready");
-                    m_aniamtor[nModelIndex].SetTrigger("Jump");
-                    m_aniamtor[nModelIndex].SetInteger("JumpType", (int)LJCSVCharacter.E_JUMP_TYPE.Normal);
+                    m_animator[nModelIndex].ResetTrigger("Ready");
+                    m_animator[nModelIndex].SetTrigger("Jump");
+                    m_animator[nModelIndex].SetInteger("JumpType", (int)LJCSVCharacter.E_JUMP_TYPE.Normal);
                     break;
                 case E_MOTION.JumpSP:
-                    m_aniamtor[nModelIndex].ResetTrigger("Ready");
-                    m_aniamtor[nModelIndex].SetTrigger("Jump");
-                    m_aniamtor[nModelIndex].SetInteger("JumpType", (int)LJCSVCharacter.E_JUMP_TYPE.Super);
+                    m_animator[nModelIndex].ResetTrigger("Ready");
+                    m_animator[nModelIndex].SetTrigger("Jump");
+                    m_animator[nModelIndex].SetInteger("JumpType", (int)LJCSVCharacter.E_JUMP_TYPE.Super);
                     break;
                 case E_MOTION.JumpTurn:
-                    m_aniamtor[nModelIndex].ResetTrigger("Ready");
-                    m_aniamtor[nModelIndex].SetTrigger("Jump");
-                    m_aniamtor[nModelIndex].SetInteger("JumpType", (int)LJCSVCharacter.E_JUMP_TYPE.SuperTurn);
+                    m_animator[nModelIndex].ResetTrigger("Ready");
+                    m_animator[nModelIndex].SetTrigger("Jump");
+                    m_animator[nModelIndex].SetInteger("JumpType", (int)LJCSVCharacter.E_JUMP_TYPE.SuperTurn);
 			        GSingletonMono<GParticleManager>.Inst.Add(m_stData.stFX[m_nSelFever].strEffectJumpTurn, tmCache);
 			        GSingletonMono<GSoundManager>.Inst.Add(m_stData.stFX[m_nSelFever].strSoundJumpTurn, false, tmCache);
                     break;
                 case E_MOTION.Death:
-                    m_aniamtor[nModelIndex].SetTrigger("Death");
+                    m_animator[nModelIndex].SetTrigger("Death");
                     break;
                 case E_MOTION.Action:
-                    m_aniamtor[nModelIndex].SetTrigger("Action");
+                    m_animator[nModelIndex].SetTrigger("Action");
                     break;
             }
         } } }
@@ -264,7 +264,7 @@ public class LJObjChar : LJObject
 	{
 		base.Awake();
 
-        m_aniamtor = GetComponentsInChildren<Animator>();
+        m_animator = GetComponentsInChildren<Animator>();
 
 	}
 
@@ -600,7 +600,7 @@ public class LJObjChar : LJObject
         return true;
     }
 
-    #region [Moveing]
+    #region [Moving]
 
     private void _FlipDir()
     {
@@ -739,7 +739,7 @@ public class LJObjChar : LJObject
         }
     }
 
-    #endregion // [Moveing]
+    #endregion // [Moving]
 
     #region [FSM]
 
@@ -932,7 +932,7 @@ public class LJObjChar : LJObject
 
         // Movement gets the step distance, so it is zero whenever the character turned in place or
         // could not move.
-        m_aniamtor[(int)model].SetFloat("Movement", fMoveDistance);
+        m_animator[(int)model].SetFloat("Movement", fMoveDistance);
     }
 
     /// <summary>
@@ -1203,7 +1203,7 @@ public class LJObjChar : LJObject
 		{
 			case E_DEATH.Normal:
 				tmCache.localPosition = new Vector3(tmCache.localPosition.x, tmCache.localPosition.y, tmCache.localPosition.z + -0.7f);
-				m_aniamtor[(int)m_eModel].SetInteger("DeathType", nDeathTypeValue);
+				m_animator[(int)m_eModel].SetInteger("DeathType", nDeathTypeValue);
 				break;
 
 			case E_DEATH.Window:
@@ -1227,13 +1227,13 @@ public class LJObjChar : LJObject
 			case E_DEATH.FloorDrop:
 				m_fJumpMaxHeight = 2.7f;
 				tmCache.localPosition = new Vector3(tmCache.localPosition.x, tmCache.localPosition.y, tmCache.localPosition.z + -0.7f);
-				m_aniamtor[(int)m_eModel].SetInteger("DeathType",  0);
+				m_animator[(int)m_eModel].SetInteger("DeathType",  0);
 				break;
 
 			case E_DEATH.CollisionLeft:
 			case E_DEATH.CollisionRight:
 				int nModelIndex = (int)m_eModel;
-				m_aniamtor[nModelIndex].SetInteger("DeathType", nDeathTypeValue);
+				m_animator[nModelIndex].SetInteger("DeathType", nDeathTypeValue);
 				m_fJumpPower = 0;
 				// A collision death has no pop but a height cap of 10, so once off the wall it
 				// falls freely.
@@ -1244,7 +1244,7 @@ public class LJObjChar : LJObject
 				// sound below.
 				state = E_STATE.DeathWait;
 				int nModelDeathJump = (int)m_eModel;
-				m_aniamtor[nModelDeathJump].SetInteger("DeathType", nDeathTypeValue);
+				m_animator[nModelDeathJump].SetInteger("DeathType", nDeathTypeValue);
 				break;
 		}
 		motion = E_MOTION.Death;
@@ -1272,7 +1272,7 @@ public class LJObjChar : LJObject
 			        tmCache.localPosition -= Vector3.forward * 10.0f * fSmoothDeltaTime;
                 } else {
 			        tmCache.localPosition = new Vector3(tmCache.localPosition.x, tmCache.localPosition.y, -3.5f);
-                    var cai = m_aniamtor[(int)m_eModel].GetCurrentAnimatorStateInfo(0);
+                    var cai = m_animator[(int)m_eModel].GetCurrentAnimatorStateInfo(0);
                     if (1.0f <= cai.normalizedTime) {
 			            state = E_STATE.DeathWait;
                     }
@@ -1304,7 +1304,7 @@ public class LJObjChar : LJObject
 				// A collision death first holds until the hit animation plays through once.
 				if (m_fHitStopTime > 0.0f)
                 {
-                    var cai = m_aniamtor[(int)m_eModel].GetCurrentAnimatorStateInfo(0);
+                    var cai = m_animator[(int)m_eModel].GetCurrentAnimatorStateInfo(0);
                     if (1.0f <= cai.normalizedTime)
                     {
                         m_fHitStopTime = 0.0f;
@@ -1356,7 +1356,7 @@ public class LJObjChar : LJObject
                 {
                     Vector3 vPosGround = Vector3.zero;
                     LJObjMapGround objGround = _FindGroundPos(out vPosGround, vPos, -LJStageManager.Inst.mapCamera.scrollDir);
-                    m_aniamtor[(int)model].SetTrigger("DeathEnd");
+                    m_animator[(int)model].SetTrigger("DeathEnd");
 
                     if (null == objGround)
                     {
