@@ -82,7 +82,7 @@ public class LJMapCamera : MonoBehaviour
 
 	void Update()
 	{
-		float fDeltaTime = Time.smoothDeltaTime * GSingletonMono<LJStageManager>.Inst.timeSacle;
+		float fDeltaTime = Time.smoothDeltaTime * GSingletonMono<LJStageManager>.Inst.timeScale;
 
 		Vector3 vDelta = m_vScrollAmount;
 		m_vScrollAmount = Vector3.zero;

@@ -812,7 +812,7 @@ public class LJObjChar : LJObject
     private void OnMovingUpdate()
     {
         float fGroundSpeed = LJMap.Inst.objGroundNow.GetSpeed(m_fDir);
-        float fSmoothDeltaTime = Time.smoothDeltaTime * LJStageManager.Inst.timeSacle;
+        float fSmoothDeltaTime = Time.smoothDeltaTime * LJStageManager.Inst.timeScale;
 
         Vector3 vPos = tmCache.localPosition;
         Vector3 vPosDir = LJMap.Inst.objGroundNow.tmCache.right * m_fDir;
@@ -961,7 +961,7 @@ public class LJObjChar : LJObject
     /// </summary>
     private void OnDropUpdate()
     {
-        float fSmoothDeltaTime = Time.smoothDeltaTime * LJStageManager.Inst.timeSacle;
+        float fSmoothDeltaTime = Time.smoothDeltaTime * LJStageManager.Inst.timeScale;
         Vector3 vPos = tmCache.localPosition;
         Vector3 vPosJump = GMath.GetJumpPos(vPos, LJStageManager.Inst.mapCamera.scrollDir, fSmoothDeltaTime * m_fJumpSpeed, data.fGravity, ref m_fJumpPower, m_fJumpMaxHeight);
         Vector3 vPosDirMove = (vPosJump - vPos);
@@ -1039,7 +1039,7 @@ public class LJObjChar : LJObject
             m_fStarJumpStopTime -= Time.deltaTime;
             if (0.0f >= m_fStarJumpStopTime)
             {
-                LJStageManager.Inst.timeSacle = 1.0f;
+                LJStageManager.Inst.timeScale = 1.0f;
             }
             return;
         }
@@ -1049,7 +1049,7 @@ public class LJObjChar : LJObject
             m_stParticleDeathUp = GSingletonMono<GParticleManager>.Inst.Add("Prefabs/Effect/Effect_Death_Up", tmCache);
         }
 
-        float fSmoothDeltaTime = Time.smoothDeltaTime * LJStageManager.Inst.timeSacle;
+        float fSmoothDeltaTime = Time.smoothDeltaTime * LJStageManager.Inst.timeScale;
 
         Vector3 vPos = tmCache.localPosition;
         float fPrevJumpPower = m_fJumpPower; // 점프력을 저장해 놓는다. 점프의 상승과 하강에 방향이 아래 방향으로 바뀐 경우 충돌 처리를 다르게 하기 위해서
@@ -1256,7 +1256,7 @@ public class LJObjChar : LJObject
     /// </summary>
     private void OnDeathUpdate()
     {
-        float fSmoothDeltaTime = Time.smoothDeltaTime * LJStageManager.Inst.timeSacle;
+        float fSmoothDeltaTime = Time.smoothDeltaTime * LJStageManager.Inst.timeScale;
 
 		switch (deathType)
 		{

@@ -177,7 +177,7 @@ public class LJObjItemFruit : LJObjItem
 	void OnMovingUpdate()
 	{
 		// Movement is 1.5 units per second and is scaled by the stage time scale.
-		float fDeltaTime   = Time.smoothDeltaTime * GSingletonMono<LJStageManager>.Inst.timeSacle;
+		float fDeltaTime   = Time.smoothDeltaTime * GSingletonMono<LJStageManager>.Inst.timeScale;
 		
 		// 이동 속도
 		float fMoveDist    = 1.5f * fDeltaTime;

@@ -241,7 +241,7 @@ public class LJObjItemGiftBox : LJObjItem
 			return;
 		}
 
-		float fDeltaTime   = Time.smoothDeltaTime * GSingletonMono<LJStageManager>.Inst.timeSacle;
+		float fDeltaTime   = Time.smoothDeltaTime * GSingletonMono<LJStageManager>.Inst.timeScale;
 
 		Vector3 vPos = tmCache.localPosition;
 
@@ -314,7 +314,7 @@ public class LJObjItemGiftBox : LJObjItem
 		Vector3 vPos = tmCache.localPosition;
 
 		// 설정값
-		float fDeltaTime    = Time.smoothDeltaTime * GSingletonMono<LJStageManager>.Inst.timeSacle;
+		float fDeltaTime    = Time.smoothDeltaTime * GSingletonMono<LJStageManager>.Inst.timeScale;
 		// The patrol moves at 2 units per second along the ground's right axis.
 		float fMoveDist     = 2f * fDeltaTime;
 

@@ -135,7 +135,7 @@ public class LJObjItemRandomBox : LJObjItem
     void OnMovingUpdate()
     {
         // A stage time scale of 0 freezes the slide.
-        float fDeltaTime = Time.smoothDeltaTime * GSingletonMono<LJStageManager>.Inst.timeSacle;
+        float fDeltaTime = Time.smoothDeltaTime * GSingletonMono<LJStageManager>.Inst.timeScale;
         // Speed is 1.5 units per second, scaled by stage time.
         float fDistance = 1.5f * fDeltaTime;
 

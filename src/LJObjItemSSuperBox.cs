@@ -65,7 +65,7 @@ public class LJObjItemSSuperBox : LJObjItem
             GSingletonMono<LJStageManager>.Inst.cameraShake.arCameraAnimator.SetBool("isJumpShake", true);
 
             // Stage time stops during the star jump lead-in; this also halts every box slide.
-            GSingletonMono<LJStageManager>.Inst.timeSacle = 0;
+            GSingletonMono<LJStageManager>.Inst.timeScale = 0;
             GSingletonMono<LJStageManager>.Inst.objChar.fStarJumpStopTime = 1;
         }
 
@@ -120,7 +120,7 @@ public class LJObjItemSSuperBox : LJObjItem
     void OnMovingUpdate()
     {
         // Stops entirely while the stage time scale is 0.
-        float fDeltaTime = Time.smoothDeltaTime * GSingletonMono<LJStageManager>.Inst.timeSacle;
+        float fDeltaTime = Time.smoothDeltaTime * GSingletonMono<LJStageManager>.Inst.timeScale;
         float fDistance = 1.5f * fDeltaTime;
 
         Vector3 vPos = tmCache.localPosition;

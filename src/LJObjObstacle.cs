@@ -94,7 +94,7 @@ public class LJObjObstacle : LJObject
 		base.Update();
         // Time is scaled by the stage time scale, so slow-motion also slows the knocked-out
         // flight.
-        float fDeltaTime = Time.smoothDeltaTime * GSingletonMono<LJStageManager>.Inst.timeSacle;
+        float fDeltaTime = Time.smoothDeltaTime * GSingletonMono<LJStageManager>.Inst.timeScale;
 		if( m_IsOut )
 		{
 			// Simple ballistic arc: upward power starts at 16 and falls by 9.8 per second, so
@@ -206,14 +206,14 @@ public class LJObjObstacle : LJObject
 		{
             // Delta is sampled again on each frame of the countdown, so a cycle begun while time
             // is stopped still ends once it runs again.
-            float fDeltaTime = Time.smoothDeltaTime * GSingletonMono<LJStageManager>.Inst.timeSacle;
+            float fDeltaTime = Time.smoothDeltaTime * GSingletonMono<LJStageManager>.Inst.timeScale;
 			_CreateAlert();
             float fDuration = dataAlert.fDuration;
 			while( 0.0f < fDuration )
 			{
                 fDuration -= fDeltaTime;
 				yield return null;
-                fDeltaTime = Time.smoothDeltaTime * GSingletonMono<LJStageManager>.Inst.timeSacle;
+                fDeltaTime = Time.smoothDeltaTime * GSingletonMono<LJStageManager>.Inst.timeScale;
 			}
 			_DestroyAlert();
             if (isAlertOnce)
@@ -227,7 +227,7 @@ public class LJObjObstacle : LJObject
 				{
 					fDelay -= fDeltaTime;
 					yield return null;
-					fDeltaTime = Time.smoothDeltaTime * GSingletonMono<LJStageManager>.Inst.timeSacle;
+					fDeltaTime = Time.smoothDeltaTime * GSingletonMono<LJStageManager>.Inst.timeScale;
 				}
 			}
 		}

@@ -31,7 +31,7 @@ public class LJObjObstacleBullet : LJObjObstacle
 		base.Update();
 		if( ! m_IsOut )
 		{
-            float fDeltaTime = Time.smoothDeltaTime * GSingletonMono<LJStageManager>.Inst.timeSacle;
+            float fDeltaTime = Time.smoothDeltaTime * GSingletonMono<LJStageManager>.Inst.timeScale;
 			Vector3 vPos = tmCache.localPosition;
 			float fSpeed = dataBullet.fSpeed * fDeltaTime;
 			// Cast ahead by this frame's travel before moving, so a fast bullet cannot skip past

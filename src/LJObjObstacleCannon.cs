@@ -89,7 +89,7 @@ public class LJObjObstacleCannon : LJObjObstacle
 	void OnWaitUpdate()
 	{
 		// Uses the raw frame delta instead of the smoothed one, still scaled by stage time.
-		m_fDelay += ( Time.deltaTime * GSingletonMono<LJStageManager>.Inst.timeSacle );
+		m_fDelay += ( Time.deltaTime * GSingletonMono<LJStageManager>.Inst.timeScale );
 		if( dataBullet.fDelay <= m_fDelay )
 		{
 			state = E_STATE.Shoot;

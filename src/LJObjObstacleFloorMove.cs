@@ -90,7 +90,7 @@ public class LJObjObstacleFloorMove : LJObjObstacle
 	}
 	void OnMovingUpdate()
 	{
-		float fDeltaTime = Time.smoothDeltaTime * GSingletonMono< LJStageManager >.Inst.timeSacle;
+		float fDeltaTime = Time.smoothDeltaTime * GSingletonMono< LJStageManager >.Inst.timeScale;
 		Vector3 vPos = tmCache.localPosition;
 		// Speed grows by 3 per second, giving an accelerating fall.
 		m_fAddSpeed += 3.0f * fDeltaTime;
@@ -129,7 +129,7 @@ public class LJObjObstacleFloorMove : LJObjObstacle
 	}
 	void OnGroundUpdate()
 	{
-		float fDeltaTime = Time.smoothDeltaTime * GSingletonMono< LJStageManager >.Inst.timeSacle;
+		float fDeltaTime = Time.smoothDeltaTime * GSingletonMono< LJStageManager >.Inst.timeScale;
 		Vector3 vPos = tmCache.localPosition;
 		// Small sine bob of ±0.005 at 100 degrees per second while it rolls along the floor.
 		float fSin = m_fSin * Mathf.Deg2Rad;

@@ -119,7 +119,7 @@ public class LJObjObstacleMove : LJObjObstacle
 	}
 	void OnMovingUpdate()
     {
-		float fDeltaTime = Time.smoothDeltaTime * GSingletonMono<LJStageManager>.Inst.timeSacle;
+		float fDeltaTime = Time.smoothDeltaTime * GSingletonMono<LJStageManager>.Inst.timeScale;
         if( 0.0f < m_fStartDelay )
         {
             m_fStartDelay -= fDeltaTime;

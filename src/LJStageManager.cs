@@ -291,7 +291,7 @@ public class LJStageManager : GSingletonMono<LJStageManager>
     }
 
     //* @brief timescale
-    public float timeSacle
+    public float timeScale
     { 
         get
         { 
@@ -532,7 +532,7 @@ public class LJStageManager : GSingletonMono<LJStageManager>
         relayUseCount = 0;
 
         // normal time scale
-        timeSacle = 1f;
+        timeScale = 1f;
 
         usedFreeRevive = false;
 
@@ -552,7 +552,7 @@ public class LJStageManager : GSingletonMono<LJStageManager>
         Reset();
         
         // time scale zero
-        timeSacle = 0f;
+        timeScale = 0f;
 
         // not update
         enabled = false;
@@ -575,7 +575,7 @@ public class LJStageManager : GSingletonMono<LJStageManager>
         shieldPassive = 0;
 
         // time scale
-        timeSacle = 1f;
+        timeScale = 1f;
 
         // char
         if (null != m_objChar)
@@ -794,7 +794,7 @@ public class LJStageManager : GSingletonMono<LJStageManager>
     public void LoadChar(int nID)
     { 
         // time scale
-        timeSacle = 1f;
+        timeScale = 1f;
 
         // data
         LJCSVCharacter.S_Data data = GSingleton<LJCSVManager>.Inst.character.GetData(nID);

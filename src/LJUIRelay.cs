@@ -96,7 +96,7 @@ public class LJUIRelay : GUIBase
 		{
 			// The countdown is scaled by the stage time scale, so slow-motion also stretches the
 			// revive window.
-			m_fRelayAbleTime -= Time.deltaTime * GSingletonMono<LJStageManager>.Inst.timeSacle; 
+			m_fRelayAbleTime -= Time.deltaTime * GSingletonMono<LJStageManager>.Inst.timeScale; 
 			pbRelay.value = m_fRelayAbleTime / 3.0f;
 
 			if(m_nCash != GSingletonMono<LJUserManager>.Inst.userInfo.nCash)

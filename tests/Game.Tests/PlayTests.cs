@@ -274,7 +274,7 @@ public class PlayTests
 		Assert.True(Until(() => LJObjChar.E_JUMP.Star == Char.jump, 4));
 		Assert.True(Until(Grounded, 5));
 		Assert.Equal(nFloor + LJConfig.JUMP_UP_FLOOR_STAR, Map.floorNow);
-		Assert.Equal(1f, Stage.timeSacle);
+		Assert.Equal(1f, Stage.timeScale);
 	}
 
 	[Fact]
@@ -536,10 +536,10 @@ public class PlayTests
 
 		// An alert begun while the stage time is stopped ends once it runs again.
 		FieldInfo alert = typeof(LJObjObstacle).GetField("m_stParticle", BindingFlags.NonPublic | BindingFlags.Instance);
-		Stage.timeSacle = 0f;
+		Stage.timeScale = 0f;
 		LJObjObstacle plant = PutObstacleAside(1, o => o.dataAlert = GSingleton<LJCSVManager>.Inst.alert.GetData(1));
 		GameRun.Do("wait 0.1");
-		Stage.timeSacle = 1f;
+		Stage.timeScale = 1f;
 		Assert.NotNull(alert.GetValue(plant));
 		Assert.True(Until(() => null == alert.GetValue(plant), 2));
 	}
