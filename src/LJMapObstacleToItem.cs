@@ -9,7 +9,7 @@ public class LJMapObstacleToItem: MonoBehaviour
 {
 	private LJBuff						m_buff;
 	private bool						m_IsUnbeatable;
-	private List<LJObjObstacle>			m_listObstcle	= new List< LJObjObstacle >();
+	private List<LJObjObstacle>			m_listObstacle	= new List< LJObjObstacle >();
 	private List<LJObjItem>	m_listItem		= new List< LJObjItem >();
 
 	public bool unbeatable
@@ -96,14 +96,14 @@ public class LJMapObstacleToItem: MonoBehaviour
 
 	void OnDisable()
 	{
-		if( 0 < m_listObstcle.Count )
+		if( 0 < m_listObstacle.Count )
 		{
-			for( int i = 0, iCount = m_listObstcle.Count; i < iCount; ++i )
+			for( int i = 0, iCount = m_listObstacle.Count; i < iCount; ++i )
 			{
-				m_listObstcle[i].changed = false;
+				m_listObstacle[i].changed = false;
 			}
 				
-			m_listObstcle.Clear();
+			m_listObstacle.Clear();
 		}
 				
 		if( 0 < m_listItem.Count )
@@ -152,6 +152,6 @@ public class LJMapObstacleToItem: MonoBehaviour
 		// The obstacle is flagged and recorded even when no item could be created.
 		obstacle.changed = true;
 			
-		m_listObstcle.Add( obstacle );
+		m_listObstacle.Add( obstacle );
 	}
 }

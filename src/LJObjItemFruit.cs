@@ -112,7 +112,7 @@ public class LJObjItemFruit : LJObjItem
 			
 		}
 
-		GSingletonMono<GUIManager>.Inst.Get<LJUIIngame>().ShowChallangeItem();
+		GSingletonMono<GUIManager>.Inst.Get<LJUIIngame>().ShowChallengeItem();
 		GSingletonMono<GUIManager>.Inst.Get<LJUIChallenge>().SetTimelabel();
 
 		base.GetItem();

@@ -74,7 +74,7 @@ public class LJStageManager : GSingletonMono<LJStageManager>
     // rival
     private bool m_isRival = false;
 
-    private List<int>                   m_listCrateFruitFloor = new List<int>();
+    private List<int>                   m_listCreateFruitFloor = new List<int>();
     private List<LJCSVUpgrade.E_TYPE>   m_listRandomBox = new List<LJCSVUpgrade.E_TYPE>();
 
     private int m_nCreateFruitFloorID;  // 과일 생성 바닥 위치

@@ -181,7 +181,7 @@ public class LJUIIngame : GUIBase
 	{
 	}
 
-    public void ShowChallangeItem()
+    public void ShowChallengeItem()
     {
         tweenPositionWord.PlayForward();
         Invoke( "EndTweenFruit", 1 );
