@@ -3,7 +3,7 @@ using UnityEngine;
 public class LJCharNearCollider : MonoBehaviour	
 {
 	private	GColliderCast	m_colliderCast;
-	private int				m_nLayerMask;
+	private int				m_nObstacleLayer;
 	
 	public GColliderCast	colliderCast
 	{
@@ -28,7 +28,7 @@ public class LJCharNearCollider : MonoBehaviour
 	{
 		// This holds a layer index, not a bit mask, and is matched against other.gameObject.layer
 		// as is.
-		m_nLayerMask = LayerMask.NameToLayer( "Obstacle" );
+		m_nObstacleLayer = LayerMask.NameToLayer( "Obstacle" );
 	}
 	
 	void	OnEnable()
@@ -47,7 +47,7 @@ public class LJCharNearCollider : MonoBehaviour
 	/// </summary>
 	void OnTriggerEnter( Collider other )
 	{
-		if( m_nLayerMask != other.gameObject.layer
+		if( m_nObstacleLayer != other.gameObject.layer
 			||
 			LJObjChar.E_STATE.Jump != GSingletonMono< LJStageManager >.Inst.objChar.state )
 		{

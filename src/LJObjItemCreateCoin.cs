@@ -29,11 +29,11 @@ public class LJObjItemCreateCoin : LJObjItem
 		RaycastHit hit;
 		// Casts to the walls on both sides; a missed cast gives a distance of zero, so no coins go
 		// that way.
-		colliderCast.colliderCast.Cast( vDir, out hit, float.PositiveInfinity, m_nLayerMask[ 2 ] );
+		colliderCast.colliderCast.Cast( vDir, out hit, float.PositiveInfinity, m_nLayerMask[ (int)E_LAYER_MASK.Wall ] );
 
 		// 왼쪽 충돌 검출
 		RaycastHit hit2;
-		colliderCast.colliderCast.Cast( -vDir, out hit2, float.PositiveInfinity, m_nLayerMask[ 2 ] );
+		colliderCast.colliderCast.Cast( -vDir, out hit2, float.PositiveInfinity, m_nLayerMask[ (int)E_LAYER_MASK.Wall ] );
 
 		// 시작 위치 설정
 		Vector3 vPos = tmCache.localPosition + (groundRight.tmCache.localPosition - groundLeft.tmCache.localPosition) + Vector3.up * data.fHeight;

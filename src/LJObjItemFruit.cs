@@ -143,7 +143,7 @@ public class LJObjItemFruit : LJObjItem
 
 
 		// 선택한 방향의 벽 체크
-		if( colliderCast.colliderCast.Cast( vDir, out hit, float.PositiveInfinity, m_nLayerMask[ 2 ] ) )
+		if( colliderCast.colliderCast.Cast( vDir, out hit, float.PositiveInfinity, m_nLayerMask[ (int)E_LAYER_MASK.Wall ] ) )
 		{
 			// The fruit jumps to the wall on the chosen side and then travels back toward the
 			// opposite side.
@@ -151,7 +151,7 @@ public class LJObjItemFruit : LJObjItem
 			
 			m_vDir = -vDir;
 
-			if( colliderCast.colliderCast.Cast( m_vDir, out hit, float.PositiveInfinity, m_nLayerMask[ 2 ] ) )
+			if( colliderCast.colliderCast.Cast( m_vDir, out hit, float.PositiveInfinity, m_nLayerMask[ (int)E_LAYER_MASK.Wall ] ) )
 			{
 				// The travel distance is measured to the far wall plus that wall's size along the
 				// direction, so the fruit passes out through it.

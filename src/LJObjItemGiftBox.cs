@@ -324,7 +324,7 @@ public class LJObjItemGiftBox : LJObjItem
 		RaycastHit hit;
 
 		// (바닥 기준) 이동 방향으로 충돌 검출하는 벽 체크
-		if( colliderCast.colliderCast.Cast( vDir, out hit, float.PositiveInfinity, m_nLayerMask[ 2 ] ) )
+		if( colliderCast.colliderCast.Cast( vDir, out hit, float.PositiveInfinity, m_nLayerMask[ (int)E_LAYER_MASK.Wall ] ) )
 		{
 			// 이번 움직임으로 닿을 거리에 있는지 체크
 			float fDist = hit.distance - fMoveDist;
@@ -367,7 +367,7 @@ public class LJObjItemGiftBox : LJObjItem
 		int nLayerBit = 1 << other.gameObject.layer;
 
 		// This only matches when the layer mask holds exactly one layer, the other's.
-		if( m_nLayerMask[ 2 ] == nLayerBit )
+		if( m_nLayerMask[ (int)E_LAYER_MASK.Wall ] == nLayerBit )
 		{
 			// 접촉된놈과 체크된놈과 같다?
 			if( other == m_colliderWall )

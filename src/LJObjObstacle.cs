@@ -149,7 +149,7 @@ public class LJObjObstacle : LJObject
 		// A knocked-out obstacle can no longer hit the player.
 		if( m_IsOut ){ return; }
 		RaycastHit stHit;
-		if( colliderCast.colliderCast.Cast( vDir, out stHit, fDistance, m_nLayerMask[0] ) )
+		if( colliderCast.colliderCast.Cast( vDir, out stHit, fDistance, m_nLayerMask[(int)E_LAYER_MASK.Player] ) )
 		{
 			if( GSingletonMono<LJStageManager>.Inst.objChar.isCheckObstacle )
 			{
