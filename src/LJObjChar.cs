@@ -753,9 +753,9 @@ public class LJObjChar : LJObject
         m_fDir = 1.0f;
         // The start position is the ground's forward axis scaled by fPosZ, so it is set relative
         // to the current ground in local space.
-        Vector3 vTemp = LJMap.Inst.objGroundNow.tmCache.forward * data.fPosZ;
-        vTemp.y += GROUND_LOCAL_Y; // 바닥 보다는 살짝 위에서 그린다.
-        tmCache.localPosition = vTemp;
+        Vector3 vStartPos = LJMap.Inst.objGroundNow.tmCache.forward * data.fPosZ;
+        vStartPos.y += GROUND_LOCAL_Y; // 바닥 보다는 살짝 위에서 그린다.
+        tmCache.localPosition = vStartPos;
         tmCache.localRotation = Quaternion.Euler(new Vector3(0.0f, 180.0f, 0.0f));
         m_vGroundNowPos = LJMap.Inst.objGroundNow.tmCache.localPosition;
        
@@ -1232,8 +1232,7 @@ public class LJObjChar : LJObject
 
 			case E_DEATH.CollisionLeft:
 			case E_DEATH.CollisionRight:
-				int nModelIndex = (int)m_eModel;
-				m_animator[nModelIndex].SetInteger("DeathType", nDeathTypeValue);
+				m_animator[(int)m_eModel].SetInteger("DeathType", nDeathTypeValue);
 				m_fJumpPower = 0;
 				// A collision death has no pop but a height cap of 10, so once off the wall it
 				// falls freely.
@@ -1243,8 +1242,7 @@ public class LJObjChar : LJObject
 				// DeathJumpEnd goes straight on to DeathWait, then still sets the death motion and
 				// sound below.
 				state = E_STATE.DeathWait;
-				int nModelDeathJump = (int)m_eModel;
-				m_animator[nModelDeathJump].SetInteger("DeathType", nDeathTypeValue);
+				m_animator[(int)m_eModel].SetInteger("DeathType", nDeathTypeValue);
 				break;
 		}
 		motion = E_MOTION.Death;
@@ -1407,13 +1405,13 @@ public class LJObjChar : LJObject
     {
         // The layer masks are compared against a single-bit value, so each mask entry must hold
         // exactly one layer.
-        int nInt = 1 << other.gameObject.layer;
+        int nLayerBit = 1 << other.gameObject.layer;
 
-        if (m_nLayerMask[(int)E_LAYER.Item] == nInt)
+        if (m_nLayerMask[(int)E_LAYER.Item] == nLayerBit)
         {
             _GetItem(other);
         }
-        else if (m_nLayerMask[(int)E_LAYER.Obstacle] == nInt)
+        else if (m_nLayerMask[(int)E_LAYER.Obstacle] == nLayerBit)
         {
             SetHit(other, other.transform.position);
         }
@@ -1421,8 +1419,8 @@ public class LJObjChar : LJObject
 
     private void OnTriggerStay(Collider other)
     {
-        int nInt = 1 << other.gameObject.layer;
-        if (m_nLayerMask[(int)E_LAYER.Wall] == nInt)
+        int nLayerBit = 1 << other.gameObject.layer;
+        if (m_nLayerMask[(int)E_LAYER.Wall] == nLayerBit)
         {
             // The character turns only at the wall that Moving remembered, and _FlipDir clears it,
             // so staying in contact does not turn it back and forth.

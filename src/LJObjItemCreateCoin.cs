@@ -26,36 +26,36 @@ public class LJObjItemCreateCoin : LJObjItem
 		Vector3 vDir = groundRight.tmCache.right;
 
 		// 오른쪽 충돌 검출
-		RaycastHit hit;
+		RaycastHit hitRight;
 		// Casts to the walls on both sides; a missed cast gives a distance of zero, so no coins go
 		// that way.
-		colliderCast.colliderCast.Cast( vDir, out hit, float.PositiveInfinity, m_nLayerMask[ (int)E_LAYER_MASK.Wall ] );
+		colliderCast.colliderCast.Cast( vDir, out hitRight, float.PositiveInfinity, m_nLayerMask[ (int)E_LAYER_MASK.Wall ] );
 
 		// 왼쪽 충돌 검출
-		RaycastHit hit2;
-		colliderCast.colliderCast.Cast( -vDir, out hit2, float.PositiveInfinity, m_nLayerMask[ (int)E_LAYER_MASK.Wall ] );
+		RaycastHit hitLeft;
+		colliderCast.colliderCast.Cast( -vDir, out hitLeft, float.PositiveInfinity, m_nLayerMask[ (int)E_LAYER_MASK.Wall ] );
 
 		// 시작 위치 설정
 		Vector3 vPos = tmCache.localPosition + (groundRight.tmCache.localPosition - groundLeft.tmCache.localPosition) + Vector3.up * data.fHeight;
 
 		// 충돌로 구한값
-		float fTotalRight = hit.distance;
-		float fTotalLeft  = hit2.distance;
+		float fTotalRight = hitRight.distance;
+		float fTotalLeft  = hitLeft.distance;
 
 		// 단계 설정
 		float fStep = (fTotalLeft + fTotalRight) / (this.data.nCount - 1);
-		float fDistanceLeft = 0f;
+		float fDistanceRight = 0f;
 		// The first side takes the centre coin, so the second starts one step out.
-		float fDistanceRight = fStep;
+		float fDistanceLeft = fStep;
 
 		// 오른쪽, 왼쪽 번갈아 생성
 		while( true )
 		{
 			// 생성하기 실패 했다면
-			if( !_CreateItem( vPos, vDir, ref fDistanceLeft, fTotalRight, fStep ) )
+			if( !_CreateItem( vPos, vDir, ref fDistanceRight, fTotalRight, fStep ) )
 			{
 				// 오른쪽 그만하기
-				if( !_CreateItem( vPos, -vDir, ref fDistanceRight, fTotalLeft, fStep ) )
+				if( !_CreateItem( vPos, -vDir, ref fDistanceLeft, fTotalLeft, fStep ) )
 				{
 					// 왼쪽 그만하기
 					break;

@@ -198,18 +198,18 @@ public class LJObjMapGround : LJObject
         {
             return null;
         }
-        LJObjMapGround bgc = go.GetComponent<LJObjMapGround>();
-        if (null == bgc)
+        LJObjMapGround ground = go.GetComponent<LJObjMapGround>();
+        if (null == ground)
         {
-            bgc = go.AddComponent<LJObjMapGround>();
+            ground = go.AddComponent<LJObjMapGround>();
         }
 
         // Sets the Ground layer on the object and its children so wall and ground casts find it.
         GCommon.SetLayer(go, LayerMask.NameToLayer("Ground"));
-        bgc.selTheme = nSelTheme;
-        bgc.enabled = true;
-        bgc.gameObject.SetActive(IsActive);
+        ground.selTheme = nSelTheme;
+        ground.enabled = true;
+        ground.gameObject.SetActive(IsActive);
 
-        return bgc;
+        return ground;
     }
 }

@@ -34,18 +34,18 @@ public class LJObjMapWall : LJObject
         {
             return null;
         }
-        LJObjMapWall bgc = go.GetComponent<LJObjMapWall>();
-        if (null == bgc)
+        LJObjMapWall wall = go.GetComponent<LJObjMapWall>();
+        if (null == wall)
         {
-            bgc = go.AddComponent<LJObjMapWall>();
+            wall = go.AddComponent<LJObjMapWall>();
         }
 
         // Walls are put on the Wall layer that box respawn casts use.
         GCommon.SetLayer(go, LayerMask.NameToLayer("Wall"));
-        bgc.enabled = true;
-        bgc.selTheme = nSelTheme;
-        bgc.gameObject.SetActive(IsActive);
+        wall.enabled = true;
+        wall.selTheme = nSelTheme;
+        wall.gameObject.SetActive(IsActive);
 
-        return bgc;
+        return wall;
     }
 }

@@ -135,7 +135,6 @@ public class LJObjObstacleFloorMove : LJObjObstacle
 		float fSin = m_fSin * Mathf.Deg2Rad;
 		m_fSin += 100.0f * fDeltaTime;
 		float fY = m_vGroundPos.y + 0.35f + Mathf.Sin( fSin ) * 0.005f;
-		float fOldY = vPos.y;
 		vPos.y = fY;
 		vPos.z -= 1.5f * fDeltaTime;
 		// After moving 0.5 past the landing point it falls to the next floor.

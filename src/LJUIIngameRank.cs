@@ -26,8 +26,8 @@ public class LJUIIngameRank : GUIBase
 				return;
 			}
 
-			bool isTemp = !string.IsNullOrEmpty( m_sInGameTarget.url );
-			if ( isTemp == true ) {
+			bool isPictureUrl = !string.IsNullOrEmpty( m_sInGameTarget.url );
+			if ( isPictureUrl == true ) {
 				GSingletonMono<GFaceBookManager>.Inst.GetPicture ( m_sInGameTarget.url, OnGetPicture );
 			} else {
 				uiSspriteRank.gameObject.SetActive( true );

@@ -303,10 +303,10 @@ public class LJUIResult : GUIBase
 		// Floors are grouped into buckets of 50 by their upper bound. For example, floor 1 gives
 		// 50, floor 50 gives 50, floor 51 gives 100, and floor 1000 gives 1000. Anything above
 		// 1000 gives "1000+".
-		int nTemp = 50 + ((nFloor-1)/50)*50;
+		int nBucketFloor = 50 + ((nFloor-1)/50)*50;
 		
 		if(nFloor <= 1000)
-			strRet += nTemp.ToString();
+			strRet += nBucketFloor.ToString();
 		else
 			strRet += "1000+";
 

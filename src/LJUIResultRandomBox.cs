@@ -106,7 +106,7 @@ public class LJUIResultRandomBox : GUIBase
 	
 	public void OnClickDouble()
 	{
-		if((int)GNetworkUtil.getConnectivityStatus() == (int)GNetworkUtil.E_STATUS.None)
+		if(GNetworkUtil.getConnectivityStatus() == GNetworkUtil.E_STATUS.None)
 		{
 			GSingletonMono<GUIManager>.Inst.Get<LJUIMessageBox>().type						= LJUIMessageBox.E_TYPE.OK;
 			GSingletonMono<GUIManager>.Inst.Get<LJUIMessageBox>().uiLabelSubjects.text		= Localization.Get("messagebox");
@@ -157,7 +157,6 @@ public class LJUIResultRandomBox : GUIBase
 		// m_fLongCount is never assigned in this class, so the wait is 0 s.
 		yield return new WaitForSeconds(m_fLongCount);
 		
-		int nTargetAmount	= nEndAmount;
 		float fTime			= 0f;
 		float fMaxTime		= 1f;
 		
@@ -174,7 +173,7 @@ public class LJUIResultRandomBox : GUIBase
 			if(nSoundCount != (int)fTime)
 				nSoundCount = (int)fTime;
 			
-			labelCount.text	= Mathf.Lerp(nStartAmount, nTargetAmount, fTime).ToString("N0");
+			labelCount.text	= Mathf.Lerp(nStartAmount, nEndAmount, fTime).ToString("N0");
 		}
 		_ReleaseSound();
 	}
