@@ -277,7 +277,7 @@ public class LJObjChar : LJObject
         // Falling off screen: behind the camera (negative dot) and more than 10 units away kills
         // the character once; m_DeathFloor being nonzero stops it from triggering again until
         // Revive clears it, and a revive jump is exempt.
-        if (E_JUMP.Revive != m_eJump && 0.0f > cameraDot && 10.0f < cameraDistance && m_DeathFloor == 0)
+        if (E_JUMP.Revive != m_eJump && 0.0f > cameraDot && LJConfig.DESTROY_DISTANCE_CHAR < cameraDistance && m_DeathFloor == 0)
         {
             state = E_STATE.Death;
             m_eDeathType = E_DEATH.FloorDrop;
@@ -315,8 +315,8 @@ public class LJObjChar : LJObject
         switch (eJump)
         {
             case E_JUMP.Normal:
-                m_fJumpSpeed = 1.2f;
-                m_fHighLimit = 4.65f;
+                m_fJumpSpeed = LJConfig.JUMP_SPEED_NORMAL;
+                m_fHighLimit = LJConfig.HIGH_LIMIT_NORMAL;
                 GSingletonMono<GParticleManager>.Inst.Add(m_stData.stFX[m_nSelFever].strEffectJumpNormal, tmCache).go.transform.parent = null;
                 GSingletonMono<GSoundManager>.Inst.Add(m_stData.stFX[m_nSelFever].strSoundJumpNormal, false, tmCache);
 
@@ -324,7 +324,7 @@ public class LJObjChar : LJObject
                 // from 1.2 to 1.68, and nNextFloor goes up by jumpNormalFloor.
                 if (GSingletonMono<LJBuffManager>.Inst.HasBuff(LJCSVUpgrade.E_TYPE.Spring))
                 {
-                    m_fJumpSpeed *= 1.4f;
+                    m_fJumpSpeed *= LJConfig.SPRING_JUMP_SPEED_RATE;
                     nNextFloor += LJStageManager.Inst.status.jumpNormalFloor;
 
                 }
@@ -335,8 +335,8 @@ public class LJObjChar : LJObject
                 if ((E_JUMP.Total != m_eJump && E_JUMP.Normal != m_eJump))
                     return false;
 
-                m_fJumpSpeed = 1.8f;
-                m_fHighLimit = 4.8f;
+                m_fJumpSpeed = LJConfig.JUMP_SPEED_SUPER;
+                m_fHighLimit = LJConfig.HIGH_LIMIT_SUPER;
                 _ReleaseFXSPJump();
                 m_stParticleJump = GSingletonMono<GParticleManager>.Inst.Add(m_stData.stFX[m_nSelFever].strEffectJumpSP, tmCache);
                 GSingletonMono<GParticleManager>.Inst.Add("Prefabs/Effect/Effect_Jump_Giant", tmCache).go.transform.parent = null;
@@ -352,7 +352,7 @@ public class LJObjChar : LJObject
 
                 if (GSingletonMono<LJBuffManager>.Inst.HasBuff(LJCSVUpgrade.E_TYPE.Spring))
                 {
-                    m_fJumpSpeed *= 1.4f;
+                    m_fJumpSpeed *= LJConfig.SPRING_JUMP_SPEED_RATE;
                     nNextFloor += LJStageManager.Inst.status.jumpNormalFloor;
 
                 }
@@ -365,28 +365,28 @@ public class LJObjChar : LJObject
                 LJStageManager.Inst.gold += LJStageManager.Inst.status.jumpSuperGold;
                 break;
             case E_JUMP.Star:
-                m_fJumpSpeed = 2.2f;
-                m_fHighLimit = 4.0f;
+                m_fJumpSpeed = LJConfig.JUMP_SPEED_STAR;
+                m_fHighLimit = LJConfig.HIGH_LIMIT_STAR;
                 m_stParticleJump = GSingletonMono<GParticleManager>.Inst.Add(m_stData.stFX[m_nSelFever].strEffectJumpMega, tmCache);
                 GSingletonMono<GSoundManager>.Inst.Add(m_stData.stFX[m_nSelFever].strSoundJumpMega);
                 nNextFloor += LJStageManager.Inst.status.jumpMegaFloor;
                 GSingletonMono<GUIManager>.Inst.Get<LJUITextMegaJump>().Show();
                 break;
             case E_JUMP.StartDash:
-                m_fJumpSpeed = 3.0f;
-                m_fHighLimit = 4.75f;
+                m_fJumpSpeed = LJConfig.JUMP_SPEED_START_DASH;
+                m_fHighLimit = LJConfig.HIGH_LIMIT_START_DASH;
                 m_stParticleJump = GSingletonMono<GParticleManager>.Inst.Add(m_stData.strEffectStartDash, tmCache);
                 GSingletonMono<GSoundManager>.Inst.Add(m_stData.strSoundJumpStartDash);
                 break;
             case E_JUMP.LastDash:
-                m_fJumpSpeed = 2.0f;
-                m_fHighLimit = 5.05f;
+                m_fJumpSpeed = LJConfig.JUMP_SPEED_LAST_DASH;
+                m_fHighLimit = LJConfig.HIGH_LIMIT_LAST_DASH;
                 m_stParticleJump = GSingletonMono<GParticleManager>.Inst.Add(m_stData.strEffectLastDash, tmCache);
                 GSingletonMono<GSoundManager>.Inst.Add(m_stData.strSoundJumpLastDash);
                 break;
             case E_JUMP.FeverDash:
-                m_fJumpSpeed = 2.0f;
-                m_fHighLimit = 4.8f;
+                m_fJumpSpeed = LJConfig.JUMP_SPEED_FEVER_DASH;
+                m_fHighLimit = LJConfig.HIGH_LIMIT_FEVER_DASH;
                 break;
             case E_JUMP.Death:
                 LJStageManager.Inst.mapCamera.scrollDir = Vector3.up;
@@ -402,8 +402,8 @@ public class LJObjChar : LJObject
                 m_fHighLimit = 4.8f;
                 break;
             case E_JUMP.Revive:
-                m_fJumpSpeed = 2.2f;
-                m_fHighLimit = 4.0f;
+                m_fJumpSpeed = LJConfig.JUMP_SPEED_REVIVE;
+                m_fHighLimit = LJConfig.HIGH_LIMIT_REVIVE;
                 GSingletonMono<GSoundManager>.Inst.Add(m_stData.strSoundJumpRivive);
                 m_stParticleJump = GSingletonMono<GParticleManager>.Inst.Add(m_stData.strEffectJumpRivive, tmCache);
                 GSingletonMono<GUIManager>.Inst.Get<LJUITextRevival>().Show();
@@ -440,7 +440,7 @@ public class LJObjChar : LJObject
                 LJStageManager.Inst.mapCamera.scrollDir = vDirLineToLine.normalized;
                 // The arc height is the remaining line distance plus 0.2; the power starts at that
                 // maximum, so the jump begins at full upward strength.
-                m_fJumpMaxHeight = fDirLineToLineDistance + 0.2f; // 약간 더 위에서 그린다.
+                m_fJumpMaxHeight = fDirLineToLineDistance + LJConfig.MAX_JUMP_HEIGHT_ADD; // 약간 더 위에서 그린다.
                 m_fJumpPower = m_fJumpMaxHeight;
             }
             else
@@ -555,7 +555,7 @@ public class LJObjChar : LJObject
         if (GSingletonMono<LJBuffManager>.Inst.HasBuff(LJCSVUpgrade.E_TYPE.Shield))
         {
             GSingletonMono<LJBuffManager>.Inst.Remove(LJCSVUpgrade.E_TYPE.Shield);
-            GSingletonMono<LJBuffManager>.Inst.Add(LJCSVUpgrade.E_TYPE.Unbeatable,2.0f);
+            GSingletonMono<LJBuffManager>.Inst.Add(LJCSVUpgrade.E_TYPE.Unbeatable,LJConfig.TIME_UNBEATABLE_SHIELD);
             return false;
         }
 
@@ -608,13 +608,13 @@ public class LJObjChar : LJObject
         {
             // After a wall turn the speed restarts low and ramps back up; Giant restarts at 1.0
             // with a ramp of 50 per second, otherwise 0.5 with 23.
-            m_fSpeed = 1.0f;
-            m_fStartSpeedDelay = 50.0f;
+            m_fSpeed = LJConfig.GIANT_MOVE_INIT_SPEED;
+            m_fStartSpeedDelay = LJConfig.GIANT_MOVE_INIT_START_SPEED_DELAY;
         }
         else
         {
-            m_fSpeed = 0.5f;
-            m_fStartSpeedDelay = 23.0f;
+            m_fSpeed = LJConfig.CHAR_MOVE_INIT_SPEED;
+            m_fStartSpeedDelay = LJConfig.CHAR_MOVE_INIT_START_SPEED_DELAY;
         }
 
         if (Mathf.Approximately(m_fDir, 1.0f))
@@ -795,14 +795,14 @@ public class LJObjChar : LJObject
 
         if (GSingletonMono<LJBuffManager>.Inst.HasBuff(LJCSVUpgrade.E_TYPE.Giant))
         {
-            m_fSpeed = 1.5f;
-            m_fStartSpeedDelay = 35.0f;
+            m_fSpeed = LJConfig.GIANT_MOVE_END_JUMP_SPEED;
+            m_fStartSpeedDelay = LJConfig.GIANT_MOVE_END_JUMP_START_SPEED_DELAY;
 			LJStageManager.Inst.cameraShake.enabled = true;
         }
         else
         {
-            m_fSpeed = 2.0f;
-            m_fStartSpeedDelay = 12.0f;
+            m_fSpeed = LJConfig.CHAR_MOVE_END_JUMP_SPEED;
+            m_fStartSpeedDelay = LJConfig.CHAR_MOVE_END_JUMP_START_SPEED_DELAY;
         }
     }
 
@@ -1139,7 +1139,7 @@ public class LJObjChar : LJObject
         // Every landing except a normal jump grants 2 seconds of Unbeatable.
         if (E_JUMP.Normal != m_eJump)
         {
-            GSingletonMono<LJBuffManager>.Inst.Add(LJCSVUpgrade.E_TYPE.Unbeatable, 2.0f);
+            GSingletonMono<LJBuffManager>.Inst.Add(LJCSVUpgrade.E_TYPE.Unbeatable, LJConfig.TIME_UNBEATABLE_JUMP);
         }
 
         if (isJumpShake)
@@ -1193,7 +1193,7 @@ public class LJObjChar : LJObject
         GSingletonMono<LJBuffManager>.Inst.RemoveAll();
         tmCache.localRotation = Quaternion.Euler(new Vector3(0.0f, 180.0f, 0.0f));
         // Every death type except collisions starts with a small upward pop of 2.2 power.
-        m_fJumpPower = 2.2f;
+        m_fJumpPower = LJConfig.DEATH_JUMP_POWER;
 
         LJStageManager.Inst.mapCamera.enabled = false;
 		int nDeathTypeValue = (int)deathType;
@@ -1202,7 +1202,7 @@ public class LJObjChar : LJObject
 		switch (deathType)
 		{
 			case E_DEATH.Normal:
-				tmCache.localPosition = new Vector3(tmCache.localPosition.x, tmCache.localPosition.y, tmCache.localPosition.z + -0.7f);
+				tmCache.localPosition = new Vector3(tmCache.localPosition.x, tmCache.localPosition.y, tmCache.localPosition.z + LJConfig.DEATH_CHAR_NORMAL_ZPOS_MOVE);
 				m_animator[(int)m_eModel].SetInteger("DeathType", nDeathTypeValue);
 				break;
 
@@ -1221,7 +1221,7 @@ public class LJObjChar : LJObject
                 LJStageManager.Inst.mapCamera.enabled = true;
 				m_eJump = E_JUMP.DeathFire;
 				m_fStarJumpStopTime = 1.0f;
-                LJStageManager.Inst.objChar.Jump(E_JUMP.DeathFire, 5);
+                LJStageManager.Inst.objChar.Jump(E_JUMP.DeathFire, LJConfig.JUMP_UP_FLOOR_FIRE_UP);
 				return;
 
 			case E_DEATH.FloorDrop:
@@ -1260,16 +1260,16 @@ public class LJObjChar : LJObject
 		{
 			case E_DEATH.Normal:
 			case E_DEATH.FloorDrop:
-		        tmCache.localPosition = GMath.GetJumpPos(tmCache.localPosition, LJStageManager.Inst.mapCamera.scrollDir, fSmoothDeltaTime * 0.3f, data.fGravity, ref m_fJumpPower, m_fJumpMaxHeight);
+		        tmCache.localPosition = GMath.GetJumpPos(tmCache.localPosition, LJStageManager.Inst.mapCamera.scrollDir, fSmoothDeltaTime * LJConfig.DEATH_JUMP_SPEED, data.fGravity, ref m_fJumpPower, m_fJumpMaxHeight);
 				break;
 
 			case E_DEATH.Window:
                 // A window death pushes the glass model back at 10 per second until z is -3.5,
                 // then waits for the animation to end.
-                if (tmCache.localPosition.z > -3.5f) {
-			        tmCache.localPosition -= Vector3.forward * 10.0f * fSmoothDeltaTime;
+                if (tmCache.localPosition.z > LJConfig.DEATH_CHAR_WINDOW_LIMITDIST) {
+			        tmCache.localPosition -= Vector3.forward * LJConfig.DEATH_CHAR_WINDOW_SPEED * fSmoothDeltaTime;
                 } else {
-			        tmCache.localPosition = new Vector3(tmCache.localPosition.x, tmCache.localPosition.y, -3.5f);
+			        tmCache.localPosition = new Vector3(tmCache.localPosition.x, tmCache.localPosition.y, LJConfig.DEATH_CHAR_WINDOW_LIMITDIST);
                     var cai = m_animator[(int)m_eModel].GetCurrentAnimatorStateInfo(0);
                     if (1.0f <= cai.normalizedTime) {
 			            state = E_STATE.DeathWait;
@@ -1283,7 +1283,7 @@ public class LJObjChar : LJObject
                     // death floor, taking 2.5 units per floor; the guards stop it at the bottom of
                     // the map.
                     if (0.001f < tmCache.localPosition.y && 0 >= (m_DeathFloor - 2) || tmCache.localPosition.y > (m_DeathFloor - 2) * 2.5f){
-			            tmCache.localPosition += Vector3.down * 10.0f * fSmoothDeltaTime;
+			            tmCache.localPosition += Vector3.down * LJConfig.DEATH_CHAR_FALL_SPEED * fSmoothDeltaTime;
                     } else {
 			            state = E_STATE.DeathWait;
                     }
@@ -1296,7 +1296,7 @@ public class LJObjChar : LJObject
 			case E_DEATH.CollisionRight:
 				Vector3 vPos = tmCache.localPosition;
 				Vector3 vPosDir = Vector3.zero;
-				float fMoveValue = 30.0f * fSmoothDeltaTime;
+				float fMoveValue = LJConfig.DEATH_CHAR_SIDE_FLY_SPEED * fSmoothDeltaTime;
 				bool bIsFalling = false;
 
 				// A collision death first holds until the hit animation plays through once.
@@ -1455,7 +1455,7 @@ public class LJObjChar : LJObject
         m_DeathFloor = 0;
         m_eJump = E_JUMP.Total;
         m_eDeathType = E_DEATH.Total;
-        Jump(E_JUMP.Revive, 5);
+        Jump(E_JUMP.Revive, LJConfig.JUMP_UP_FLOOR_REVIVE);
     }
 
     public void OnFeverBegin()
