@@ -124,7 +124,7 @@ public class LJFever : MonoBehaviour
 		Vector3 vEnd	= vBegin * scaleRate;
 		// Example: scale 1 and scaleRate 2 give an end of 2 and a step of 1/3, so the stages land
 		// on 1.33, 1.67 and 2.
-		Vector3 vStep	= ( vEnd - vBegin ) / 3.0f;
+		Vector3 vStep	= ( vEnd - vBegin ) / LJConfig.FEVER_SCALE_STEP;
 
 
 		// 타임 스케일을 멈추기 전 준비 작업
@@ -140,17 +140,17 @@ public class LJFever : MonoBehaviour
 
 
 		vEnd = vBegin;
-		for( int i = 0; i < 3; ++i )
+		for( int i = 0; i < LJConfig.FEVER_SCALE_STEP; ++i )
 		{
 			vEnd += vStep;
 
 			// Each stage scales for 0.1 s and then holds for 0.3 s of real time, about 1.2 s in
 			// total.
-			yield return StartCoroutine( OnScale( vBegin, vEnd, 0.1f ) );
+			yield return StartCoroutine( OnScale( vBegin, vEnd, LJConfig.FEVER_SCALE_STEP_DURATION ) );
 
 			vBegin = tmCache.localScale;
 	
-			yield return StartCoroutine( OnDelay( 0.3f ) );
+			yield return StartCoroutine( OnDelay( LJConfig.FEVER_SCALE_STEP_DELAY ) );
 		}
 
 		enabled	= false;
@@ -167,7 +167,7 @@ public class LJFever : MonoBehaviour
 		Vector3 vBegin	= tmCache.localScale;
 		Vector3 vEnd	= m_vInitScale;
 		// The steps lead back to the scale captured at the first Begin from idle.
-		Vector3 vStep	= ( vEnd - vBegin ) / 3.0f;
+		Vector3 vStep	= ( vEnd - vBegin ) / LJConfig.FEVER_SCALE_STEP;
 
 		// 타임 스케일을 멈추기 전 준비 작업
 		m_fTimeScale = Time.timeScale;
@@ -179,15 +179,15 @@ public class LJFever : MonoBehaviour
 			                            .Inst.Add( GSingletonMono<LJStageManager>.Inst.objChar.data.strEffectSizeDown, tmCache );
 
 		vEnd = vBegin;
-		for( int i = 0; i < 3; ++i )
+		for( int i = 0; i < LJConfig.FEVER_SCALE_STEP; ++i )
 		{
 			vEnd += vStep;
 
-			yield return StartCoroutine( OnScale( vBegin, vEnd, 0.1f ) );
+			yield return StartCoroutine( OnScale( vBegin, vEnd, LJConfig.FEVER_SCALE_STEP_DURATION ) );
 
 			vBegin = tmCache.localScale;
 	
-			yield return StartCoroutine( OnDelay( 0.3f ) );
+			yield return StartCoroutine( OnDelay( LJConfig.FEVER_SCALE_STEP_DELAY ) );
 		}
 
 		enabled	= false;

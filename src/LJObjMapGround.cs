@@ -45,7 +45,7 @@ public class LJObjMapGround : LJObject
 
     public override float destroyDistance
     {
-        get { return 12; }
+        get { return LJConfig.DESTROY_DISTANCE_GROUND; }
     }
 
     float m_fQuakeHeight = 0;
@@ -63,7 +63,7 @@ public class LJObjMapGround : LJObject
         if ((0 > cameraDot) && (0 < GSingletonMono<LJMap>.Inst.groundSpeed) && (null == m_coroutineQuake) && (null == m_coroutineDrop))
         {
             // Shaking begins at 9.2 units, before the 12-unit cull, so it is seen before removal.
-            if(9.2f <= cameraDistance)
+            if(LJConfig.GROUND_QUAKE_BEGIN_DISTANCE <= cameraDistance)
             {
                 m_coroutineQuake = StartCoroutine(OnQuake());
             }
@@ -104,7 +104,7 @@ public class LJObjMapGround : LJObject
 
             // Offsets are drawn from base Y in steps of -1.5, -0.5, 0.5 or 1.5 times the frame
             // time; they do not build up.
-            m_fQuakeHeight = (Random.Range(0, 4) + -1.5f) * fDeltaTime;
+            m_fQuakeHeight = (Random.Range(LJConfig.GROUND_QUAKE_RANDOM_RANGE_MIN, LJConfig.GROUND_QUAKE_RANDOM_RANGE_MAX) + LJConfig.GROUND_QUAKE_RANDOM_RANGE_INIT) * fDeltaTime;
 
             tmCache.localPosition = vPos + Vector3.up * m_fQuakeHeight;
 
@@ -114,7 +114,7 @@ public class LJObjMapGround : LJObject
     private IEnumerator OnDrop(float fDropSpeed, Vector3 vDir)
     {
         // Shakes 0.1 s longer before falling.
-        yield return new WaitForSeconds(0.1f);
+        yield return new WaitForSeconds(LJConfig.GROUND_DROP_START_DELAY);
 
         if(null != m_coroutineQuake)
         {

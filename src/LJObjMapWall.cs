@@ -18,7 +18,7 @@ public class LJObjMapWall : LJObject
     public override float destroyDistance
     {
         // Walls survive longer than floors: 16 units against 12.
-        get { return 16; }
+        get { return LJConfig.DESTROY_DISTANCE_WALL; }
     }
 
     public override void Destroy()

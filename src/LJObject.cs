@@ -72,7 +72,7 @@ public class LJObject : MonoBehaviour
 
     public virtual float destroyDistance
     {
-        get { return 12; }
+        get { return LJConfig.DESTROY_DISTANCE_OBJECT; }
     }
 
     public virtual E_OBJ_TYPE objType
