@@ -178,7 +178,7 @@ public class LJObjItem : LJObject
 			{
 				// Spins at 2000 degrees per second around Y while rotateTime stays above zero, so
 				// 0.3 seconds gives about 600 degrees.
-				Vector3 vRotate = new Vector3( 0f, -2000f, 0f );
+				Vector3 vRotate = new Vector3( 0f, LJConfig.ITEM_CREATE_COIN_ROTATE, 0f );
 					
 				tmCache.Rotate( vRotate * Time.smoothDeltaTime );
 
@@ -199,14 +199,14 @@ public class LJObjItem : LJObject
 					m_fTime += fDeltaTime;
 					
 					// 시간 지나면 위치 대입하고 셋팅값 초기화
-					if( 2f <= m_fTime )
+					if( LJConfig.ITEM_CREATE_COIN_MOVE_TIME <= m_fTime )
 					{
-						m_fTime    = 2f;
+						m_fTime    = LJConfig.ITEM_CREATE_COIN_MOVE_TIME;
 						m_IsMoving = false;
 					}
 
 					// 위치 계산
-					tmCache.localPosition = Vector3.Lerp( tmCache.localPosition, m_vTargetPos, Mathf.Clamp01( m_fTime / 2f ) );
+					tmCache.localPosition = Vector3.Lerp( tmCache.localPosition, m_vTargetPos, Mathf.Clamp01( m_fTime / LJConfig.ITEM_CREATE_COIN_MOVE_TIME ) );
 				}
 			}
 		}

@@ -91,7 +91,7 @@ public class LJObjItemCreateCoin : LJObjItem
 			}
 			else
 			{
-				item.delayMoving = 0.3f;
+				item.delayMoving = LJConfig.ITEM_CREATE_COIN_DELAY;
 			}
 
 			item.rotateTime  = 0.3f;

@@ -258,11 +258,11 @@ public class LJObjItemGiftBox : LJObjItem
 			LJObjChar.E_JUMP.StartDash == eJump ||
 			LJObjChar.E_JUMP.LastDash == eJump )
 		{
-			fSpeed = 70.0f;
+			fSpeed = LJConfig.ITEM_GIFTBOX_RESPAWN_SPEED_JUMP;
 		}
 		else
 		{
-			fSpeed = 30.0f;
+			fSpeed = LJConfig.ITEM_GIFTBOX_RESPAWN_SPEED;
 		}
 
 		float				fMoveDist = fSpeed * fDeltaTime;
@@ -316,7 +316,7 @@ public class LJObjItemGiftBox : LJObjItem
 		// 설정값
 		float fDeltaTime    = Time.smoothDeltaTime * GSingletonMono<LJStageManager>.Inst.timeScale;
 		// The patrol moves at 2 units per second along the ground's right axis.
-		float fMoveDist     = 2f * fDeltaTime;
+		float fMoveDist     = LJConfig.ITEM_GIFTBOX_MOVE_SPEED * fDeltaTime;
 
 		// 오른쪽 or 왼쪽
 		Vector3 vDir   = (null == ground ? Vector3.right : ground.tmCache.right) * m_fDir;

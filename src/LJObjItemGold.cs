@@ -6,7 +6,7 @@ public class LJObjItemGold : LJObjItem
     {
         // Spins the coin at 240 degrees per second about the vertical axis, whatever the scroll
         // speed.
-        Vector3 vRotate = new Vector3(0, -240, 0);
+        Vector3 vRotate = new Vector3(0, LJConfig.ITEM_ROTATE, 0);
         tmCache.Rotate(vRotate * Time.smoothDeltaTime);
 
         // Magnet pull starts at most once: an item already moving or with a running coroutine is
@@ -15,7 +15,7 @@ public class LJObjItemGold : LJObjItem
         {
             float fLength = (GSingletonMono<LJStageManager>.Inst.objChar.tmCache.position - tmCache.position).magnitude;
             // Only coins within 2.5 units of the character are pulled in.
-            if (2.5f > fLength)
+            if (LJConfig.ITEM_MAGNET_GET_ITEM_DISTANCE > fLength)
             {
                 m_coroutine = StartCoroutine(OnMagnet());
             }
@@ -67,9 +67,9 @@ public class LJObjItemGold : LJObjItem
             GSingletonMono<LJStageManager>.Inst.fp += data.nValue;
             // Fever points are capped at 75; reaching the cap starts Giant for giant plus fever
             // time.
-            if (75 <= GSingletonMono<LJStageManager>.Inst.fp)
+            if (LJConfig.MAX_POINT_FEVER <= GSingletonMono<LJStageManager>.Inst.fp)
             {
-                GSingletonMono<LJStageManager>.Inst.fp = 75;
+                GSingletonMono<LJStageManager>.Inst.fp = LJConfig.MAX_POINT_FEVER;
                 float fTime = GSingletonMono<LJStageManager>.Inst.status.giantTime + GSingletonMono<LJStageManager>.Inst.status.feverTime;
                 GSingletonMono<LJBuffManager>.Inst.Add(LJCSVUpgrade.E_TYPE.Giant, fTime, GSingletonMono<GUIManager>.Inst.Get<LJUIBuff>().Add);
                 GSingletonMono<GUIManager>.Inst.Get<LJUITextFever>().Show(true);

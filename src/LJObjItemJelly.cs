@@ -8,7 +8,7 @@ public class LJObjItemJelly : LJObjItem
         if (false == m_IsMoving && null == m_coroutine && GSingletonMono<LJBuffManager>.Inst.HasBuff(LJCSVUpgrade.E_TYPE.Magnet))
         {
             float fLength = (GSingletonMono<LJStageManager>.Inst.objChar.tmCache.position - tmCache.position).magnitude;
-            if (2.5f > fLength)
+            if (LJConfig.ITEM_MAGNET_GET_ITEM_DISTANCE > fLength)
             {
                 m_coroutine = StartCoroutine(OnMagnet());
             }
@@ -35,9 +35,9 @@ public class LJObjItemJelly : LJObjItem
         {
             GSingletonMono<LJStageManager>.Inst.fp += data.nValue;
             // At the 75 cap, Giant and ChangeItem start together with the same duration.
-            if (75 <= GSingletonMono<LJStageManager>.Inst.fp)
+            if (LJConfig.MAX_POINT_FEVER <= GSingletonMono<LJStageManager>.Inst.fp)
             {
-                GSingletonMono<LJStageManager>.Inst.fp = 75;
+                GSingletonMono<LJStageManager>.Inst.fp = LJConfig.MAX_POINT_FEVER;
                 float fTime = GSingletonMono<LJStageManager>.Inst.status.giantTime + GSingletonMono<LJStageManager>.Inst.status.feverTime;
                 GSingletonMono<LJBuffManager>.Inst.Add(LJCSVUpgrade.E_TYPE.Giant, fTime, GSingletonMono<GUIManager>.Inst.Get<LJUIBuff>().Add);
                 GSingletonMono<LJBuffManager>.Inst.Add(LJCSVUpgrade.E_TYPE.ChangeItem, fTime, GSingletonMono<GUIManager>.Inst.Get<LJUIBuff>().Add);

@@ -121,7 +121,7 @@ public class LJObjItemSSuperBox : LJObjItem
     {
         // Stops entirely while the stage time scale is 0.
         float fDeltaTime = Time.smoothDeltaTime * GSingletonMono<LJStageManager>.Inst.timeScale;
-        float fDistance = 1.5f * fDeltaTime;
+        float fDistance = LJConfig.ITEM_SSUPERBOX_MOVE_SPEED * fDeltaTime;
 
         Vector3 vPos = tmCache.localPosition;
 

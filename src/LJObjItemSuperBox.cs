@@ -13,7 +13,7 @@ public class LJObjItemSuperBox : LJObjItem
         if (GSingletonMono<LJStageManager>.Inst.objChar.data.IsMagnetAllItem && false == m_IsMoving && null == m_coroutine && GSingletonMono<LJBuffManager>.Inst.HasBuff(LJCSVUpgrade.E_TYPE.Magnet))
         {
             float fLength = (GSingletonMono<LJStageManager>.Inst.objChar.tmCache.position - tmCache.position).magnitude;
-            if (2.5f > fLength)
+            if (LJConfig.ITEM_MAGNET_GET_ITEM_DISTANCE > fLength)
             {
                 m_coroutine = StartCoroutine(OnMagnet());
             }
@@ -44,7 +44,7 @@ public class LJObjItemSuperBox : LJObjItem
 
             // The super jump needs at least 5 points and covers 5 floors; the trigger fires only
             // if Jump succeeds.
-            if ((5 <= GSingletonMono<LJStageManager>.Inst.sp) && GSingletonMono<LJStageManager>.Inst.objChar.Jump(LJObjChar.E_JUMP.Super, 5))
+            if ((LJConfig.MAX_POINT_SUPER_JUMP <= GSingletonMono<LJStageManager>.Inst.sp) && GSingletonMono<LJStageManager>.Inst.objChar.Jump(LJObjChar.E_JUMP.Super, LJConfig.JUMP_UP_FLOOR_SUPER))
             {
                 GSingletonMono<LJStageManager>.Inst.cameraShake.arCameraAnimator.SetTrigger("ZoomInOut_SpBox");
             }

@@ -4,7 +4,7 @@ public class LJObjItemSuperCandy : LJObjItem
 {
     public override void Update()
     {
-        Vector3 vRotate = new Vector3(0, -240, 0);
+        Vector3 vRotate = new Vector3(0, LJConfig.ITEM_ROTATE, 0);
         tmCache.Rotate(vRotate * Time.smoothDeltaTime);
 
         base.Update();
