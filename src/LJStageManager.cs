@@ -693,7 +693,7 @@ public class LJStageManager : GSingletonMono<LJStageManager>
             // A reset places the first fruit on floor 50..99, because Random.Range with ints
             // excludes the upper bound. The count then becomes 1, so the next roll uses the band
             // 100..199.
-            m_nCreateFruitFloorID = Random.Range(50, 100);
+            m_nCreateFruitFloorID = Random.Range(LJConfig.MIN_CHALLENGE_FLOOR, LJConfig.CHALLENGE_RANDOM_RANGE);
         }
         else
         {
@@ -701,7 +701,7 @@ public class LJStageManager : GSingletonMono<LJStageManager>
             // 200..299. If the roll is lower than the old floor plus 5, the old floor plus 5 is
             // used, so the target always moves up by at least 5 floors. For example, old 230 and
             // roll 210 gives 235.
-            int nRand = Random.Range(0, 100) + (m_nCreateFruitCount * 100);
+            int nRand = Random.Range(0, LJConfig.CHALLENGE_RANDOM_RANGE) + (m_nCreateFruitCount * LJConfig.CHALLENGE_RANDOM_RANGE);
             m_nCreateFruitFloorID = (m_nCreateFruitFloorID + 5) <= (nRand) ? nRand : (m_nCreateFruitFloorID + 5);
         }
        
@@ -718,13 +718,13 @@ public class LJStageManager : GSingletonMono<LJStageManager>
         if (isReset)
         {
             m_nCreateRandomBoxCount = 0;
-            m_nCreateRandomBoxFloorID = Random.Range(100, 300);
+            m_nCreateRandomBoxFloorID = Random.Range(LJConfig.MIN_RANDOMBOX_FLOOR, LJConfig.RANDOMBOX_RANDOM_RANGE);
         }
         else
         {
             // Same banding as fruit, with a width of 300: the n-th box rolls 300*n..300*n+299, and
             // it always moves at least 5 floors past the previous target.
-            int nRand = Random.Range(0, 300) + (m_nCreateRandomBoxCount * 300);
+            int nRand = Random.Range(0, LJConfig.RANDOMBOX_RANDOM_RANGE) + (m_nCreateRandomBoxCount * LJConfig.RANDOMBOX_RANDOM_RANGE);
             m_nCreateRandomBoxFloorID = (m_nCreateRandomBoxFloorID + 5) <= (nRand) ? nRand : (m_nCreateRandomBoxFloorID + 5);
         }
 
@@ -739,13 +739,13 @@ public class LJStageManager : GSingletonMono<LJStageManager>
         if (isReset)
         {
             m_nCreateMegaJumpCount = 0;
-            m_nCreateMegaJumpFloorID = Random.Range(50, 150);
+            m_nCreateMegaJumpFloorID = Random.Range(LJConfig.MIN_MEGAJUMP_FLOOR, LJConfig.MEGAJUMP_RANDOM_RANGE);
         }
         else
         {
             // Same banding as fruit, with a width of 150. For example, with count 1 the roll is
             // 150..299, or the old floor plus 5 if that is higher.
-            int nRand = Random.Range(0, 150) + (m_nCreateMegaJumpCount * 150);
+            int nRand = Random.Range(0, LJConfig.MEGAJUMP_RANDOM_RANGE) + (m_nCreateMegaJumpCount * LJConfig.MEGAJUMP_RANDOM_RANGE);
             m_nCreateMegaJumpFloorID = (m_nCreateMegaJumpFloorID + 5) <= (nRand) ? nRand : (m_nCreateMegaJumpFloorID + 5);
         }
 
@@ -759,7 +759,7 @@ public class LJStageManager : GSingletonMono<LJStageManager>
             return;
 
         if (LJObjChar.E_STATE.Moving == m_objChar.state)
-            m_objChar.Jump(LJObjChar.E_JUMP.Normal, 1);
+            m_objChar.Jump(LJObjChar.E_JUMP.Normal, LJConfig.JUMP_UP_FLOOR_NORMAL);
     }
 
     //* @brief 랜덤 박스 테이블 작성
@@ -953,7 +953,7 @@ public class LJStageManager : GSingletonMono<LJStageManager>
 
             // rival
             // 25% 확률이면서, 랭크가 1 이상이어야 함, 랭크 목록에 있을 때
-            if (25 > Random.Range(0, 100) &&
+            if (LJConfig.RIVAL_RANDOM_VALUE > Random.Range(0, 100) &&
                 0 < (GSingletonMono<LJUserManager>.Inst.rank.nRank - 1) && 
                 GSingletonMono<LJUserManager>.Inst.rank.listRank.Count > (GSingletonMono<LJUserManager>.Inst.rank.nRank - 1))
             {
@@ -1093,7 +1093,7 @@ public class LJStageManager : GSingletonMono<LJStageManager>
     { 
         // Fruit is never placed below floor 50, which matches the lowest floor a reset can pick in
         // UpdateFruit.
-        if (50 > nFloorID)
+        if (LJConfig.MIN_CHALLENGE_FLOOR > nFloorID)
             return false;
 
         // Only an exact floor match counts. The caller has to call UpdateFruit(false) after
@@ -1110,7 +1110,7 @@ public class LJStageManager : GSingletonMono<LJStageManager>
     { 
         // Random boxes start at floor 100, the lower bound of the reset roll in UpdateRandomBox,
         // so a box is never offered below it.
-        if (100 > nFloorID)
+        if (LJConfig.MIN_RANDOMBOX_FLOOR > nFloorID)
             return false;
 
         if (m_nCreateRandomBoxFloorID == nFloorID)
@@ -1125,7 +1125,7 @@ public class LJStageManager : GSingletonMono<LJStageManager>
     { 
         // Mega jumps share the floor-50 minimum with fruit, matching the reset roll of
         // Random.Range(50, 150).
-        if (50 > nFloorID)
+        if (LJConfig.MIN_MEGAJUMP_FLOOR > nFloorID)
             return false;
 
         if (m_nCreateMegaJumpFloorID == nFloorID)

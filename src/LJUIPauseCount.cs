@@ -19,7 +19,7 @@ public class LJUIPauseCount : GUIBase {
 		if(IsShow)
 		{
 			// Counts 3, 2, 1, and one scale tween plays per step.
-			m_nCount = 3;
+			m_nCount = LJConfig.PAUSE_RESUME_DELAY_TIME;
 			uiLabelCount.text = m_nCount.ToString();
 			CountInit();
 		}

@@ -33,7 +33,7 @@ public class LJUIRelay : GUIBase
 		{
 			// The countdown lasts 3 seconds; Update divides by the same 3.0 to fill the progress
 			// bar.
-			m_fRelayAbleTime = 3.0f;
+			m_fRelayAbleTime = LJConfig.RELAY_ABLE_TIME_MAX;
 
 
 			// 무료 부활 횟수 사용 안했을때.. 보여준다..
@@ -97,7 +97,7 @@ public class LJUIRelay : GUIBase
 			// The countdown is scaled by the stage time scale, so slow-motion also stretches the
 			// revive window.
 			m_fRelayAbleTime -= Time.deltaTime * GSingletonMono<LJStageManager>.Inst.timeScale; 
-			pbRelay.value = m_fRelayAbleTime / 3.0f;
+			pbRelay.value = m_fRelayAbleTime / LJConfig.RELAY_ABLE_TIME_MAX;
 
 			if(m_nCash != GSingletonMono<LJUserManager>.Inst.userInfo.nCash)
 			{
@@ -203,7 +203,7 @@ public class LJUIRelay : GUIBase
 		{
 			// Once the player can afford the revive, for example after buying in the shop, the
 			// timer goes back to the full 3 seconds and the donut button is enabled.
-			m_fRelayAbleTime	= 3.0f;
+			m_fRelayAbleTime	= LJConfig.RELAY_ABLE_TIME_MAX;
 			btnDonut.enabled	= true;
 			btnDonut.GetComponent<BoxCollider>().enabled = true;
 			btnDonut.state		= UIButtonColor.State.Normal;
@@ -226,7 +226,7 @@ public class LJUIRelay : GUIBase
 		GSingletonMono<LJStageManager>.Inst.usedFreeRevive = true;
 
 		// After the ad the revive state is set one second later, not at once.
-		Invoke("Revive", 1.0f);
+		Invoke("Revive", LJConfig.RELAY_DELAY_TIME);
 	}
 
 	public void OnClickDonut()

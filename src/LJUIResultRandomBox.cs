@@ -47,7 +47,7 @@ public class LJUIResultRandomBox : GUIBase
 	public void UpdateInfo()
 	{
 		// The reward is looked up again on every show, using argument 1.
-		data = GSingleton<LJCSVManager>.Inst.reward.GetRewardItem(1);
+		data = GSingleton<LJCSVManager>.Inst.reward.GetRewardItem(LJConfig.RANDOMBOX_ID_INGAME);
 		
 		goRewardBox.gameObject.SetActive(true);
 		goDouble.SetActive(false);
