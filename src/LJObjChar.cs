@@ -93,7 +93,7 @@ public class LJObjChar : LJObject
 	private LJCSVCharacter.S_Data	    m_stData		= null;
     private GFSM<E_STATE>               m_fsm           = null;
     private Collider                    m_colliderWall  = null;
-    private Animator[]				    m_aniamtor	    = null;
+    private Animator[]				    m_animator	    = null;
     private LJCharNearCollider		    m_nearCollider	= null;
     private LJFever                     m_fever         = null;
     private Transform                   m_tmShieldFX    = null;
@@ -127,9 +127,9 @@ public class LJObjChar : LJObject
     public override E_OBJ_TYPE                  objType             { get { return E_OBJ_TYPE.Character; } }
     /// <summary>
     /// Setting data also resolves the shield effect parent under the fourth animator (index 3), so
-    /// m_aniamtor must already be filled by Awake and hold at least four entries.
+    /// m_animator must already be filled by Awake and hold at least four entries.
     /// </summary>
-    public LJCSVCharacter.S_Data                data                { get { return m_stData; } set { m_stData = value; m_tmShieldFX = m_aniamtor[3].transform.FindChild(m_stData.strShieldFXParent);} }
+    public LJCSVCharacter.S_Data                data                { get { return m_stData; } set { m_stData = value; m_tmShieldFX = m_animator[3].transform.FindChild(m_stData.strShieldFXParent);} }
     /// <summary>
     /// The state machine is built lazily on first access, so any use of state, including OnEnable's
     /// fsm.Reset, creates it; Total is never registered as a state.
@@ -192,15 +192,15 @@ public class LJObjChar : LJObject
 		{
 			m_eModel = eModel;
 
-			for(int i=0;i<m_aniamtor.Length;++i)
+			for(int i=0;i<m_animator.Length;++i)
 			{
 				if (i == nModel) 
 				{
-					m_aniamtor[i].gameObject.SetActive(true);
+					m_animator[i].gameObject.SetActive(true);
 				} 
 				else 
 				{
-					m_aniamtor[i].gameObject.SetActive(false);
+					m_animator[i].gameObject.SetActive(false);
 				}
 			}
 		} 
@@ -217,35 +217,35 @@ public class LJObjChar : LJObject
             switch (m_eMotion)
             {
                 case E_MOTION.Ready:
-                    m_aniamtor[nModelIndex].SetTrigger("Ready");
+                    m_animator[nModelIndex].SetTrigger("Ready");
                     break;
                 case E_MOTION.ReadyAction:
-                    m_aniamtor[nModelIndex].SetTrigger("ReadyAction");
+                    m_animator[nModelIndex].SetTrigger("ReadyAction");
                     break;
                 case E_MOTION.Jump:
                     // Ready is reset before Jump so that a still-pending Ready trigger cannot pull
                     // the animator back out of the jump.
-                    m_aniamtor[nModelIndex].ResetTrigger("Ready");
-                    m_aniamtor[nModelIndex].SetTrigger("Jump");
-                    m_aniamtor[nModelIndex].SetInteger("JumpType", (int)LJCSVCharacter.E_JUMP_TYPE.Normal);
+                    m_animator[nModelIndex].ResetTrigger("Ready");
+                    m_animator[nModelIndex].SetTrigger("Jump");
+                    m_animator[nModelIndex].SetInteger("JumpType", (int)LJCSVCharacter.E_JUMP_TYPE.Normal);
                     break;
                 case E_MOTION.JumpSP:
-                    m_aniamtor[nModelIndex].ResetTrigger("Ready");
-                    m_aniamtor[nModelIndex].SetTrigger("Jump");
-                    m_aniamtor[nModelIndex].SetInteger("JumpType", (int)LJCSVCharacter.E_JUMP_TYPE.Super);
+                    m_animator[nModelIndex].ResetTrigger("Ready");
+                    m_animator[nModelIndex].SetTrigger("Jump");
+                    m_animator[nModelIndex].SetInteger("JumpType", (int)LJCSVCharacter.E_JUMP_TYPE.Super);
                     break;
                 case E_MOTION.JumpTurn:
-                    m_aniamtor[nModelIndex].ResetTrigger("Ready");
-                    m_aniamtor[nModelIndex].SetTrigger("Jump");
-                    m_aniamtor[nModelIndex].SetInteger("JumpType", (int)LJCSVCharacter.E_JUMP_TYPE.SuperTurn);
+                    m_animator[nModelIndex].ResetTrigger("Ready");
+                    m_animator[nModelIndex].SetTrigger("Jump");
+                    m_animator[nModelIndex].SetInteger("JumpType", (int)LJCSVCharacter.E_JUMP_TYPE.SuperTurn);
 			        GSingletonMono<GParticleManager>.Inst.Add(m_stData.stFX[m_nSelFever].strEffectJumpTurn, tmCache);
 			        GSingletonMono<GSoundManager>.Inst.Add(m_stData.stFX[m_nSelFever].strSoundJumpTurn, false, tmCache);
                     break;
                 case E_MOTION.Death:
-                    m_aniamtor[nModelIndex].SetTrigger("Death");
+                    m_animator[nModelIndex].SetTrigger("Death");
                     break;
                 case E_MOTION.Action:
-                    m_aniamtor[nModelIndex].SetTrigger("Action");
+                    m_animator[nModelIndex].SetTrigger("Action");
                     break;
             }
         } } }
@@ -264,7 +264,7 @@ public class LJObjChar : LJObject
 	{
 		base.Awake();
 
-        m_aniamtor = GetComponentsInChildren<Animator>();
+        m_animator = GetComponentsInChildren<Animator>();
 
 	}
 
@@ -277,7 +277,7 @@ public class LJObjChar : LJObject
         // Falling off screen: behind the camera (negative dot) and more than 10 units away kills
         // the character once; m_DeathFloor being nonzero stops it from triggering again until
         // Revive clears it, and a revive jump is exempt.
-        if (E_JUMP.Revive != m_eJump && 0.0f > cameraDot && 10.0f < cameraDistance && m_DeathFloor == 0)
+        if (E_JUMP.Revive != m_eJump && 0.0f > cameraDot && LJConfig.DESTROY_DISTANCE_CHAR < cameraDistance && m_DeathFloor == 0)
         {
             state = E_STATE.Death;
             m_eDeathType = E_DEATH.FloorDrop;
@@ -315,8 +315,8 @@ public class LJObjChar : LJObject
         switch (eJump)
         {
             case E_JUMP.Normal:
-                m_fJumpSpeed = 1.2f;
-                m_fHighLimit = 4.65f;
+                m_fJumpSpeed = LJConfig.JUMP_SPEED_NORMAL;
+                m_fHighLimit = LJConfig.HIGH_LIMIT_NORMAL;
                 GSingletonMono<GParticleManager>.Inst.Add(m_stData.stFX[m_nSelFever].strEffectJumpNormal, tmCache).go.transform.parent = null;
                 GSingletonMono<GSoundManager>.Inst.Add(m_stData.stFX[m_nSelFever].strSoundJumpNormal, false, tmCache);
 
@@ -324,7 +324,7 @@ public class LJObjChar : LJObject
                 // from 1.2 to 1.68, and nNextFloor goes up by jumpNormalFloor.
                 if (GSingletonMono<LJBuffManager>.Inst.HasBuff(LJCSVUpgrade.E_TYPE.Spring))
                 {
-                    m_fJumpSpeed *= 1.4f;
+                    m_fJumpSpeed *= LJConfig.SPRING_JUMP_SPEED_RATE;
                     nNextFloor += LJStageManager.Inst.status.jumpNormalFloor;
 
                 }
@@ -335,8 +335,8 @@ public class LJObjChar : LJObject
                 if ((E_JUMP.Total != m_eJump && E_JUMP.Normal != m_eJump))
                     return false;
 
-                m_fJumpSpeed = 1.8f;
-                m_fHighLimit = 4.8f;
+                m_fJumpSpeed = LJConfig.JUMP_SPEED_SUPER;
+                m_fHighLimit = LJConfig.HIGH_LIMIT_SUPER;
                 _ReleaseFXSPJump();
                 m_stParticleJump = GSingletonMono<GParticleManager>.Inst.Add(m_stData.stFX[m_nSelFever].strEffectJumpSP, tmCache);
                 GSingletonMono<GParticleManager>.Inst.Add("Prefabs/Effect/Effect_Jump_Giant", tmCache).go.transform.parent = null;
@@ -352,7 +352,7 @@ public class LJObjChar : LJObject
 
                 if (GSingletonMono<LJBuffManager>.Inst.HasBuff(LJCSVUpgrade.E_TYPE.Spring))
                 {
-                    m_fJumpSpeed *= 1.4f;
+                    m_fJumpSpeed *= LJConfig.SPRING_JUMP_SPEED_RATE;
                     nNextFloor += LJStageManager.Inst.status.jumpNormalFloor;
 
                 }
@@ -365,28 +365,28 @@ public class LJObjChar : LJObject
                 LJStageManager.Inst.gold += LJStageManager.Inst.status.jumpSuperGold;
                 break;
             case E_JUMP.Star:
-                m_fJumpSpeed = 2.2f;
-                m_fHighLimit = 4.0f;
+                m_fJumpSpeed = LJConfig.JUMP_SPEED_STAR;
+                m_fHighLimit = LJConfig.HIGH_LIMIT_STAR;
                 m_stParticleJump = GSingletonMono<GParticleManager>.Inst.Add(m_stData.stFX[m_nSelFever].strEffectJumpMega, tmCache);
                 GSingletonMono<GSoundManager>.Inst.Add(m_stData.stFX[m_nSelFever].strSoundJumpMega);
                 nNextFloor += LJStageManager.Inst.status.jumpMegaFloor;
                 GSingletonMono<GUIManager>.Inst.Get<LJUITextMegaJump>().Show();
                 break;
             case E_JUMP.StartDash:
-                m_fJumpSpeed = 3.0f;
-                m_fHighLimit = 4.75f;
+                m_fJumpSpeed = LJConfig.JUMP_SPEED_START_DASH;
+                m_fHighLimit = LJConfig.HIGH_LIMIT_START_DASH;
                 m_stParticleJump = GSingletonMono<GParticleManager>.Inst.Add(m_stData.strEffectStartDash, tmCache);
                 GSingletonMono<GSoundManager>.Inst.Add(m_stData.strSoundJumpStartDash);
                 break;
             case E_JUMP.LastDash:
-                m_fJumpSpeed = 2.0f;
-                m_fHighLimit = 5.05f;
+                m_fJumpSpeed = LJConfig.JUMP_SPEED_LAST_DASH;
+                m_fHighLimit = LJConfig.HIGH_LIMIT_LAST_DASH;
                 m_stParticleJump = GSingletonMono<GParticleManager>.Inst.Add(m_stData.strEffectLastDash, tmCache);
                 GSingletonMono<GSoundManager>.Inst.Add(m_stData.strSoundJumpLastDash);
                 break;
             case E_JUMP.FeverDash:
-                m_fJumpSpeed = 2.0f;
-                m_fHighLimit = 4.8f;
+                m_fJumpSpeed = LJConfig.JUMP_SPEED_FEVER_DASH;
+                m_fHighLimit = LJConfig.HIGH_LIMIT_FEVER_DASH;
                 break;
             case E_JUMP.Death:
                 LJStageManager.Inst.mapCamera.scrollDir = Vector3.up;
@@ -402,8 +402,8 @@ public class LJObjChar : LJObject
                 m_fHighLimit = 4.8f;
                 break;
             case E_JUMP.Revive:
-                m_fJumpSpeed = 2.2f;
-                m_fHighLimit = 4.0f;
+                m_fJumpSpeed = LJConfig.JUMP_SPEED_REVIVE;
+                m_fHighLimit = LJConfig.HIGH_LIMIT_REVIVE;
                 GSingletonMono<GSoundManager>.Inst.Add(m_stData.strSoundJumpRevive);
                 m_stParticleJump = GSingletonMono<GParticleManager>.Inst.Add(m_stData.strEffectJumpRevive, tmCache);
                 GSingletonMono<GUIManager>.Inst.Get<LJUITextRevival>().Show();
@@ -440,7 +440,7 @@ public class LJObjChar : LJObject
                 LJStageManager.Inst.mapCamera.scrollDir = vDirLineToLine.normalized;
                 // The arc height is the remaining line distance plus 0.2; the power starts at that
                 // maximum, so the jump begins at full upward strength.
-                m_fJumpMaxHeight = fDirLineToLineDistance + 0.2f; // 약간 더 위에서 그린다.
+                m_fJumpMaxHeight = fDirLineToLineDistance + LJConfig.MAX_JUMP_HEIGHT_ADD; // 약간 더 위에서 그린다.
                 m_fJumpPower = m_fJumpMaxHeight;
             }
             else
@@ -555,7 +555,7 @@ public class LJObjChar : LJObject
         if (GSingletonMono<LJBuffManager>.Inst.HasBuff(LJCSVUpgrade.E_TYPE.Shield))
         {
             GSingletonMono<LJBuffManager>.Inst.Remove(LJCSVUpgrade.E_TYPE.Shield);
-            GSingletonMono<LJBuffManager>.Inst.Add(LJCSVUpgrade.E_TYPE.Unbeatable,2.0f);
+            GSingletonMono<LJBuffManager>.Inst.Add(LJCSVUpgrade.E_TYPE.Unbeatable,LJConfig.TIME_UNBEATABLE_SHIELD);
             return false;
         }
 
@@ -600,7 +600,7 @@ public class LJObjChar : LJObject
         return true;
     }
 
-    #region [Moveing]
+    #region [Moving]
 
     private void _FlipDir()
     {
@@ -608,13 +608,13 @@ public class LJObjChar : LJObject
         {
             // After a wall turn the speed restarts low and ramps back up; Giant restarts at 1.0
             // with a ramp of 50 per second, otherwise 0.5 with 23.
-            m_fSpeed = 1.0f;
-            m_fStartSpeedDelay = 50.0f;
+            m_fSpeed = LJConfig.GIANT_MOVE_INIT_SPEED;
+            m_fStartSpeedDelay = LJConfig.GIANT_MOVE_INIT_START_SPEED_DELAY;
         }
         else
         {
-            m_fSpeed = 0.5f;
-            m_fStartSpeedDelay = 23.0f;
+            m_fSpeed = LJConfig.CHAR_MOVE_INIT_SPEED;
+            m_fStartSpeedDelay = LJConfig.CHAR_MOVE_INIT_START_SPEED_DELAY;
         }
 
         if (Mathf.Approximately(m_fDir, 1.0f))
@@ -739,7 +739,7 @@ public class LJObjChar : LJObject
         }
     }
 
-    #endregion // [Moveing]
+    #endregion // [Moving]
 
     #region [FSM]
 
@@ -753,9 +753,9 @@ public class LJObjChar : LJObject
         m_fDir = 1.0f;
         // The start position is the ground's forward axis scaled by fPosZ, so it is set relative
         // to the current ground in local space.
-        Vector3 vTemp = LJMap.Inst.objGroundNow.tmCache.forward * data.fPosZ;
-        vTemp.y += GROUND_LOCAL_Y; // 바닥 보다는 살짝 위에서 그린다.
-        tmCache.localPosition = vTemp;
+        Vector3 vStartPos = LJMap.Inst.objGroundNow.tmCache.forward * data.fPosZ;
+        vStartPos.y += GROUND_LOCAL_Y; // 바닥 보다는 살짝 위에서 그린다.
+        tmCache.localPosition = vStartPos;
         tmCache.localRotation = Quaternion.Euler(new Vector3(0.0f, 180.0f, 0.0f));
         m_vGroundNowPos = LJMap.Inst.objGroundNow.tmCache.localPosition;
        
@@ -795,14 +795,14 @@ public class LJObjChar : LJObject
 
         if (GSingletonMono<LJBuffManager>.Inst.HasBuff(LJCSVUpgrade.E_TYPE.Giant))
         {
-            m_fSpeed = 1.5f;
-            m_fStartSpeedDelay = 35.0f;
+            m_fSpeed = LJConfig.GIANT_MOVE_END_JUMP_SPEED;
+            m_fStartSpeedDelay = LJConfig.GIANT_MOVE_END_JUMP_START_SPEED_DELAY;
 			LJStageManager.Inst.cameraShake.enabled = true;
         }
         else
         {
-            m_fSpeed = 2.0f;
-            m_fStartSpeedDelay = 12.0f;
+            m_fSpeed = LJConfig.CHAR_MOVE_END_JUMP_SPEED;
+            m_fStartSpeedDelay = LJConfig.CHAR_MOVE_END_JUMP_START_SPEED_DELAY;
         }
     }
 
@@ -812,7 +812,7 @@ public class LJObjChar : LJObject
     private void OnMovingUpdate()
     {
         float fGroundSpeed = LJMap.Inst.objGroundNow.GetSpeed(m_fDir);
-        float fSmoothDeltaTime = Time.smoothDeltaTime * LJStageManager.Inst.timeSacle;
+        float fSmoothDeltaTime = Time.smoothDeltaTime * LJStageManager.Inst.timeScale;
 
         Vector3 vPos = tmCache.localPosition;
         Vector3 vPosDir = LJMap.Inst.objGroundNow.tmCache.right * m_fDir;
@@ -932,7 +932,7 @@ public class LJObjChar : LJObject
 
         // Movement gets the step distance, so it is zero whenever the character turned in place or
         // could not move.
-        m_aniamtor[(int)model].SetFloat("Movement", fMoveDistance);
+        m_animator[(int)model].SetFloat("Movement", fMoveDistance);
     }
 
     /// <summary>
@@ -961,7 +961,7 @@ public class LJObjChar : LJObject
     /// </summary>
     private void OnDropUpdate()
     {
-        float fSmoothDeltaTime = Time.smoothDeltaTime * LJStageManager.Inst.timeSacle;
+        float fSmoothDeltaTime = Time.smoothDeltaTime * LJStageManager.Inst.timeScale;
         Vector3 vPos = tmCache.localPosition;
         Vector3 vPosJump = GMath.GetJumpPos(vPos, LJStageManager.Inst.mapCamera.scrollDir, fSmoothDeltaTime * m_fJumpSpeed, data.fGravity, ref m_fJumpPower, m_fJumpMaxHeight);
         Vector3 vPosDirMove = (vPosJump - vPos);
@@ -1039,7 +1039,7 @@ public class LJObjChar : LJObject
             m_fStarJumpStopTime -= Time.deltaTime;
             if (0.0f >= m_fStarJumpStopTime)
             {
-                LJStageManager.Inst.timeSacle = 1.0f;
+                LJStageManager.Inst.timeScale = 1.0f;
             }
             return;
         }
@@ -1049,7 +1049,7 @@ public class LJObjChar : LJObject
             m_stParticleDeathUp = GSingletonMono<GParticleManager>.Inst.Add("Prefabs/Effect/Effect_Death_Up", tmCache);
         }
 
-        float fSmoothDeltaTime = Time.smoothDeltaTime * LJStageManager.Inst.timeSacle;
+        float fSmoothDeltaTime = Time.smoothDeltaTime * LJStageManager.Inst.timeScale;
 
         Vector3 vPos = tmCache.localPosition;
         float fPrevJumpPower = m_fJumpPower; // 점프력을 저장해 놓는다. 점프의 상승과 하강에 방향이 아래 방향으로 바뀐 경우 충돌 처리를 다르게 하기 위해서
@@ -1139,7 +1139,7 @@ public class LJObjChar : LJObject
         // Every landing except a normal jump grants 2 seconds of Unbeatable.
         if (E_JUMP.Normal != m_eJump)
         {
-            GSingletonMono<LJBuffManager>.Inst.Add(LJCSVUpgrade.E_TYPE.Unbeatable, 2.0f);
+            GSingletonMono<LJBuffManager>.Inst.Add(LJCSVUpgrade.E_TYPE.Unbeatable, LJConfig.TIME_UNBEATABLE_JUMP);
         }
 
         if (isJumpShake)
@@ -1193,7 +1193,7 @@ public class LJObjChar : LJObject
         GSingletonMono<LJBuffManager>.Inst.RemoveAll();
         tmCache.localRotation = Quaternion.Euler(new Vector3(0.0f, 180.0f, 0.0f));
         // Every death type except collisions starts with a small upward pop of 2.2 power.
-        m_fJumpPower = 2.2f;
+        m_fJumpPower = LJConfig.DEATH_JUMP_POWER;
 
         LJStageManager.Inst.mapCamera.enabled = false;
 		int nDeathTypeValue = (int)deathType;
@@ -1202,8 +1202,8 @@ public class LJObjChar : LJObject
 		switch (deathType)
 		{
 			case E_DEATH.Normal:
-				tmCache.localPosition = new Vector3(tmCache.localPosition.x, tmCache.localPosition.y, tmCache.localPosition.z + -0.7f);
-				m_aniamtor[(int)m_eModel].SetInteger("DeathType", nDeathTypeValue);
+				tmCache.localPosition = new Vector3(tmCache.localPosition.x, tmCache.localPosition.y, tmCache.localPosition.z + LJConfig.DEATH_CHAR_NORMAL_ZPOS_MOVE);
+				m_animator[(int)m_eModel].SetInteger("DeathType", nDeathTypeValue);
 				break;
 
 			case E_DEATH.Window:
@@ -1221,19 +1221,18 @@ public class LJObjChar : LJObject
                 LJStageManager.Inst.mapCamera.enabled = true;
 				m_eJump = E_JUMP.DeathFire;
 				m_fStarJumpStopTime = 1.0f;
-                LJStageManager.Inst.objChar.Jump(E_JUMP.DeathFire, 5);
+                LJStageManager.Inst.objChar.Jump(E_JUMP.DeathFire, LJConfig.JUMP_UP_FLOOR_FIRE_UP);
 				return;
 
 			case E_DEATH.FloorDrop:
 				m_fJumpMaxHeight = 2.7f;
 				tmCache.localPosition = new Vector3(tmCache.localPosition.x, tmCache.localPosition.y, tmCache.localPosition.z + -0.7f);
-				m_aniamtor[(int)m_eModel].SetInteger("DeathType",  0);
+				m_animator[(int)m_eModel].SetInteger("DeathType",  0);
 				break;
 
 			case E_DEATH.CollisionLeft:
 			case E_DEATH.CollisionRight:
-				int nModelIndex = (int)m_eModel;
-				m_aniamtor[nModelIndex].SetInteger("DeathType", nDeathTypeValue);
+				m_animator[(int)m_eModel].SetInteger("DeathType", nDeathTypeValue);
 				m_fJumpPower = 0;
 				// A collision death has no pop but a height cap of 10, so once off the wall it
 				// falls freely.
@@ -1243,8 +1242,7 @@ public class LJObjChar : LJObject
 				// DeathJumpEnd goes straight on to DeathWait, then still sets the death motion and
 				// sound below.
 				state = E_STATE.DeathWait;
-				int nModelDeathJump = (int)m_eModel;
-				m_aniamtor[nModelDeathJump].SetInteger("DeathType", nDeathTypeValue);
+				m_animator[(int)m_eModel].SetInteger("DeathType", nDeathTypeValue);
 				break;
 		}
 		motion = E_MOTION.Death;
@@ -1256,23 +1254,23 @@ public class LJObjChar : LJObject
     /// </summary>
     private void OnDeathUpdate()
     {
-        float fSmoothDeltaTime = Time.smoothDeltaTime * LJStageManager.Inst.timeSacle;
+        float fSmoothDeltaTime = Time.smoothDeltaTime * LJStageManager.Inst.timeScale;
 
 		switch (deathType)
 		{
 			case E_DEATH.Normal:
 			case E_DEATH.FloorDrop:
-		        tmCache.localPosition = GMath.GetJumpPos(tmCache.localPosition, LJStageManager.Inst.mapCamera.scrollDir, fSmoothDeltaTime * 0.3f, data.fGravity, ref m_fJumpPower, m_fJumpMaxHeight);
+		        tmCache.localPosition = GMath.GetJumpPos(tmCache.localPosition, LJStageManager.Inst.mapCamera.scrollDir, fSmoothDeltaTime * LJConfig.DEATH_JUMP_SPEED, data.fGravity, ref m_fJumpPower, m_fJumpMaxHeight);
 				break;
 
 			case E_DEATH.Window:
                 // A window death pushes the glass model back at 10 per second until z is -3.5,
                 // then waits for the animation to end.
-                if (tmCache.localPosition.z > -3.5f) {
-			        tmCache.localPosition -= Vector3.forward * 10.0f * fSmoothDeltaTime;
+                if (tmCache.localPosition.z > LJConfig.DEATH_CHAR_WINDOW_LIMITDIST) {
+			        tmCache.localPosition -= Vector3.forward * LJConfig.DEATH_CHAR_WINDOW_SPEED * fSmoothDeltaTime;
                 } else {
-			        tmCache.localPosition = new Vector3(tmCache.localPosition.x, tmCache.localPosition.y, -3.5f);
-                    var cai = m_aniamtor[(int)m_eModel].GetCurrentAnimatorStateInfo(0);
+			        tmCache.localPosition = new Vector3(tmCache.localPosition.x, tmCache.localPosition.y, LJConfig.DEATH_CHAR_WINDOW_LIMITDIST);
+                    var cai = m_animator[(int)m_eModel].GetCurrentAnimatorStateInfo(0);
                     if (1.0f <= cai.normalizedTime) {
 			            state = E_STATE.DeathWait;
                     }
@@ -1285,7 +1283,7 @@ public class LJObjChar : LJObject
                     // death floor, taking 2.5 units per floor; the guards stop it at the bottom of
                     // the map.
                     if (0.001f < tmCache.localPosition.y && 0 >= (m_DeathFloor - 2) || tmCache.localPosition.y > (m_DeathFloor - 2) * 2.5f){
-			            tmCache.localPosition += Vector3.down * 10.0f * fSmoothDeltaTime;
+			            tmCache.localPosition += Vector3.down * LJConfig.DEATH_CHAR_FALL_SPEED * fSmoothDeltaTime;
                     } else {
 			            state = E_STATE.DeathWait;
                     }
@@ -1298,13 +1296,13 @@ public class LJObjChar : LJObject
 			case E_DEATH.CollisionRight:
 				Vector3 vPos = tmCache.localPosition;
 				Vector3 vPosDir = Vector3.zero;
-				float fMoveValue = 30.0f * fSmoothDeltaTime;
+				float fMoveValue = LJConfig.DEATH_CHAR_SIDE_FLY_SPEED * fSmoothDeltaTime;
 				bool bIsFalling = false;
 
 				// A collision death first holds until the hit animation plays through once.
 				if (m_fHitStopTime > 0.0f)
                 {
-                    var cai = m_aniamtor[(int)m_eModel].GetCurrentAnimatorStateInfo(0);
+                    var cai = m_animator[(int)m_eModel].GetCurrentAnimatorStateInfo(0);
                     if (1.0f <= cai.normalizedTime)
                     {
                         m_fHitStopTime = 0.0f;
@@ -1356,7 +1354,7 @@ public class LJObjChar : LJObject
                 {
                     Vector3 vPosGround = Vector3.zero;
                     LJObjMapGround objGround = _FindGroundPos(out vPosGround, vPos, -LJStageManager.Inst.mapCamera.scrollDir);
-                    m_aniamtor[(int)model].SetTrigger("DeathEnd");
+                    m_animator[(int)model].SetTrigger("DeathEnd");
 
                     if (null == objGround)
                     {
@@ -1407,13 +1405,13 @@ public class LJObjChar : LJObject
     {
         // The layer masks are compared against a single-bit value, so each mask entry must hold
         // exactly one layer.
-        int nInt = 1 << other.gameObject.layer;
+        int nLayerBit = 1 << other.gameObject.layer;
 
-        if (m_nLayerMask[(int)E_LAYER.Item] == nInt)
+        if (m_nLayerMask[(int)E_LAYER.Item] == nLayerBit)
         {
             _GetItem(other);
         }
-        else if (m_nLayerMask[(int)E_LAYER.Obstacle] == nInt)
+        else if (m_nLayerMask[(int)E_LAYER.Obstacle] == nLayerBit)
         {
             SetHit(other, other.transform.position);
         }
@@ -1421,8 +1419,8 @@ public class LJObjChar : LJObject
 
     private void OnTriggerStay(Collider other)
     {
-        int nInt = 1 << other.gameObject.layer;
-        if (m_nLayerMask[(int)E_LAYER.Wall] == nInt)
+        int nLayerBit = 1 << other.gameObject.layer;
+        if (m_nLayerMask[(int)E_LAYER.Wall] == nLayerBit)
         {
             // The character turns only at the wall that Moving remembered, and _FlipDir clears it,
             // so staying in contact does not turn it back and forth.
@@ -1457,7 +1455,7 @@ public class LJObjChar : LJObject
         m_DeathFloor = 0;
         m_eJump = E_JUMP.Total;
         m_eDeathType = E_DEATH.Total;
-        Jump(E_JUMP.Revive, 5);
+        Jump(E_JUMP.Revive, LJConfig.JUMP_UP_FLOOR_REVIVE);
     }
 
     public void OnFeverBegin()

@@ -112,7 +112,7 @@ public class LJObjItemFruit : LJObjItem
 			
 		}
 
-		GSingletonMono<GUIManager>.Inst.Get<LJUIIngame>().ShowChallangeItem();
+		GSingletonMono<GUIManager>.Inst.Get<LJUIIngame>().ShowChallengeItem();
 		GSingletonMono<GUIManager>.Inst.Get<LJUIChallenge>().SetTimelabel();
 
 		base.GetItem();
@@ -143,7 +143,7 @@ public class LJObjItemFruit : LJObjItem
 
 
 		// 선택한 방향의 벽 체크
-		if( colliderCast.colliderCast.Cast( vDir, out hit, float.PositiveInfinity, m_nLayerMask[ 2 ] ) )
+		if( colliderCast.colliderCast.Cast( vDir, out hit, float.PositiveInfinity, m_nLayerMask[ (int)E_LAYER_MASK.Wall ] ) )
 		{
 			// The fruit jumps to the wall on the chosen side and then travels back toward the
 			// opposite side.
@@ -151,7 +151,7 @@ public class LJObjItemFruit : LJObjItem
 			
 			m_vDir = -vDir;
 
-			if( colliderCast.colliderCast.Cast( m_vDir, out hit, float.PositiveInfinity, m_nLayerMask[ 2 ] ) )
+			if( colliderCast.colliderCast.Cast( m_vDir, out hit, float.PositiveInfinity, m_nLayerMask[ (int)E_LAYER_MASK.Wall ] ) )
 			{
 				// The travel distance is measured to the far wall plus that wall's size along the
 				// direction, so the fruit passes out through it.
@@ -177,7 +177,7 @@ public class LJObjItemFruit : LJObjItem
 	void OnMovingUpdate()
 	{
 		// Movement is 1.5 units per second and is scaled by the stage time scale.
-		float fDeltaTime   = Time.smoothDeltaTime * GSingletonMono<LJStageManager>.Inst.timeSacle;
+		float fDeltaTime   = Time.smoothDeltaTime * GSingletonMono<LJStageManager>.Inst.timeScale;
 		
 		// 이동 속도
 		float fMoveDist    = 1.5f * fDeltaTime;

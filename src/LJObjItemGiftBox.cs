@@ -241,7 +241,7 @@ public class LJObjItemGiftBox : LJObjItem
 			return;
 		}
 
-		float fDeltaTime   = Time.smoothDeltaTime * GSingletonMono<LJStageManager>.Inst.timeSacle;
+		float fDeltaTime   = Time.smoothDeltaTime * GSingletonMono<LJStageManager>.Inst.timeScale;
 
 		Vector3 vPos = tmCache.localPosition;
 
@@ -258,11 +258,11 @@ public class LJObjItemGiftBox : LJObjItem
 			LJObjChar.E_JUMP.StartDash == eJump ||
 			LJObjChar.E_JUMP.LastDash == eJump )
 		{
-			fSpeed = 70.0f;
+			fSpeed = LJConfig.ITEM_GIFTBOX_RESPAWN_SPEED_JUMP;
 		}
 		else
 		{
-			fSpeed = 30.0f;
+			fSpeed = LJConfig.ITEM_GIFTBOX_RESPAWN_SPEED;
 		}
 
 		float				fMoveDist = fSpeed * fDeltaTime;
@@ -314,9 +314,9 @@ public class LJObjItemGiftBox : LJObjItem
 		Vector3 vPos = tmCache.localPosition;
 
 		// 설정값
-		float fDeltaTime    = Time.smoothDeltaTime * GSingletonMono<LJStageManager>.Inst.timeSacle;
+		float fDeltaTime    = Time.smoothDeltaTime * GSingletonMono<LJStageManager>.Inst.timeScale;
 		// The patrol moves at 2 units per second along the ground's right axis.
-		float fMoveDist     = 2f * fDeltaTime;
+		float fMoveDist     = LJConfig.ITEM_GIFTBOX_MOVE_SPEED * fDeltaTime;
 
 		// 오른쪽 or 왼쪽
 		Vector3 vDir   = (null == ground ? Vector3.right : ground.tmCache.right) * m_fDir;
@@ -324,7 +324,7 @@ public class LJObjItemGiftBox : LJObjItem
 		RaycastHit hit;
 
 		// (바닥 기준) 이동 방향으로 충돌 검출하는 벽 체크
-		if( colliderCast.colliderCast.Cast( vDir, out hit, float.PositiveInfinity, m_nLayerMask[ 2 ] ) )
+		if( colliderCast.colliderCast.Cast( vDir, out hit, float.PositiveInfinity, m_nLayerMask[ (int)E_LAYER_MASK.Wall ] ) )
 		{
 			// 이번 움직임으로 닿을 거리에 있는지 체크
 			float fDist = hit.distance - fMoveDist;
@@ -367,7 +367,7 @@ public class LJObjItemGiftBox : LJObjItem
 		int nLayerBit = 1 << other.gameObject.layer;
 
 		// This only matches when the layer mask holds exactly one layer, the other's.
-		if( m_nLayerMask[ 2 ] == nLayerBit )
+		if( m_nLayerMask[ (int)E_LAYER_MASK.Wall ] == nLayerBit )
 		{
 			// 접촉된놈과 체크된놈과 같다?
 			if( other == m_colliderWall )
