@@ -110,9 +110,9 @@ public class LJObjCharacterUI : MonoBehaviour
         // Only the first child is shown, so a reused object always starts from the same model.
         for (int i = 0; i < tm.childCount; i++)
         {
-            Transform tmChid = tm.GetChild(i);
-            if ( i == 0) { tmChid.gameObject.SetActive(true); }
-            else { tmChid.gameObject.SetActive(false); }
+            Transform tmChild = tm.GetChild(i);
+            if ( i == 0) { tmChild.gameObject.SetActive(true); }
+            else { tmChild.gameObject.SetActive(false); }
         }
         switch (eState)
         {

@@ -18,7 +18,7 @@ public class LJUIChallenge : GUIBase
 
 	List<UILabel> listLabel = new List<UILabel>();
 
-	LJUIChallengeRewardItem[] rewadItemList = new LJUIChallengeRewardItem[3];
+	LJUIChallengeRewardItem[] rewardItemList = new LJUIChallengeRewardItem[3];
 
 	public void Start()
 	{

@@ -31,7 +31,7 @@ public class LJUIChallengeRewardItem : GUIBase
 	public int nSlotIndex;
 
 	E_STATE	m_eState;
-	float 	m_fReminingTime;
+	float 	m_fRemainingTime;
 
 	// DateTime
 	DateTime	OpenTime;
@@ -180,7 +180,7 @@ public class LJUIChallengeRewardItem : GUIBase
 	public void OpenFortunCookie()
 	{
 		long nSec = 0;
-		TimeSpan timeReuslt = new TimeSpan();
+		TimeSpan timeResult = new TimeSpan();
 		string strDynamicText = string.Empty;
 		
 		
@@ -225,10 +225,10 @@ public class LJUIChallengeRewardItem : GUIBase
 			// Saved so OnEnable can restore the countdown after a restart.
 			GSingletonMono<LJUserManager>.Inst.fortuneCookie.dtEndTime = CompleteTime;
 			
-			timeReuslt = CompleteTime.Subtract(DateTime.Now);
+			timeResult = CompleteTime.Subtract(DateTime.Now);
 			// Rounds up to whole seconds for the local notification delay, e.g. 10799.4 becomes
 			// 10800.
-			nSec = Mathf.CeilToInt ((float)timeReuslt.TotalSeconds);
+			nSec = Mathf.CeilToInt ((float)timeResult.TotalSeconds);
 			
 			GSingletonMono<LJUserManager>.Inst.fortuneCookie.strNotificationID = GSingletonMono<VELROBEXNotificationManager>.Inst.Add(string.Empty,
 			                                                                                                                     string.Empty,

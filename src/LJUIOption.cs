@@ -46,7 +46,7 @@ public class LJUIOption : GUIBase {
 	bool 						m_isMusic			= true	;
 	bool 						m_isEffect			= true	;
 	bool 						m_isFaceBook				;
-    E_Language                  m_eLangauge					;
+    E_Language                  m_eLanguage					;
 
 	List<string>		        m_listLanguage	    = new List<string>();
 	List<string>		        m_listLocalLanguage = new List<string>();
@@ -109,14 +109,14 @@ public class LJUIOption : GUIBase {
     {
         get
         {
-            return m_eLangauge;
+            return m_eLanguage;
         }
         set
         {
-            m_eLangauge = value;
+            m_eLanguage = value;
 			for (int i = 0; i < listToggleLanguage.Count; i++)
 			{
-				if ((int)m_eLangauge == i)
+				if ((int)m_eLanguage == i)
                 {
 					listToggleLanguage[i].value = true;
                 }
@@ -126,7 +126,7 @@ public class LJUIOption : GUIBase {
                 }
             }
 			// Index must be under 8 or this lookup throws.
-			labelLanguage.text = m_listLocalLanguage[(int)m_eLangauge];
+			labelLanguage.text = m_listLocalLanguage[(int)m_eLanguage];
         }
 	}
 
@@ -210,9 +210,9 @@ public class LJUIOption : GUIBase {
 	public void OnClickLanguage()
 	{
 		goLanguage.SetActive(true);
-		language = m_eLangauge;
+		language = m_eLanguage;
 		// Sets Localization to the current language again when the picker opens.
-		Localization.language = m_eLangauge.ToString();
+		Localization.language = m_eLanguage.ToString();
 	}
 
 	public void OnClickFaceBook()

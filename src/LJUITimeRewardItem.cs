@@ -21,7 +21,7 @@ public class LJUITimeRewardItem : GUIBase
 	public int nSlotIndex;
 	
 	private E_STATE m_eState = E_STATE.Open;
-	private float m_fReminingTime = 0f;
+	private float m_fRemainingTime = 0f;
 	private DateTime OpenTime;
 	private DateTime CompleteTime;
 
