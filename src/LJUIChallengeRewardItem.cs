@@ -177,7 +177,7 @@ public class LJUIChallengeRewardItem : GUIBase
 	}
 
 	/// 보물상자 시작하기
-	public void OpenFortunCookie()
+	public void OpenFortuneCookie()
 	{
 		long nSec = 0;
 		TimeSpan timeResult = new TimeSpan();
