@@ -150,7 +150,7 @@ public class LJUIChallenge : GUIBase
 	{
 		// The time display shows only in the material state; every other state shows the complete
 		// mark.
-		if((int)GSingletonMono<LJUserManager>.Inst.challenge.eChallengeState == (int)LJUserManager.S_Challenge.E_ChallengeState.material)
+		if(GSingletonMono<LJUserManager>.Inst.challenge.eChallengeState == LJUserManager.S_Challenge.E_ChallengeState.material)
 		{
 			goTime.SetActive(true);
 			goComplete.SetActive(false);

@@ -225,7 +225,7 @@ public class LJUIOption : GUIBase {
         else
         {
 			// 네크워크에 접속하세요.
-			if( (int)GNetworkUtil.getConnectivityStatus() == (int)GNetworkUtil.E_STATUS.None)
+			if( GNetworkUtil.getConnectivityStatus() == GNetworkUtil.E_STATUS.None)
 			{
 				GSingletonMono<GUIManager>.Inst.Get<LJUIMessageBox>().type = LJUIMessageBox.E_TYPE.OK;
 				GSingletonMono<GUIManager>.Inst.Get<LJUIMessageBox>().uiLabelSubjects.text = Localization.Get("messagebox");

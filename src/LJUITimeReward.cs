@@ -87,7 +87,7 @@ public class LJUITimeReward : GUIBase
 			}
 			
 			// Counts the label up from 0 to the granted amount.
-			StartCoroutine( UpdateLabel((int)0,data.nAmount) );
+			StartCoroutine( UpdateLabel(0,data.nAmount) );
 			labelTap.text = Localization.Get("tap_to_continue");
 			eState = E_STATE.Get;
 			// Clears the pending notification, then restarts the slot's countdown from a new open
