@@ -48,7 +48,7 @@ public class LJUIADReward : GUIBase
 
 	public void UpdateInfo()
 	{	
-		data = GSingleton<LJCSVManager>.Inst.reward.GetRewardItem(3);
+		data = GSingleton<LJCSVManager>.Inst.reward.GetRewardItem(LJConfig.RANDOMBOX_ID_AD);
 		goRewardBox.gameObject.SetActive(false);
 		goReward.SetActive(true);
 		if(data.eType == LJCSVReward.E_TYPE.Donut)

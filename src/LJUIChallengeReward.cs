@@ -64,7 +64,7 @@ public class LJUIChallengeReward : GUIBase
 	{
 		// Always reads reward entry 2; the challenge reward does not depend on which fortune
 		// cookie was earned.
-		data = GSingleton<LJCSVManager>.Inst.reward.GetRewardItem(2);
+		data = GSingleton<LJCSVManager>.Inst.reward.GetRewardItem(LJConfig.RANDOMBOX_ID_CHALLENGE);
 
 		goRewardBox.gameObject.SetActive(false);
 		goReward.SetActive(true);

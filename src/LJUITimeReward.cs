@@ -48,7 +48,7 @@ public class LJUITimeReward : GUIBase
 	{
 		// Reward row 4 is read again on every update. The ad callback repeats the grant from this
 		// same data.
-		data = GSingleton<LJCSVManager>.Inst.reward.GetRewardItem(4);
+		data = GSingleton<LJCSVManager>.Inst.reward.GetRewardItem(LJConfig.RANDOMBOX_ID_TIME);
 		goRewardBox.gameObject.SetActive(false);
 		goReward.SetActive (true);
 		goDouble.SetActive (true);
