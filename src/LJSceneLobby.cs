@@ -66,7 +66,7 @@ public class LJSceneLobby : MonoBehaviour
 			GSingletonMono<LJUserManager>.Inst.challenge.SetMission(GSingleton<LJCSVManager>.Inst.dailyMission.GetID());
 			GSingletonMono<LJUserManager>.Inst.challenge.nCurrentGetFruitIndex = 0;
 
-			int nFruitMaxCount = 5;
+			int nFruitMaxCount = LJConfig.MAX_CHALLENGE_ITEM_COUNT;
 			// Slots beyond the mission's item count get -1.
 			for (int i = 0; i < nFruitMaxCount; ++i)
 			{

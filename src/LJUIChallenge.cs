@@ -18,7 +18,7 @@ public class LJUIChallenge : GUIBase
 
 	List<UILabel> listLabel = new List<UILabel>();
 
-	LJUIChallengeRewardItem[] rewardItemList = new LJUIChallengeRewardItem[3];
+	LJUIChallengeRewardItem[] rewardItemList = new LJUIChallengeRewardItem[LJConfig.MAX_CHALLENGE_REWARDITEM_COUNT];
 
 	public void Start()
 	{

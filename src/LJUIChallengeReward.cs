@@ -121,7 +121,7 @@ public class LJUIChallengeReward : GUIBase
 
 			// Five fruit slots are refreshed on three screens; slots past nMissionitemCount are
 			// cleared with -1.
-			for(int i=0; i<5; ++i)
+			for(int i=0; i<LJConfig.MAX_CHALLENGE_ITEM_COUNT; ++i)
 			{
 				if (i < GSingletonMono<LJUserManager>.Inst.challenge.nMissionitemCount)
 				{
