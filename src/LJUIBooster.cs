@@ -85,7 +85,7 @@ public class LJUIBooster : GUIBase
 		
 		// Upgrade types 1 to 13 are read at the user's current level; only rows with E_USE.Default
 		// are listed.
-		for(int i = 1; i < 14; i++)
+		for(int i = 1; i < (int)LJCSVUpgrade.E_TYPE.Total; i++)
 		{
 			LJCSVUpgrade.E_TYPE eType = (LJCSVUpgrade.E_TYPE)i;
 			LJCSVUpgrade.S_Data data = GSingleton<LJCSVManager>.Inst.upgrade.GetData(eType,GSingletonMono<LJUserManager>.Inst.GetUpgradeLevel(eType));

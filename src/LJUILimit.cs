@@ -52,7 +52,7 @@ public class LJUILimit : GUIBase
         
         // Only level 0 of upgrade types 0 to 13 is checked; the bound must track the number of
         // upgrade types.
-        for(int i = 0; i < 14; ++i)
+        for(int i = 0; i < (int)LJCSVUpgrade.E_TYPE.Total; ++i)
         {
             LJCSVUpgrade.S_Data kData = GSingleton<LJCSVManager>.Inst.upgrade.GetData((LJCSVUpgrade.E_TYPE)i, 0);
 
