@@ -106,7 +106,7 @@ public class LJSceneLobby : MonoBehaviour
         // A character ID of 0 means none is chosen, so it defaults to 2.
         if (GSingletonMono<LJUserManager>.Inst.userInfo.nSelCharID == 0)
         {
-            GSingletonMono<LJUserManager>.Inst.userInfo.nSelCharID = 2;
+            GSingletonMono<LJUserManager>.Inst.userInfo.nSelCharID = LJConfig.INIT_CHARID;
         }
 
         SetCharacter(GSingletonMono<LJUserManager>.Inst.userInfo.nSelCharID);

@@ -443,7 +443,7 @@ public class LJUICharacter : GUIBase
 				GSingletonMono<GUIManager>.Inst.Get<LJUIFaceBookLog>().Show(true, E_SHOW_TYPE.Hide);
 
 				// A successful login selects character 3.
-				GSingletonMono<LJUserManager>.Inst.userInfo.nSelCharID = 3;
+				GSingletonMono<LJUserManager>.Inst.userInfo.nSelCharID = LJConfig.SET_CHARACTER_FACEBOOK;
 				_UpdateCharacter();
 				UpdateButton();
 				_UpdateItemCheck();

@@ -300,7 +300,7 @@ public class LJUIOption : GUIBase {
 				GSingletonMono<GUIManager>.Inst.Get<LJUIFaceBookLog>().Show(true, E_SHOW_TYPE.Hide);
 				isFaceBook = GSingletonMono<GFaceBookManager>.Inst.connected;
 				// Selecting character 3 happens on every successful Facebook login.
-				GSingletonMono<LJUserManager>.Inst.userInfo.nSelCharID = 3;
+				GSingletonMono<LJUserManager>.Inst.userInfo.nSelCharID = LJConfig.SET_CHARACTER_FACEBOOK;
 				GSingletonMono<GIgawManager>.Inst.retention("fb_connect");
 			}
 		}

@@ -127,7 +127,7 @@ public class LJUIRank : GUIBase
 				GSingletonMono<GUIManager>.Inst.Get<LJUIFaceBookLog>().Show(true);
 
 				// 내 캐릭주니어로 변경
-				GSingletonMono<LJUserManager>.Inst.userInfo.nSelCharID = 3;
+				GSingletonMono<LJUserManager>.Inst.userInfo.nSelCharID = LJConfig.SET_CHARACTER_FACEBOOK;
 
 				GSingletonMono<GIgawManager>.Inst.retention("fb_connect");
 			}
