@@ -36,7 +36,7 @@ public class LJUIRival : GUIBase
 			
 			// The intro closes itself after 2.8 s. Hiding it resets the tweens so the next show
 			// starts from the beginning.
-			Invoke("OnClose", 2.8f);
+			Invoke("OnClose", LJConfig.RIVAL_DELAY_TIME);
 		}
 		else
 		{
