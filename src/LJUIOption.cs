@@ -46,7 +46,7 @@ public class LJUIOption : GUIBase {
 	bool 						m_isMusic			= true	;
 	bool 						m_isEffect			= true	;
 	bool 						m_isFaceBook				;
-    E_Language                  m_eLangauge					;
+    E_Language                  m_eLanguage					;
 
 	List<string>		        m_listLanguage	    = new List<string>();
 	List<string>		        m_listLocalLanguage = new List<string>();
@@ -109,14 +109,14 @@ public class LJUIOption : GUIBase {
     {
         get
         {
-            return m_eLangauge;
+            return m_eLanguage;
         }
         set
         {
-            m_eLangauge = value;
+            m_eLanguage = value;
 			for (int i = 0; i < listToggleLanguage.Count; i++)
 			{
-				if ((int)m_eLangauge == i)
+				if ((int)m_eLanguage == i)
                 {
 					listToggleLanguage[i].value = true;
                 }
@@ -126,7 +126,7 @@ public class LJUIOption : GUIBase {
                 }
             }
 			// Index must be under 8 or this lookup throws.
-			labelLanguage.text = m_listLocalLanguage[(int)m_eLangauge];
+			labelLanguage.text = m_listLocalLanguage[(int)m_eLanguage];
         }
 	}
 
@@ -210,9 +210,9 @@ public class LJUIOption : GUIBase {
 	public void OnClickLanguage()
 	{
 		goLanguage.SetActive(true);
-		language = m_eLangauge;
+		language = m_eLanguage;
 		// Sets Localization to the current language again when the picker opens.
-		Localization.language = m_eLangauge.ToString();
+		Localization.language = m_eLanguage.ToString();
 	}
 
 	public void OnClickFaceBook()
@@ -225,7 +225,7 @@ public class LJUIOption : GUIBase {
         else
         {
 			// 네크워크에 접속하세요.
-			if( (int)GNetworkUtil.getConnectivityStatus() == (int)GNetworkUtil.E_STATUS.None)
+			if( GNetworkUtil.getConnectivityStatus() == GNetworkUtil.E_STATUS.None)
 			{
 				GSingletonMono<GUIManager>.Inst.Get<LJUIMessageBox>().type = LJUIMessageBox.E_TYPE.OK;
 				GSingletonMono<GUIManager>.Inst.Get<LJUIMessageBox>().uiLabelSubjects.text = Localization.Get("messagebox");
@@ -300,7 +300,7 @@ public class LJUIOption : GUIBase {
 				GSingletonMono<GUIManager>.Inst.Get<LJUIFaceBookLog>().Show(true, E_SHOW_TYPE.Hide);
 				isFaceBook = GSingletonMono<GFaceBookManager>.Inst.connected;
 				// Selecting character 3 happens on every successful Facebook login.
-				GSingletonMono<LJUserManager>.Inst.userInfo.nSelCharID = 3;
+				GSingletonMono<LJUserManager>.Inst.userInfo.nSelCharID = LJConfig.SET_CHARACTER_FACEBOOK;
 				GSingletonMono<GIgawManager>.Inst.retention("fb_connect");
 			}
 		}
