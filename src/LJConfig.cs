@@ -196,7 +196,7 @@ public class LJConfig
     public const int SET_CHARACTER_BASE = 2;
     public const int SET_CHARACTER_FACEBOOK = 3;
 	public const int    MAX_TIMEREWARD_TIME_MIN          = 3 * 60;
-	public const int    MAX_IGAWORKS_REALY_COUNT         = 10;
+	public const int    MAX_IGAWORKS_RELAY_COUNT         = 10;
 
     //PAUSE
     public const int PAUSE_RESUME_DELAY_TIME = 3;

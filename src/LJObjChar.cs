@@ -989,8 +989,8 @@ public class LJObjChar : LJObject
 		_CheckCollisionItem(vPosDir, fMoveDistance);
 
         tmCache.localPosition = vPosJump;
-        // The camera follows a fifth of the drop.
-        LJStageManager.Inst.mapCamera.scrollAmount += vPosDirMove / 5.5f;
+        // The camera follows 1/JUMP_BOTTOM_SCROLL_RATE of the drop.
+        LJStageManager.Inst.mapCamera.scrollAmount += vPosDirMove / LJConfig.JUMP_BOTTOM_SCROLL_RATE;
     }
 
     /// <summary>
@@ -1105,11 +1105,11 @@ public class LJObjChar : LJObject
         _CheckCollisionItem(vPosDir, fMoveDistance);
 
         tmCache.localPosition = vPosJump;
-        // The camera follows a fifth of the move while below m_fHighLimit in camera space or while
+        // The camera follows 1/JUMP_BOTTOM_SCROLL_RATE of the move while below m_fHighLimit in camera space or while
         // falling, and all of it when above, which keeps a high jump on screen.
         if (m_fHighLimit > LJStageManager.Inst.mapCamera.GetWorldToLocalPos(vPosJump.y) || 0.0f > fPrevJumpPower)
         {
-            LJStageManager.Inst.mapCamera.scrollAmount += vPosDirMove / 5.5f;
+            LJStageManager.Inst.mapCamera.scrollAmount += vPosDirMove / LJConfig.JUMP_BOTTOM_SCROLL_RATE;
         }
         else
         {

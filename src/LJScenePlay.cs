@@ -25,7 +25,7 @@ public class LJScenePlay : MonoBehaviour
 		// A selected character ID of 0 is treated as unset and replaced with character 2.
 		if(GSingletonMono<LJUserManager>.Inst.userInfo.nSelCharID == 0)
 		{
-			GSingletonMono<LJUserManager>.Inst.userInfo.nSelCharID = 2;
+			GSingletonMono<LJUserManager>.Inst.userInfo.nSelCharID = LJConfig.INIT_CHARID;
 		}
 		
 		// 스테이지 초기값 세팅

@@ -769,7 +769,7 @@ public class LJStageManager : GSingletonMono<LJStageManager>
         m_listRandomBox.Clear();
 
         // value
-        for (int i = 1; i < 14; ++i)
+        for (int i = 1; i < (int)LJCSVUpgrade.E_TYPE.Total; ++i)
         {
             // cast
             LJCSVUpgrade.E_TYPE eType = (LJCSVUpgrade.E_TYPE)i;

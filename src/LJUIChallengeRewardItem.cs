@@ -194,28 +194,28 @@ public class LJUIChallengeRewardItem : GUIBase
 
 				// Basic and Bronze run 3 hours, Silver 8, Gold 12; an unlisted type leaves
 				// CompleteTime as it was.
-				CompleteTime = DateTime.Now.AddMinutes( 180 );
+				CompleteTime = DateTime.Now.AddMinutes( LJConfig.MAX_CHALLENGE_REMAININGTIME_BASIC_MIN );
 
 				strDynamicText = Localization.Get( "challenge_reward_desc_basic" );
 
 				break;
 			case LJCSVFortuneCookie.E_TYPE.Bronze:
 
-				CompleteTime = DateTime.Now.AddMinutes( 180 );
+				CompleteTime = DateTime.Now.AddMinutes( LJConfig.MAX_CHALLENGE_REMAININGTIME_BRONZE_MIN );
 
 				strDynamicText = Localization.Get( "challenge_reward_desc_bronze" );
 
 				break;
 			case LJCSVFortuneCookie.E_TYPE.Silver:
 
-				CompleteTime = DateTime.Now.AddMinutes( 480 );
+				CompleteTime = DateTime.Now.AddMinutes( LJConfig.MAX_CHALLENGE_REMAININGTIME_SILVER_MIN );
 
 				strDynamicText = Localization.Get( "challenge_reward_desc_silver" );
 
 				break;
 			case LJCSVFortuneCookie.E_TYPE.Gold:
 
-				CompleteTime = DateTime.Now.AddMinutes( 720 );
+				CompleteTime = DateTime.Now.AddMinutes( LJConfig.MAX_CHALLENGE_REMAININGTIME_GOLD_MIN );
 
 				strDynamicText = Localization.Get( "challenge_reward_desc_gold" );
 

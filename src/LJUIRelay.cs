@@ -154,7 +154,7 @@ public class LJUIRelay : GUIBase
 		GSingletonMono<LJStageManager>.Inst.state = LJStageManager.E_STATE.Revive;
 		
 		// 1 ~ 10번 강제 저장
-		if(GSingletonMono<LJStageManager>.Inst.relayUseCount <= 10)
+		if(GSingletonMono<LJStageManager>.Inst.relayUseCount <= LJConfig.MAX_IGAWORKS_RELAY_COUNT)
 		{
 			// 이어하기
 			GSingletonMono<GIgawManager>.Inst.retention(string.Format("dou_re_{0}", GSingletonMono<LJStageManager>.Inst.relayUseCount));

@@ -110,8 +110,8 @@ public class LJUIResult : GUIBase
 				if(nFloorNow > sUser.score)
 				{
 					goRival.SetActive(true);
-					GSingletonMono<LJUserManager>.Inst.userInfo.nCash += 2;
-					labelRival.text = 2.ToString();
+					GSingletonMono<LJUserManager>.Inst.userInfo.nCash += LJConfig.RIVAL_REWARD_DONUT;
+					labelRival.text = LJConfig.RIVAL_REWARD_DONUT.ToString();
 				}
 				else
 				{
@@ -230,7 +230,7 @@ public class LJUIResult : GUIBase
 		int nTargetFloor	= GSingletonMono<LJMap>.Inst.floorNow;
 		int nTargetDonut	= GSingletonMono<LJStageManager>.Inst.cp;
 		int nTargetGold		= GSingletonMono<LJStageManager>.Inst.gold;
-		int nTargetRival	= 2;
+		int nTargetRival	= LJConfig.RIVAL_REWARD_DONUT;
 		float fTime			= 0f;
 		float fMaxTime		= 1f;
 		
